@@ -1,0 +1,104 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+public static class DBVars {
+
+	public const int SavedGameDBVersion = 1;
+
+	public static readonly DBVar<int> Revision = DBVarCreator.GetOrCreateInt(DBVarType.SPECIAL_1, "r", 1);
+
+	public static readonly DBVar<int> Version = DBVarCreator.GetOrCreateInt(DBVarType.SYNCHRONIZED, "g0", -1);
+	public static readonly DBVar<int> CharacterIDSinglePlayer = DBVarCreator.GetOrCreateInt(DBVarType.SYNCHRONIZED, "g1", 0);
+	public static readonly DBVar<int> Level = DBVarCreator.GetOrCreateInt(DBVarType.SYNCHRONIZED, "g2", 1);
+	public static readonly DBVar<int> XP = DBVarCreator.GetOrCreateInt(DBVarType.SYNCHRONIZED, "g3", 0);
+	public static readonly DBVar<int> XPSum = DBVarCreator.GetOrCreateInt(DBVarType.SYNCHRONIZED, "g4", 0);
+	public static readonly DBVar<int> XPEncrypted = DBVarCreator.GetOrCreateInt(DBVarType.SYNCHRONIZED, "g5", int.MaxValue);
+	public static readonly DBVar<int> XPSumEncrypted = DBVarCreator.GetOrCreateInt(DBVarType.SYNCHRONIZED, "g6", int.MaxValue);
+
+	public static readonly DBVar<string> IsAdsRemoved = DBVarCreator.GetOrCreateString(DBVarType.SYNCHRONIZED, "u0", null);
+	public static readonly DBVar<string> IsGolemUnlocked = DBVarCreator.GetOrCreateString(DBVarType.SYNCHRONIZED, "u1", null);
+	public static readonly DBVar<string> IsSchoolGirlUnlocked = DBVarCreator.GetOrCreateString(DBVarType.SYNCHRONIZED, "u2", null);
+	public static readonly DBVar<string> IsUCharUnlocked = DBVarCreator.GetOrCreateString(DBVarType.SYNCHRONIZED, "u3", null);
+	public static readonly DBVar<string> IsWerewolfUnlocked = DBVarCreator.GetOrCreateString(DBVarType.SYNCHRONIZED, "u4", null);
+	public static readonly DBVar<string> IsAllUnlocked = DBVarCreator.GetOrCreateString(DBVarType.SYNCHRONIZED, "u5", null);
+	public static readonly DBVar<string> IsMonkeyUnlocked = DBVarCreator.GetOrCreateString(DBVarType.SYNCHRONIZED, "u6", null);
+
+	public static readonly DBVar<int> FinishedLevelCount = DBVarCreator.GetOrCreateInt(DBVarType.LOCAL, "u00", 0);
+	public static readonly DBVar<bool> IsGolemUnlockNotified = DBVarCreator.GetOrCreateBool(DBVarType.LOCAL, "u01", false);
+	public static readonly DBVar<bool> IsSchoolGirlUnlockNotified = DBVarCreator.GetOrCreateBool(DBVarType.LOCAL, "u02", false);
+	public static readonly DBVar<bool> IsUCharUnlockNotified = DBVarCreator.GetOrCreateBool(DBVarType.LOCAL, "u03", false);
+	public static readonly DBVar<bool> IsWerewolfUnlockNotified = DBVarCreator.GetOrCreateBool(DBVarType.LOCAL, "u04", false);
+	public static readonly DBVar<bool> IsMonkeyUnlockNotified = DBVarCreator.GetOrCreateBool(DBVarType.LOCAL, "u06", false);
+
+	public static readonly DBVar<int> LastSavedRevision = DBVarCreator.GetOrCreateInt(DBVarType.LOCAL, "lr", 0);
+	public static readonly DBVar<bool> HasRated = DBVarCreator.GetOrCreateBool(DBVarType.LOCAL, "lg1", false);
+	public static readonly DBVar<bool> IsFacebookLiked = DBVarCreator.GetOrCreateBool(DBVarType.LOCAL, "lg2", false);
+	public static readonly DBVar<string> AccountName = DBVarCreator.GetOrCreateString(DBVarType.LOCAL, "lg3", string.Empty);
+	public static readonly DBVar<string> AccountPass = DBVarCreator.GetOrCreateString(DBVarType.LOCAL, "lg4", string.Empty);
+	public static readonly DBVar<bool> IsSynchronizeVisited = DBVarCreator.GetOrCreateBool(DBVarType.LOCAL, "lg5", false);
+	public static readonly DBVar<float> OverallPlaytime = DBVarCreator.GetOrCreateFloat(DBVarType.LOCAL, "lg6", 0f);
+
+	public static readonly DBVar<int> Quality = DBVarCreator.GetOrCreateInt(DBVarType.LOCAL, "s1", DatabaseHelper.GetInitialQuality());
+	public static readonly DBVar<int> ScreenResolution = DBVarCreator.GetOrCreateInt(DBVarType.LOCAL, "s2", DatabaseHelper.GetInitialResolution());
+	public static readonly DBVar<bool> IsShadowsEnabled = DBVarCreator.GetOrCreateBool(DBVarType.LOCAL, "s3", true);
+	public static readonly DBVar<int> CtrlMode = DBVarCreator.GetOrCreateInt(DBVarType.LOCAL, "s4", DatabaseHelper.GetInitialControlMode());
+	public static readonly DBVar<float> CtrlSizeJoystick = DBVarCreator.GetOrCreateFloat(DBVarType.LOCAL, "s5", 0.85f);
+	public static readonly DBVar<bool> CtrlIsJoystickRight = DBVarCreator.GetOrCreateBool(DBVarType.LOCAL, "s6", false);
+	public static readonly DBVar<float> CtrlSizeButtons = DBVarCreator.GetOrCreateFloat(DBVarType.LOCAL, "s7", 0.5f);
+	public static readonly DBVar<bool> CtrlIsButtonsSimple = DBVarCreator.GetOrCreateBool(DBVarType.LOCAL, "s8", true);
+	public static readonly DBVar<bool> CtrlIsButtonsRight = DBVarCreator.GetOrCreateBool(DBVarType.LOCAL, "s9", false);
+	public static readonly DBVar<float> CtrlTiltSensitivity = DBVarCreator.GetOrCreateFloat(DBVarType.LOCAL, "s10", 0.5f);
+	public static readonly DBVar<bool> CtrlIsAlwaysAccelerate = DBVarCreator.GetOrCreateBool(DBVarType.LOCAL, "s13", true);
+	public static readonly DBVar<float> VolumeGeneral = DBVarCreator.GetOrCreateFloat(DBVarType.LOCAL, "s11", 0.75f);
+	public static readonly DBVar<float> VolumeMusic = DBVarCreator.GetOrCreateFloat(DBVarType.LOCAL, "s12", 0.6f);
+
+	public static readonly DBVar<bool> ForceAdsNextRun = DBVarCreator.GetOrCreateBool(DBVarType.LOCAL, "ddd01", false);
+
+	private static readonly Dictionary<string, string> s_initialLevelHashes = new Dictionary<string, string> {
+		{ "level_1HM", "40f0d5a84c9fb7fb97ea4eb58838652620745357" },
+		{ "level_1H", "c6339f7488d7201ab3377177ca4bd4cef32b22fb" },
+		{ "level_2HM", "4f403049f6ac01adcec6790a547b66104f1c1d25" },
+		{ "level_2H", "c6e1a210d52206f649461fa4db9af19662fb4ef5" },
+		{ "level_3HM", "c398b7a2b5617c69aa9858fc476432372ac8e161" },
+		{ "level_3H", "d819b0b45a9871fdcd8eae2b36d39bc56e12c04c" },
+		{ "level_4HM", "b1b5440bb7714cbfbb2c04be6f6deca4218140ab" },
+		{ "level_4H", "8f56fb066f7b4c8eb832d9d800c03cd4a61e4674" },
+		{ "MountainExtreme_1HM", "69e4470003c6c33c1535f355cac6a5d7efb12edc" },
+		{ "MountainExtreme_1H", "f4e31b8294c9decb3f60c4ce625952928ba882e6" },
+		{ "MountainExtreme_2HM", "d3fa378d5c194fcd28af9fe6ff6a5e115aea65ca" },
+		{ "MountainExtreme_2H", "1ff9bb60416855d229f69cb0f5f21e9bd21db274" }
+	};
+
+	public static DBVar<int> LocalScore(string pHighscoresTableName, int pLocalScoreIndex) {
+		return DBVarCreator.GetOrCreateInt(DBVarType.LOCAL, pHighscoresTableName + "S" + pLocalScoreIndex + "S", -1);
+	}
+
+	public static DBVar<string> LocalReplay(string pHighscoresTableName) {
+		return DBVarCreator.GetOrCreateString(DBVarType.LOCAL, pHighscoresTableName + "R", null);
+	}
+
+	public static DBVar<bool> IsLevelFinished(string pLevelName) {
+		return DBVarCreator.GetOrCreateBool(DBVarType.LOCAL, pLevelName + "F", false);
+	}
+
+	public static DBVar<int> Medals(string pHighscoresTableName) {
+		return DBVarCreator.GetOrCreateInt(DBVarType.LOCAL, pHighscoresTableName + "MM", 0);
+	}
+
+	public static DBVar<string> LevelHash(string pLevelName, bool pIsMeta) {
+		string key = pLevelName + (pIsMeta ? "HM" : "H");
+		string initialHash;
+		// built-in levels get their shipped hash as the initial value
+		if (s_initialLevelHashes.TryGetValue(key, out initialHash)) {
+			DBVarCreator.GetOrCreateString(DBVarType.LOCAL, key, initialHash);
+		}
+		return DBVarCreator.GetOrCreateString(DBVarType.LOCAL, key, null);
+	}
+
+	public static DBVar<int> CharacterID(EPlayers pPlayer) {
+		if (pPlayer != default(EPlayers)) {
+			return DBVarCreator.GetOrCreateInt(DBVarType.LOCAL, "g1_" + pPlayer.ToString(), 0);
+		}
+		return CharacterIDSinglePlayer;
+	}
+}

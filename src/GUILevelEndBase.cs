@@ -1,0 +1,40 @@
+using UnityEngine;
+using System;
+
+public abstract class GUILevelEndBase
+{
+	protected GUILevelBase gd;
+
+	public GUILevelEndBase(GUILevelBase p_GUILevel)
+	{
+		gd = p_GUILevel;
+	}
+
+	public abstract void ShowLevelEndPopup();
+	public abstract void OnLoggedIn();
+
+	public void OnLevelEnded()
+	{
+		if (GUILevelBase.LevelAchievements != null)
+		{
+			if (GUILevelBase.LevelAchievements.IsLevelFinished)
+			{
+				Debug.LogError("GUILevelEndBase: OnLevelEnded: was called multiple times!");
+				return;
+			}
+
+			GUILevelBase.LevelAchievements.IsLevelFinished = true;
+			GUILevelBase.LevelAchievements.EndLevel();
+
+			float overallPlaytime = DB.GetFloat(DBVars.OverallPlaytime);
+			overallPlaytime += GUILevelBase.LevelAchievements.Time;
+			DB.SetFloat(DBVars.OverallPlaytime, overallPlaytime);
+			
+			float val1 = UnityEngine.Random.value;
+			if (val1 < 0.3333f)
+			{
+                A_Analytics.Instance.LogEvent("playtime", "mins", (int)(overallPlaytime / 60));
+			}
+		}
+	}
+} // End of class GUILevelEndBase

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public abstract class GUIMyElementBase
+{
+	public abstract void Draw(GUIMyISoundHandler pSound);
+}

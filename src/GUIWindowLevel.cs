@@ -1,0 +1,73 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+public class GUIWindowLevel : GUIMyWindowBase
+{
+    private List<GUIMyButton> m_buttons = new List<GUIMyButton>();
+    private readonly Color SPLIT_SCREEN_TRANSPARENT_BTN_COLOR = new Color(1, 1, 1, 0.5f);
+    public GUIWindowLevel(GUILevelBase parent, bool pIsSetGhostHidden)
+      : base(parent)
+    {
+        if (Application.loadedLevelName == "GameSplitScreen2Player")
+        {
+            PlayerInput.Create(EPlayers.A);
+            PlayerInput.Create(EPlayers.B);
+        }
+        else
+        {
+            PlayerInput.Create(EPlayers.SINGLE);
+        }
+        Rect p_timerRect = (Application.loadedLevelName == "GameSplitScreen2Player" && GUIMySettings.SplitScreenPlayerCount > 2) ? MyConst.Rects.TIMER_SMALL : MyConst.Rects.TIMER;
+
+        bool pIsLevelEditor = LevelLoader.LevelLoadedFromScene == "LevelEditor";
+        bool pIsSetGhostVisible = parent.IsReplayable && !pIsSetGhostHidden && !pIsLevelEditor;
+
+        Rect pSmallBtnRect = new Rect(p_timerRect);
+        pSmallBtnRect.height = (pSmallBtnRect.width - 20f - 10f) / 3f;
+        pSmallBtnRect.width = pSmallBtnRect.height;
+        pSmallBtnRect.x += 10f;
+        pSmallBtnRect.y = (p_timerRect.yMax + 5f);
+
+        GUIMyButton btnMenu = new GUIMyButton(pSmallBtnRect, string.Empty, delegate()
+        {
+            parent.LoadMainMenuOrEditor();
+        }, true, "v3_btn_home");
+        m_buttons.Add(btnMenu);
+        AddElement(btnMenu);
+
+        pSmallBtnRect.x += 5f + pSmallBtnRect.width;
+        pSmallBtnRect.y -= 10f;
+        if (pIsSetGhostVisible)
+        {
+            GUIMyButton btnMultiplayer = new GUIMyButton(pSmallBtnRect, string.Empty, delegate()
+            {
+                new GUIWindowSetGhostPopup(parent, this);
+            }, true, "v3_btn_multiplayer");
+            m_buttons.Add(btnMultiplayer);
+            AddElement(btnMultiplayer);
+        }
+
+        pSmallBtnRect.x += 5f + pSmallBtnRect.width;
+        GUIMyButton btnRetry = new GUIMyButton(pSmallBtnRect, string.Empty, delegate()
+        {
+            parent.RestartLevel();
+        }, true, "v3_btn_restart");
+        m_buttons.Add(btnRetry);
+        AddElement(btnRetry);
+    }
+
+    public void EnableSmallMenu()
+    {
+        foreach (var button in m_buttons) { button.color = SPLIT_SCREEN_TRANSPARENT_BTN_COLOR; }
+    }
+
+    public override void Draw()
+    {
+        base.Draw();
+
+        if (!IsPopupDrawn)
+        {
+            PlayerInput.Draw();
+        }
+    }
+}

@@ -1,0 +1,10 @@
+/// <summary>
+/// Object transform tool: none, move, rotate or scale.
+/// </summary>
+public enum LE_EObjectEditMode
+{
+  NO_EDIT,
+  MOVE,
+  ROTATE,
+  SCALE
+}

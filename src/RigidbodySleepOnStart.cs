@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class RigidbodySleepOnStart : MonoBehaviour
+{
+	// Use this for initialization
+    void Start ()
+    {
+        rigidbody.Sleep();
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class StaticBatchCombine : MonoBehaviour 
+{
+    void Start()
+    {
+        StaticBatchingUtility.Combine(gameObject);
+    }
+}
