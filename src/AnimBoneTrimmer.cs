@@ -24,7 +24,7 @@ public class AnimBoneTrimmer : MonoBehaviour {
     private Vector3 m_eulerRotDelta = Vector3.zero;
 
     [SerializeField]
-    private EAnim m_targetPose = EAnim.None;
+    private EAnim m_targetPose = EAnim.UNDEFINED;
 
     [SerializeField]
     private float m_fadeDuration = 0.3f;
@@ -46,7 +46,7 @@ public class AnimBoneTrimmer : MonoBehaviour {
             enabled = false;
         }
 
-        if (m_targetPose == EAnim.None) {
+        if (m_targetPose == EAnim.UNDEFINED) {
             Debug.LogError("AnimBoneTrimmer: target pose was not set!");
             enabled = false;
         }

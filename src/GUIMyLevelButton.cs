@@ -213,4 +213,18 @@ public class GUIMyLevelButton : GUIMyLevelButtonBase
 			}
 		}
 	}
+
+	/// <summary>
+	/// Medal icon rects in three rows (gold on top) centred on p_area: trick icons at its right edge, race icons at its left edge.
+	/// </summary>
+	public static void GetAchievementRects(Rect p_area, float p_scale, out Rect p_bronzeTrick, out Rect p_silverTrick, out Rect p_goldTrick, out Rect p_bronzeRace, out Rect p_silverRace, out Rect p_goldRace)
+	{
+		float size = MyConst.STAR_GOLD_SIZE_LEVEL_PREVIEW * p_scale;
+		p_goldTrick = new Rect(p_area.xMax - size - 8f * p_scale, p_area.center.y - 1.5f * size, size, size);
+		p_silverTrick = new Rect(p_goldTrick.x, p_goldTrick.y + size, size, size);
+		p_bronzeTrick = new Rect(p_goldTrick.x, p_silverTrick.y + size, size, size);
+		p_goldRace = new Rect(p_area.xMin + 8f * p_scale, p_goldTrick.y, size, size);
+		p_silverRace = new Rect(p_goldRace.x, p_silverTrick.y, size, size);
+		p_bronzeRace = new Rect(p_goldRace.x, p_bronzeTrick.y, size, size);
+	}
 }

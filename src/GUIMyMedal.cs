@@ -22,7 +22,7 @@ public class GUIMyMedal : GUIMyElementBase
 
 
 
-    public GUIMyMedal( Rect p_endRect, float p_rotation, LevelLoader.GUIType p_levelType, bool p_isMedal, float p_timeOffset, bool p_isTaDa )
+    public GUIMyMedal( Rect p_endRect, float p_rotation, LevelLoader.GUIType p_levelType, bool p_isMedal, float p_timeOffset, bool p_isTaDa = false )
     {
         m_isTaDa = p_isTaDa;
 

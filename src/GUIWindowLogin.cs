@@ -256,7 +256,7 @@ public class GUIWindowLogin : GUIMyWindowBase
         //-------- background box ------
         bogBox.rect = GetFixedBgBogRect(new Rect(nameRect.xMin - 30, nameRect.yMin, Mathf.Max(nameRect.xMax + 10, helpRect.xMax) - Mathf.Min(nameRect.xMin, passRect.xMin), passRect.yMax - nameRect.yMin));
 
-        Rect backRect = new Rect(bogBox.rect.center.x - MyConst.SIZE_BUTTON1_2 * 0.5f, bogBox.rect.yMax - MyConst.SIZE_BUTTON1_2 * 0.5f, MyConst.SIZE_BUTTON1_2, MyConst.SIZE_BUTTON1_2);
+        Rect backRect = new Rect(bogBox.rect.center.x - MyConst.BTN_SIZE_CIRCLE * 0.5f, bogBox.rect.yMax - MyConst.BTN_SIZE_CIRCLE * 0.5f, MyConst.BTN_SIZE_CIRCLE, MyConst.BTN_SIZE_CIRCLE);
 
         if (!WebDatabase.IsFacebookLogin && !WebDatabase.IsNamePassLogin)
         {
@@ -299,9 +299,15 @@ public class GUIWindowLogin : GUIMyWindowBase
         p_content.xMin -= 30;
         p_content.yMin = p_content.yMin - 39 - 5;
         p_content.xMax += 30;
-        p_content.yMax = p_content.yMax + MyConst.SIZE_BUTTON1_2 * 0.5f + 10 + 5;
+        p_content.yMax = p_content.yMax + MyConst.BTN_SIZE_CIRCLE * 0.5f + 10 + 5;
 
         return p_content;
+    }
+
+    private static void GetBackAndAcceptButtonRects(Rect p_box, out Rect p_back, out Rect p_accept)
+    {
+        p_back = new Rect(p_box.center.x - 52.5f - MyConst.BTN_SIZE_CIRCLE * 0.5f, p_box.yMax - MyConst.BTN_SIZE_CIRCLE * 0.5f, MyConst.BTN_SIZE_CIRCLE, MyConst.BTN_SIZE_CIRCLE);
+        p_accept = new Rect(p_back.x + 105f, p_back.y, p_back.width, p_back.height);
     }
 
     private static float GetSecureRandomValue()

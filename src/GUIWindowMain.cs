@@ -27,7 +27,7 @@ public class GUIWindowMain : GUIMyWindowBase
 
         {
             float playBtnSize = 166.25f;
-            Rect smallBtnRect = new Rect((MyConst.SCREEN_WIDTH - 190f - 10f) * 0.5f, MyConst.SCREEN_HEIGHT - MyConst.SIZE_BUTTON1_2 - 10, MyConst.SIZE_BUTTON1_2, MyConst.SIZE_BUTTON1_2);
+            Rect smallBtnRect = new Rect((MyConst.SCREEN_WIDTH - 190f - 10f) * 0.5f, MyConst.SCREEN_HEIGHT - MyConst.BTN_SIZE_CIRCLE - 10, MyConst.BTN_SIZE_CIRCLE, MyConst.BTN_SIZE_CIRCLE);
             Rect playRect = new Rect((MyConst.SCREEN_WIDTH - playBtnSize) * 0.5f, smallBtnRect.yMin - playBtnSize - 5, playBtnSize, playBtnSize);
             AddElement(new GUIMyButton(playRect, "Play", OnPlayButtonClick, true, "v3_btn_play"));
             AddElement(new GUIMyButton(smallBtnRect, "Settings", OnSettingsButtonClick, true, "v3_btn_settings"));
@@ -39,10 +39,10 @@ public class GUIWindowMain : GUIMyWindowBase
         Rect creditsRect = UtilityGUI.GetButtonRect(0, buttonSize, buttonPosY);
         AddElement(new GUIMyButton(creditsRect, "Credits", OnCreditsButtonClick));
 
-        float playPosX = MyConst.SCREEN_WIDTH - MyConst.SIZE_BUTTON0 - 10;
+        float playPosX = MyConst.SCREEN_WIDTH - MyConst.BTN_WIDTH - 10;
         AddElement(new GUIMyButton(UtilityGUI.GetButtonRect(0, playPosX, buttonPosY), "More Games", UtilityPlatform.MoreGamesBtn, true, "v3_btn_highlighted_small_text"));
 
-        Rect logoRect = new Rect(playPosX - MyConst.SIZE_BUTTON0, 1, 1, 1);
+        Rect logoRect = new Rect(playPosX - MyConst.BTN_WIDTH, 1, 1, 1);
         logoRect.width = MyConst.SCREEN_WIDTH - logoRect.xMax;
         logoRect.height = logoRect.width * 0.5f;
         logoRect.y = MyConst.SCREEN_HEIGHT - logoRect.height;

@@ -13,7 +13,7 @@ public abstract class GUIWindowNameListPopupBase : GUIWindowPopupCircleButtons
     protected Rect m_listBoxBGRect;
     protected abstract string ButtonStyle { get; }
 
-    public GUIWindowNameListPopupBase(GUIMyISoundHandler p_sound, GUIMyWindowBase p_parentWindow, string p_headLine, GUIWindowPopupCircleButtons.ButtonType[] p_btns)
+    public GUIWindowNameListPopupBase(GUIMyISoundHandler p_sound, GUIMyWindowBase p_parentWindow, string p_headLine, params GUIWindowPopupCircleButtons.ButtonType[] p_btns)
         : base(p_sound, MyConst.Rects.LIST_POPUP_RECT, p_headLine, null, p_btns, GUIMyBoxWithHeading.Size.BIG)
     {
         m_parentWindow = p_parentWindow;

@@ -19,15 +19,15 @@ public class GUIWindowPlay : GUIWindowWithLevelPreviewBase
         base.Rebuild();
 
         //-------- back button -------
-        Rect backRect = new Rect(MyConst.Rects.CHARACTER_IMAGE_RECT.xMin - MyConst.SIZE_BUTTON1_2 * 0.5f, MyConst.SCREEN_HEIGHT - MyConst.SIZE_BUTTON1_2 - 10, MyConst.SIZE_BUTTON1_2, MyConst.SIZE_BUTTON1_2);
+        Rect backRect = new Rect(MyConst.Rects.CHARACTER_IMAGE_RECT.xMin - MyConst.BTN_SIZE_CIRCLE * 0.5f, MyConst.SCREEN_HEIGHT - MyConst.BTN_SIZE_CIRCLE - 10, MyConst.BTN_SIZE_CIRCLE, MyConst.BTN_SIZE_CIRCLE);
         m_uiContainer.Add(new GUIMyButton(backRect, string.Empty, () => { GUIMainMenu.Instance.SetNextWindow(GUIWindowType.MAIN); }, true, "v3_btn_home"));
 
         //-------- community button ------
-        Rect communityRect = new Rect(MyConst.Rects.LEVEL_BOX_RECT.xMin + MyConst.SIZE_BUTTON1_2 + 20, MyConst.SCREEN_HEIGHT - MyConst.SIZE_BUTTON1_2 - 10, MyConst.SIZE_BUTTON1_2, MyConst.SIZE_BUTTON1_2);
+        Rect communityRect = new Rect(MyConst.Rects.LEVEL_BOX_RECT.xMin + MyConst.BTN_SIZE_CIRCLE + 20, MyConst.SCREEN_HEIGHT - MyConst.BTN_SIZE_CIRCLE - 10, MyConst.BTN_SIZE_CIRCLE, MyConst.BTN_SIZE_CIRCLE);
         m_uiContainer.Add(new GUIMyButton(communityRect, string.Empty, () => { GUIMainMenu.Instance.SetNextWindow(GUIWindowType.COMMUNITY_LEVELS); }, true, "v3_btn_community"));
 
         //-------- account button -------
-        Rect accountRect = new Rect((backRect.xMin + communityRect.xMin) * 0.5f, MyConst.SCREEN_HEIGHT - MyConst.SIZE_BUTTON1_2 - 10, MyConst.SIZE_BUTTON1_2, MyConst.SIZE_BUTTON1_2);
+        Rect accountRect = new Rect((backRect.xMin + communityRect.xMin) * 0.5f, MyConst.SCREEN_HEIGHT - MyConst.BTN_SIZE_CIRCLE - 10, MyConst.BTN_SIZE_CIRCLE, MyConst.BTN_SIZE_CIRCLE);
         if (string.IsNullOrEmpty(DB.GetString(DBVars.AccountName)))
         {
             AddElementWithIcon(m_uiContainer.GetElements(), new GUIMyButton(accountRect, string.Empty, () => { GUIMainMenu.Instance.SetNextWindow(GUIWindowType.LOGIN); }, true, "v3_btn_account"), MyConst.Textures.MF_ICON_STAR);

@@ -15,7 +15,9 @@ public class GUIWindowPopupCircleButtons : GUIMyWindowPopupBase
         PLUS,
         HOME,
         SETTINGS,
-        DELETE
+        DELETE,
+        Cyan,
+        White
     }
 
     protected Rect m_rect;
@@ -34,7 +36,7 @@ public class GUIWindowPopupCircleButtons : GUIMyWindowPopupBase
 
     protected bool m_isClosableWithEnterKey = true;
 
-    public GUIWindowPopupCircleButtons(GUIMyISoundHandler p_sound, Rect p_rect, string p_headLine, GUIMyElementBase p_content, ButtonType[] p_buttons)
+    public GUIWindowPopupCircleButtons(GUIMyISoundHandler p_sound, Rect p_rect, string p_headLine, GUIMyElementBase p_content, params ButtonType[] p_buttons)
         : this(p_sound, p_rect, p_headLine, p_content, p_buttons, GUIMyBoxWithHeading.Size.SMALL)
     {
     }
@@ -75,6 +77,10 @@ public class GUIWindowPopupCircleButtons : GUIMyWindowPopupBase
                 return "v3_btn_settings";
             case ButtonType.DELETE:
                 return "v3_btn_delete";
+            case ButtonType.Cyan:
+                return "v3_btn_cyan";
+            case ButtonType.White:
+                return "v3_btn_white";
         }
     }
 
@@ -121,7 +127,7 @@ public class GUIWindowPopupCircleButtons : GUIMyWindowPopupBase
             {
                 bool lIsEnter = false;
                 bool lIsESC = false;
-                if (s_keyPressedFrameNum != Time.frameCount)
+                if (GUIMyWindowPopupBtnActionBase.s_keyPressedFrameNum != Time.frameCount)
                     PlayerInputRewired.GetMenuButtons(out lIsEnter, out lIsESC);
 
                 if (lIsEnter && m_closeWithContinueButtonFunction != null)
@@ -147,7 +153,7 @@ public class GUIWindowPopupCircleButtons : GUIMyWindowPopupBase
     }
     private void CloseByKeyOrButton(Action p_btnFunction)
     {
-        s_keyPressedFrameNum = Time.frameCount;
+        GUIMyWindowPopupBtnActionBase.s_keyPressedFrameNum = Time.frameCount;
         if (p_btnFunction != null)
         {
             p_btnFunction();

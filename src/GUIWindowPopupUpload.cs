@@ -1,5 +1,4 @@
 using UnityEngine;
-using LE_SaveLoad;
 using System;
 
 public class GUIWindowPopupUpload : LE_GUIWindowPopupSimple

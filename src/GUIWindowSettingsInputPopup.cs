@@ -378,7 +378,7 @@ public partial class GUIWindowSettingsInputPopup : GUIWindowPopupCircleButtons
 
   private void OnReassignJoystick(int p_playerIndex, bool p_isAxis, ActionElementMap p_joystickMapElement, int p_joystickID, InputAction p_action, bool p_invertAxisPole)
   {
-    SetPopup(new GUIWindowSettingsInputPollInputPopup(m_sound, p_isAxis ? GUIWindowSettingsInputPollInputPopup.EInputType.AXIS : GUIWindowSettingsInputPollInputPopup.EInputType.BUTTON, (ControllerPollingInfo? p_joystickInfo) =>
+    SetPopup(new GUIWindowSettingsInputPollInputPopup(m_sound, p_isAxis ? GUIWindowSettingsInputPollInputPopup.EInputType.JOYSTICK_AXIS : GUIWindowSettingsInputPollInputPopup.EInputType.JOYSTICK_BUTTON, (ControllerPollingInfo? p_joystickInfo) =>
     {
       ControllerMap keyboardMap = ReInput.players.GetPlayer(p_playerIndex).controllers.maps.GetFirstMapInCategory(ControllerType.Joystick, p_joystickID, p_playerIndex);
 

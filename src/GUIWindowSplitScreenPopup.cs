@@ -9,6 +9,20 @@ public class GUIWindowSplitScreenPopup : GUIWindowPopupCircleButtons
   private const ButtonType COOP_BTN = ButtonType.White;
   private GUIMyContainer m_playerJoinUI = null;
 
+  /// <summary>
+  /// Lets up to four players join and plays p_levelName in the versus or coop mode of p_guiType (TRICK or RACE).
+  /// </summary>
+  public GUIWindowSplitScreenPopup(GUIBase p_parent, string p_levelName, LevelLoader.GUIType p_guiType, Action<LevelLoader.GUIType> p_onContinue)
+    : base(p_parent, MyConst.Rects.SPLIT_SCREEN_POPUP, "Split Screen", new GUIMyContainer(), VERSUS_BTN, COOP_BTN)
+  {
+    bool isTrick = p_guiType == LevelLoader.GUIType.TRICK;
+    m_playerJoinUI = (GUIMyContainer)m_content;
+    GUIMySettings.SplitScreenPlayerCount = 0;
+    RebuildPlayerJoinUI();
+    AddOnButtonFunction(VERSUS_BTN, () => PlaySplitScreenMode(p_parent, p_levelName, isTrick ? LevelLoader.GUIType.TRICK_VS : LevelLoader.GUIType.RACE_VS, p_onContinue));
+    AddOnButtonFunction(COOP_BTN, () => PlaySplitScreenMode(p_parent, p_levelName, isTrick ? LevelLoader.GUIType.TRICK_COOP : LevelLoader.GUIType.RACE_COOP, p_onContinue));
+  }
+
 
   #region GUIWindowPopup overrides
   

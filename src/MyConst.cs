@@ -523,6 +523,12 @@ public static class MyConst {
 		public const string LEVEL_EDITOR = "LevelEditor";
 	}	
 
+	public static class Quality {
+		public const int LEVEL_0 = 0;
+		public const int LEVEL_1 = 1;
+		public const int LEVEL_2 = 2;
+	}
+
 	public static class Styles {
 		public const string LOADING_BAR_BG = "v3_loading_bar_bg";
 		public const string LOADING_BAR_FILL = "v3_loading_bar_fill"; 

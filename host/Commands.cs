@@ -1,0 +1,79 @@
+// The typed commands of the start (see README): each one feeds the engine stand-in and steps frames.
+using System;
+using System.Globalization;
+using UnityEngine;
+
+public static class Commands
+{
+	/// <summary>
+	/// Runs one command line. Returns false when the program should end.
+	/// </summary>
+	public static bool Run(string p_line)
+	{
+		string[] parts = p_line.Split(' ', 2);
+		string arg = parts.Length > 1 ? parts[1].Trim() : string.Empty;
+		string[] args = arg.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+		switch (parts[0])
+		{
+			case "screen": PrintScreen(); return true;
+			case "click": return Click(arg);
+			case "clickat": HostInput.Click(F(args[0]), F(args[1])); return Frames(2);
+			case "type": HostInput.Type(arg); return Frames(1);
+			case "key": HostInput.KeyDown(Key(arg)); Frames(1); HostInput.KeyUp(Key(arg)); return Frames(1);
+			case "hold": HostInput.KeyDown(Key(arg)); return Frames(1);
+			case "release": HostInput.KeyUp(Key(arg)); return Frames(1);
+			case "mouse": HostInput.MouseMove(F(args[0]), F(args[1])); return Frames(1);
+			case "mousedown": HostInput.MouseButton(0, true); return Frames(1);
+			case "mouseup": HostInput.MouseButton(0, false); return Frames(1);
+			case "tap": HostInput.Tap(F(args[0]), F(args[1])); return Frames(1);
+			case "wait": return Frames(Mathf.Max(1, Mathf.RoundToInt(F(arg) * 60f)));
+			case "quit": return false;
+			default: Console.WriteLine("unknown command: " + parts[0]); return true;
+		}
+	}
+
+	private static bool Click(string p_text)
+	{
+		foreach (GuiControl control in HostInput.LastFrame)
+		{
+			string text = string.IsNullOrEmpty(control.Text) ? control.Style : control.Text;
+			if (control.Enabled && text != null && text.Contains(p_text))
+			{
+				HostInput.Click(control.ScreenRect.center.x, control.ScreenRect.center.y);
+				return Frames(2);
+			}
+		}
+		Console.WriteLine("no control with text: " + p_text);
+		return true;
+	}
+
+	private static void PrintScreen()
+	{
+		foreach (GuiControl control in HostInput.LastFrame)
+		{
+			Rect r = control.ScreenRect;
+			Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "{0} \"{1}\" [{2}] ({3:0},{4:0},{5:0},{6:0}){7}",
+				control.Kind, (control.Text ?? string.Empty).Replace("\n", "\\n"), control.Style,
+				r.x, r.y, r.width, r.height, control.Enabled ? string.Empty : " disabled"));
+		}
+	}
+
+	private static bool Frames(int p_count)
+	{
+		for (int i = 0; i < p_count && !EngineHost.QuitRequested; i++)
+		{
+			EngineHost.Step();
+		}
+		return !EngineHost.QuitRequested;
+	}
+
+	private static KeyCode Key(string p_name)
+	{
+		return (KeyCode)Enum.Parse(typeof(KeyCode), p_name, true);
+	}
+
+	private static float F(string p_value)
+	{
+		return float.Parse(p_value, CultureInfo.InvariantCulture);
+	}
+}

@@ -1,0 +1,41 @@
+// Builds each scene by name from the game's real classes (scenes are not stored as files).
+using UnityEngine;
+
+public static class Scenes
+{
+	private const string TERRAIN_TEXTURE_CONFIG = "{\"TERRAIN_TEXTURE_CONFIG\":\"LevelEditor/TerrainTextureConfig\"}";
+
+	/// <summary>
+	/// Creates the objects and components of the named scene.
+	/// </summary>
+	public static void Build(string p_name)
+	{
+		switch (p_name)
+		{
+			case "_Start":
+				MainCamera();
+				new GameObject("GUI").AddComponent<GUIStart>();
+				new GameObject("Debug").AddComponent<GUIDebug>();
+				break;
+			case "_LoadingScene":
+				MainCamera();
+				new GameObject("GUI").AddComponent<GUIStart>();
+				break;
+			case "Menu":
+				GUIMainMenu menu = MainCamera().AddComponent<GUIMainMenu>();
+				EngineHost.SetFields(menu, TERRAIN_TEXTURE_CONFIG);
+				break;
+			default:
+				Debug.LogError("Scenes: no scene called '" + p_name + "'");
+				break;
+		}
+	}
+
+	private static GameObject MainCamera()
+	{
+		GameObject camera = new GameObject("Main Camera");
+		camera.tag = "MainCamera";
+		camera.AddComponent<Camera>();
+		return camera;
+	}
+}
