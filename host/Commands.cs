@@ -1,6 +1,7 @@
 // The typed commands of the start (see README): each one feeds the engine stand-in and steps frames.
 using System;
 using System.Globalization;
+using Rewired;
 using UnityEngine;
 
 public static class Commands
@@ -26,6 +27,7 @@ public static class Commands
 			case "mousedown": HostInput.MouseButton(0, true); return Frames(1);
 			case "mouseup": HostInput.MouseButton(0, false); return Frames(1);
 			case "tap": HostInput.Tap(F(args[0]), F(args[1])); return Frames(1);
+			case "pad": return Pad(args);
 			case "wait": return Frames(Mathf.Max(1, Mathf.RoundToInt(F(arg) * 60f)));
 			case "quit": return false;
 			default: Console.WriteLine("unknown command: " + parts[0]); return true;
@@ -45,6 +47,20 @@ public static class Commands
 		}
 		Console.WriteLine("no control with text: " + p_text);
 		return true;
+	}
+
+	private static bool Pad(string[] p_args)
+	{
+		int id = p_args.Length > 1 && p_args[0] != "connect" ? int.Parse(p_args[1]) : -1;
+		switch (p_args[0])
+		{
+			case "connect": Console.WriteLine("pad id " + HostPads.Connect(string.Join(" ", p_args, 1, p_args.Length - 1))); break;
+			case "disconnect": HostPads.Disconnect(id); break;
+			case "button": HostPads.SetButton(id, int.Parse(p_args[2]), true); Frames(1); HostPads.SetButton(id, int.Parse(p_args[2]), false); break;
+			case "axis": HostPads.SetAxis(id, int.Parse(p_args[2]), F(p_args[3])); break;
+			default: Console.WriteLine("unknown pad command: " + p_args[0]); return true;
+		}
+		return Frames(1);
 	}
 
 	private static void PrintScreen()

@@ -15,7 +15,6 @@ public static class Scenes
 			case "_Start":
 				MainCamera();
 				new GameObject("GUI").AddComponent<GUIStart>();
-				new GameObject("Debug").AddComponent<GUIDebug>();
 				break;
 			case "_LoadingScene":
 				MainCamera();
@@ -24,6 +23,7 @@ public static class Scenes
 			case "Menu":
 				GUIMainMenu menu = MainCamera().AddComponent<GUIMainMenu>();
 				EngineHost.SetFields(menu, TERRAIN_TEXTURE_CONFIG);
+				new GameObject("Debug").AddComponent<GUIDebug>();
 				break;
 			default:
 				Debug.LogError("Scenes: no scene called '" + p_name + "'");

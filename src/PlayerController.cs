@@ -35,6 +35,7 @@ public class PlayerController : MonoBehaviour
 	private PlayerState m_state = PlayerState.Ground;
 	private Rigidbody m_body;
 	private Transform m_model;
+	private Quaternion m_modelRotation;
 	private float m_airTime = 0f;
 	private bool m_isGrabbed = false;
 	private bool m_isJumpHeld = false;
@@ -68,8 +69,12 @@ public class PlayerController : MonoBehaviour
 	private void Awake()
 	{
 		m_body = GetComponent<Rigidbody>();
-		PlayerModelData model = GetComponentInChildren<PlayerModelData>();
-		m_model = model != null ? model.transform : null;
+		// the model is the child of the root that holds the PlayerModelData
+		PlayerModelData data = GetComponentInChildren<PlayerModelData>();
+		m_model = data != null ? data.transform : null;
+		while (m_model != null && m_model.parent != transform)
+			m_model = m_model.parent;
+		m_modelRotation = m_model != null ? m_model.localRotation : Quaternion.identity;
 		// the ground ray casts must not hit the rider itself
 		foreach (Transform t in GetComponentsInChildren<Transform>())
 			t.gameObject.layer = MyConst.Layers.IGNORE_RAYCAST;
@@ -155,7 +160,7 @@ public class PlayerController : MonoBehaviour
 		m_isJumpHeld = input.IsJump;
 		m_body.velocity = velocity;
 		if (m_model != null)
-			m_model.localRotation = Quaternion.Euler(m_state == PlayerState.Air && input.IsGrab ? GRAB_TILT : 0f, 0f, 0f);
+			m_model.localRotation = m_modelRotation * Quaternion.Euler(m_state == PlayerState.Air && input.IsGrab ? GRAB_TILT : 0f, 0f, 0f);
 		if (m_playerIndex == EPlayers.SINGLE)
 			PlayerReplay.Record(transform, m_model, ModelID);
 	}
@@ -196,13 +201,14 @@ public class PlayerController : MonoBehaviour
 			while (!isUnlocked[order[index]]);
 			DB.SetInt(DBVars.CharacterID(m_playerIndex), order[index]);
 
-			GameObject model = UtilityPlayer.InstantiatePlayerModel(DatabaseHelper.GetModelResourcePath(order[index]), GUIMySettings.Quality, true);
-			model.transform.parent = transform;
-			model.transform.localPosition = m_model != null ? m_model.localPosition : Vector3.zero;
-			model.transform.localRotation = Quaternion.identity;
+			Transform model = UtilityPlayer.InstantiatePlayerModel(DatabaseHelper.GetModelResourcePath(order[index]), GUIMySettings.Quality, true).transform;
+			m_modelRotation = model.rotation;
+			model.parent = transform;
+			model.localPosition = m_model != null ? m_model.localPosition : Vector3.zero;
+			model.localRotation = m_modelRotation;
 			if (m_model != null)
 				Destroy(m_model.gameObject);
-			m_model = model.transform;
+			m_model = model;
 		}
 		m_isSelectHeld = step != 0;
 	}

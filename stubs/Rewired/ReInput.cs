@@ -54,14 +54,17 @@ namespace Rewired
 
         internal static InputManagerData Data { get { Init(); return s_data; } }
 
+        // Not ready (all null) while the configuration cannot be loaded.
         static void Init()
         {
-            if (s_players != null) return;
-            s_data = (InputManagerData)Resources.Load("Rewired/InputManager");
+            if ((object)s_data != null) return;
+            InputManagerData data = (InputManagerData)Resources.Load("Rewired/InputManager");
+            if (data == null) return;
             s_mapping = new MappingHelper();
             s_controllers = new ControllerHelper();
             s_players = new PlayerHelper();
-            foreach (InputManagerData.PlayerData p in s_data.players) s_players.list.Add(new Player(p));
+            s_data = data;
+            foreach (InputManagerData.PlayerData p in data.players) s_players.list.Add(new Player(p));
         }
 
         internal static void AddJoystick(Joystick j)

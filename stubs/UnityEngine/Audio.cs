@@ -6,7 +6,7 @@ namespace UnityEngine
     {
         internal AudioClip() { }
 
-        public float length { get; internal set; } = 1f;
+        public float length => 1f;
     }
 
     /// <summary>Plays on the unscaled clock, at pitch speed; a clip that is not looping stops at its end.</summary>

@@ -12,7 +12,6 @@ namespace UnityEngine
         public string text { get; set; }
         public string tooltip { get; set; }
 
-        public GUIContent() : this(string.Empty, string.Empty) { }
         public GUIContent(string text) : this(text, string.Empty) { }
         public GUIContent(string text, string tooltip) { this.text = text; this.tooltip = tooltip; }
     }
@@ -43,9 +42,7 @@ namespace UnityEngine
             matrix = Matrix4x4.identity;
         }
 
-        public static void Label(Rect position, string text) => Label(position, text, skin.label);
         public static void Label(Rect position, GUIContent content) => Label(position, content.text, skin.label);
-        public static void Label(Rect position, GUIContent content, GUIStyle style) => Label(position, content.text, style);
         public static void Label(Rect position, string text, GUIStyle style) => GuiRuntime.Add("Label", text, style, position, false, out _);
 
         public static void Box(Rect position, string text) => Box(position, text, skin.box);
@@ -61,8 +58,6 @@ namespace UnityEngine
             }
         }
 
-        public static bool Button(Rect position, string text) => Button(position, text, skin.button);
-
         public static bool Button(Rect position, string text, GUIStyle style)
         {
             bool clicked = GuiRuntime.Add("Button", text, style, position, true, out _);
@@ -72,7 +67,7 @@ namespace UnityEngine
 
         public static bool Toggle(Rect position, bool value, string text)
         {
-            if (GuiRuntime.Add("Toggle", text, skin.toggle, position, true, out _))
+            if (GuiRuntime.Add(value ? "Toggle on" : "Toggle", text, skin.toggle, position, true, out _))
             {
                 changed = true;
                 return !value;

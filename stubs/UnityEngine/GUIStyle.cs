@@ -139,7 +139,6 @@ namespace UnityEngine
         }
 
         public GUIStyle box => GetStyle("box");
-        public GUIStyle button => GetStyle("button");
         public GUIStyle label => GetStyle("label");
         public GUIStyle textField => GetStyle("textfield");
         public GUIStyle toggle => GetStyle("toggle");

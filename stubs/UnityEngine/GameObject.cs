@@ -65,15 +65,12 @@ namespace UnityEngine
             foreach (Component c in m_components.ToArray())
             {
                 if (!(c is MonoBehaviour mb) || mb.m_destroyed) continue;
-                if (active)
-                {
-                    if (!EngineHost.s_building) mb.Activate();
-                }
-                else if (mb.m_awoken)
+                if (!active)
                 {
                     CoroutineRunner.StopAll(mb);
-                    if (mb.enabled) mb.Call("OnDisable");
+                    mb.UpdateLive();
                 }
+                else if (!EngineHost.s_building) mb.Activate();
             }
             foreach (Transform child in m_transform.m_children.ToArray())
                 if (child.gameObject.m_activeSelf) child.gameObject.OnHierarchyActiveChanged(active);

@@ -17,7 +17,7 @@ namespace UnityEngine
             {
                 if (m_enabled == value) return;
                 m_enabled = value;
-                if (this is MonoBehaviour mb && mb.m_awoken && gameObject.activeInHierarchy) mb.Call(value ? "OnEnable" : "OnDisable");
+                (this as MonoBehaviour)?.UpdateLive();
             }
         }
 
@@ -30,7 +30,7 @@ namespace UnityEngine
         internal static readonly List<MonoBehaviour> s_all = new List<MonoBehaviour>();
         static readonly Dictionary<(Type, string, int), MethodInfo> s_methods = new Dictionary<(Type, string, int), MethodInfo>();
 
-        internal bool m_awoken, m_started;
+        internal bool m_awoken, m_started, m_live, m_dying;
 
         public bool useGUILayout = true;
 
@@ -86,7 +86,16 @@ namespace UnityEngine
                 m_awoken = true;
                 Call("Awake");
             }
-            if (m_enabled && !m_destroyed && gameObject.activeInHierarchy) Call("OnEnable");
+            UpdateLive();
+        }
+
+        /// <summary>OnEnable/OnDisable when being awake, enabled, not destroyed and active changes as a whole.</summary>
+        internal void UpdateLive()
+        {
+            bool live = m_awoken && m_enabled && !m_destroyed && !m_dying && gameObject.activeInHierarchy;
+            if (live == m_live) return;
+            m_live = live;
+            Call(live ? "OnEnable" : "OnDisable");
         }
 
         /// <summary>Start, once, before the first Update; an IEnumerator Start runs as a coroutine.</summary>
@@ -98,7 +107,8 @@ namespace UnityEngine
 
         internal void OnDestroying()
         {
-            if (m_awoken && m_enabled && gameObject.activeInHierarchy) Call("OnDisable");
+            m_dying = true;
+            UpdateLive();
             if (m_awoken) Call("OnDestroy");
             CoroutineRunner.StopAll(this);
             s_all.Remove(this);
