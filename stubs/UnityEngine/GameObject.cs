@@ -18,14 +18,7 @@ namespace UnityEngine
         public string tag = "Untagged";
         public int layer;
 
-        public GameObject() : this("New Game Object") { }
-
         public GameObject(string name) : this(name, false) { }
-
-        public GameObject(string name, params Type[] components) : this(name, false)
-        {
-            foreach (Type t in components) AddComponent(t);
-        }
 
         /// <summary>A template is a prefab asset: not in the scene, never active, runs no callbacks.</summary>
         internal GameObject(string name, bool template)
@@ -38,7 +31,6 @@ namespace UnityEngine
         }
 
         public Transform transform => m_transform;
-        public GameObject gameObject => this;
         public bool activeSelf => m_activeSelf;
         public bool activeInHierarchy => !m_isTemplate && m_activeSelf && (m_transform.parent == null || m_transform.parent.gameObject.activeInHierarchy);
 
@@ -48,8 +40,6 @@ namespace UnityEngine
         public Rigidbody rigidbody => GetComponent<Rigidbody>();
         public Renderer renderer => GetComponent<Renderer>();
         public ParticleEmitter particleEmitter => GetComponent<ParticleEmitter>();
-
-        public bool CompareTag(string t) => tag == t;
 
         public void SetActive(bool value)
         {
@@ -99,8 +89,6 @@ namespace UnityEngine
 
         public T GetComponent<T>() => (T)(object)m_components.Find(c => c is T);
 
-        public T[] GetComponents<T>() => m_components.FindAll(c => c is T).ConvertAll(c => (T)(object)c).ToArray();
-
         public T GetComponentInChildren<T>()
         {
             T[] all = GetComponentsInChildren<T>();
@@ -142,16 +130,12 @@ namespace UnityEngine
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
         }
 
-        public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
-
         public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
         {
             bool any = false;
             for (Transform t = m_transform; t != null; t = t.parent) any |= MonoBehaviour.Send(t.gameObject, methodName, value);
             if (!any && options == SendMessageOptions.RequireReceiver) Debug.LogError("SendMessage " + methodName + " has no receiver!");
         }
-
-        public void SendMessageUpwards(string methodName, SendMessageOptions options) => SendMessageUpwards(methodName, null, options);
 
         /// <summary>Active scene objects, skipping those passed to Destroy.</summary>
         static IEnumerable<GameObject> Live()

@@ -20,8 +20,6 @@ namespace UnityEngine
                 (this as MonoBehaviour)?.UpdateLive();
             }
         }
-
-        public bool isActiveAndEnabled => m_enabled && gameObject.activeInHierarchy;
     }
 
     public class MonoBehaviour : Behaviour

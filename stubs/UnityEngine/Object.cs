@@ -9,17 +9,13 @@ namespace UnityEngine
 {
     public class Object
     {
-        static int s_nextId;
         static readonly List<(Object obj, float time)> s_pendingDestroys = new List<(Object, float)>();
 
-        int m_id = ++s_nextId;
         string m_name = "";
         internal bool m_destroyed;
         internal bool m_destroyPending;
 
         public virtual string name { get { return m_name; } set { m_name = value; } }
-
-        public int GetInstanceID() => m_id;
 
         public override string ToString() => IsNull(this) ? "null" : name + " (" + GetType().FullName + ")";
 
@@ -115,7 +111,6 @@ namespace UnityEngine
             else
             {
                 copy = (Object)original.MemberwiseClone();
-                copy.m_id = ++s_nextId;
                 copy.m_destroyPending = false;
                 CopyFields(original, copy, typeof(Object), false, null);
             }

@@ -55,8 +55,6 @@ namespace UnityEngine
         public int childCount => m_children.Count;
         public Transform GetChild(int index) => m_children[index];
 
-        public void SetParent(Transform p) => SetParent(p, true);
-
         public void SetParent(Transform p, bool worldPositionStays)
         {
             if (p == m_parent) return;
@@ -74,11 +72,6 @@ namespace UnityEngine
 
         static float Div(float a, float b) => b == 0f ? a : a / b;
 
-        public void DetachChildren()
-        {
-            foreach (Transform child in m_children.ToArray()) child.SetParent(null, true);
-        }
-
         /// <summary>A descendant by name or by a path "a/b" below this transform.</summary>
         public Transform Find(string name)
         {
@@ -93,21 +86,10 @@ namespace UnityEngine
 
         public Transform FindChild(string name) => Find(name);
 
-        public bool IsChildOf(Transform p)
-        {
-            for (Transform t = this; t != null; t = t.m_parent)
-                if (t == p) return true;
-            return false;
-        }
-
         public IEnumerator GetEnumerator() => m_children.ToArray().GetEnumerator();
 
         public Vector3 TransformPoint(Vector3 p) => localToWorldMatrix.MultiplyPoint3x4(p);
         public Vector3 TransformDirection(Vector3 d) => rotation * d;
-        public Vector3 TransformVector(Vector3 v) => localToWorldMatrix.MultiplyVector(v);
-        public Vector3 InverseTransformPoint(Vector3 p) => worldToLocalMatrix.MultiplyPoint3x4(p);
-        public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
-        public Vector3 InverseTransformVector(Vector3 v) => worldToLocalMatrix.MultiplyVector(v);
 
         public void Rotate(Vector3 eulers, Space relativeTo = Space.Self)
         {
@@ -115,8 +97,6 @@ namespace UnityEngine
             if (relativeTo == Space.Self) localRotation = localRotation * q;
             else rotation = q * rotation;
         }
-
-        public void Rotate(float x, float y, float z, Space relativeTo = Space.Self) => Rotate(new Vector3(x, y, z), relativeTo);
 
         public void Rotate(Vector3 axis, float angle, Space relativeTo = Space.Self)
         {
@@ -131,13 +111,6 @@ namespace UnityEngine
             rotation = q * rotation;
         }
 
-        public void Translate(Vector3 translation, Space relativeTo = Space.Self) =>
-            position += relativeTo == Space.Self ? TransformDirection(translation) : translation;
-
-        public void Translate(float x, float y, float z, Space relativeTo = Space.Self) => Translate(new Vector3(x, y, z), relativeTo);
-
-        public void LookAt(Transform target) => LookAt(target.position, Vector3.up);
-        public void LookAt(Transform target, Vector3 worldUp) => LookAt(target.position, worldUp);
         public void LookAt(Vector3 worldPosition) => LookAt(worldPosition, Vector3.up);
 
         public void LookAt(Vector3 worldPosition, Vector3 worldUp)
