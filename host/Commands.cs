@@ -26,6 +26,7 @@ public static class Commands
 			case "mouse": HostInput.MouseMove(F(args[0]), F(args[1])); return Frames(1);
 			case "mousedown": HostInput.MouseButton(0, true); return Frames(1);
 			case "mouseup": HostInput.MouseButton(0, false); return Frames(1);
+			case "touch": return Touch(args[0], args[1]);
 			case "tap": HostInput.Tap(F(args[0]), F(args[1])); return Frames(1);
 			case "pad": return Pad(args);
 			case "wait": return Frames(Mathf.Max(1, Mathf.RoundToInt(F(arg) * 60f)));
@@ -47,6 +48,45 @@ public static class Commands
 		}
 		Console.WriteLine("no control with text: " + p_text);
 		return true;
+	}
+
+	/// <summary>
+	/// Delivers a contact between two objects: OnTriggerEnter when either collider is a trigger, else OnCollisionEnter.
+	/// </summary>
+	private static bool Touch(string p_path1, string p_path2)
+	{
+		GameObject a = GameObject.Find(p_path1);
+		GameObject b = GameObject.Find(p_path2);
+		if (a == null || b == null)
+		{
+			Console.WriteLine("no object: " + (a == null ? p_path1 : p_path2));
+			return true;
+		}
+		bool isTrigger = IsTrigger(a) || IsTrigger(b);
+		foreach (GameObject[] pair in new[] { new[] { a, b }, new[] { b, a } })
+		{
+			if (isTrigger)
+			{
+				pair[0].SendMessage("OnTriggerEnter", pair[1].GetComponent<Collider>(), SendMessageOptions.DontRequireReceiver);
+			}
+			else
+			{
+				pair[0].SendMessage("OnCollisionEnter", new Collision(pair[1], Velocity(pair[0]) - Velocity(pair[1])), SendMessageOptions.DontRequireReceiver);
+			}
+		}
+		return Frames(1);
+	}
+
+	private static Vector3 Velocity(GameObject p_object)
+	{
+		Rigidbody body = p_object.GetComponent<Rigidbody>();
+		return body != null ? body.velocity : Vector3.zero;
+	}
+
+	private static bool IsTrigger(GameObject p_object)
+	{
+		Collider collider = p_object.GetComponent<Collider>();
+		return collider != null && collider.isTrigger;
 	}
 
 	private static bool Pad(string[] p_args)

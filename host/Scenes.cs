@@ -25,13 +25,25 @@ public static class Scenes
 				EngineHost.SetFields(menu, TERRAIN_TEXTURE_CONFIG);
 				new GameObject("Debug").AddComponent<GUIDebug>();
 				break;
+			case "LevelEditor":
+				EditorScene.Build();
+				break;
+			case "Game":
+				GameScenes.Build(1);
+				break;
+			case "GameSplitScreen2Player":
+				GameScenes.Build(2);
+				break;
 			default:
 				Debug.LogError("Scenes: no scene called '" + p_name + "'");
 				break;
 		}
 	}
 
-	private static GameObject MainCamera()
+	/// <summary>
+	/// A camera named "Main Camera", tagged MainCamera.
+	/// </summary>
+	public static GameObject MainCamera()
 	{
 		GameObject camera = new GameObject("Main Camera");
 		camera.tag = "MainCamera";
