@@ -55,18 +55,18 @@ public static class DBVars {
 	public static readonly DBVar<bool> ForceAdsNextRun = DBVarCreator.GetOrCreateBool(DBVarType.LOCAL, "ddd01", false);
 
 	private static readonly Dictionary<string, string> s_initialLevelHashes = new Dictionary<string, string> {
-		{ "level_1HM", "40f0d5a84c9fb7fb97ea4eb58838652620745357" },
-		{ "level_1H", "c6339f7488d7201ab3377177ca4bd4cef32b22fb" },
-		{ "level_2HM", "4f403049f6ac01adcec6790a547b66104f1c1d25" },
-		{ "level_2H", "c6e1a210d52206f649461fa4db9af19662fb4ef5" },
-		{ "level_3HM", "c398b7a2b5617c69aa9858fc476432372ac8e161" },
-		{ "level_3H", "d819b0b45a9871fdcd8eae2b36d39bc56e12c04c" },
-		{ "level_4HM", "b1b5440bb7714cbfbb2c04be6f6deca4218140ab" },
-		{ "level_4H", "8f56fb066f7b4c8eb832d9d800c03cd4a61e4674" },
-		{ "MountainExtreme_1HM", "69e4470003c6c33c1535f355cac6a5d7efb12edc" },
-		{ "MountainExtreme_1H", "f4e31b8294c9decb3f60c4ce625952928ba882e6" },
-		{ "MountainExtreme_2HM", "d3fa378d5c194fcd28af9fe6ff6a5e115aea65ca" },
-		{ "MountainExtreme_2H", "1ff9bb60416855d229f69cb0f5f21e9bd21db274" }
+		{ "level_1HM", "b865aea5474d73ad16a246426b9b1a61253a8a70" },
+		{ "level_1H", "f652d6febd09b5c3d2ca64fdfc1a6007d70fe6da" },
+		{ "level_2HM", "3beb941467031d65527ff60da245d16853b8ff59" },
+		{ "level_2H", "311a1db16d58d021124504bb8c2dbdc0e5b99773" },
+		{ "level_3HM", "3beb941467031d65527ff60da245d16853b8ff59" },
+		{ "level_3H", "bbbf81f7dcfa017258776cd22096f95bf4cc6284" },
+		{ "level_4HM", "f00ef10ab9dd20087af40743ebbb3dcc1b21ef85" },
+		{ "level_4H", "41075b12945a6a042c339e2d21310d56628bc5f5" },
+		{ "MountainExtreme_1HM", "ac5cce0fa19e1c20f503debea05bbf9f37d396b6" },
+		{ "MountainExtreme_1H", "2dc8d890d40036c8dcb859a30c3b77f52e941351" },
+		{ "MountainExtreme_2HM", "ac5cce0fa19e1c20f503debea05bbf9f37d396b6" },
+		{ "MountainExtreme_2H", "03d57a4d70ad404ef2facedac050680bae75aacd" }
 	};
 
 	public static DBVar<int> LocalScore(string pHighscoresTableName, int pLocalScoreIndex) {

@@ -493,9 +493,12 @@ public abstract class GUILevelBase : GUIBase
 	{
 		if (!m_isLoginWindowOpen)
 		{
-			float overallPlaytime = DB.GetFloat(DBVars.OverallPlaytime);
-			overallPlaytime += Time.timeSinceLevelLoad;
-			DB.SetFloat(DBVars.OverallPlaytime, overallPlaytime);
+			if (!IsLevelFinished)
+			{
+				float overallPlaytime = DB.GetFloat(DBVars.OverallPlaytime);
+				overallPlaytime += Time.timeSinceLevelLoad;
+				DB.SetFloat(DBVars.OverallPlaytime, overallPlaytime);
+			}
 
 			if (s_levelAchievements != null)
 				s_levelAchievements.RestartLevel();

@@ -186,7 +186,11 @@ public class GUIMyCommunityTab : GUIMyElement
 		else //show failure message
 		{
 			if( !isMeta )
+			{
 				p_downloadLevel.Icon = null;
+				p_downloadLevel.isActive = true;  //the download can be tried again
+				p_downloadLevel.m_isDownloading = false;
+			}
 			
 			p_downloadLevel.m_previewImageReplacementString = "loading failed\n" + p_serverAnswer;
 		}

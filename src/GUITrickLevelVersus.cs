@@ -89,7 +89,7 @@ public class GUITrickLevelVersus : GUITrickLevelBaseSplitscreen
         m_isLevelFinished = true;
 
         // determine winner and best score stats per level
-        int bestScore = 0;
+        int bestScore = -1;
         int winner = 0;
         for (int i = 0; i < m_finishTimes.Length; i++)
         {

@@ -10,13 +10,13 @@ public class GUIWindowLevelEndPopupVersus : GUIWindowLevelEndPopupBaseSplitScree
 
         string scoreIconStyle = (p_levelAchievements == null || p_levelAchievements.Length == 0 || DatabaseHelper.IsTrickLevel(p_levelAchievements[0].GuiType)) ? "v3_btn_star" : "v3_btn_clock";
 
+        // the winner is the best finisher: highest score in trick, shortest time in race
         int winnerLevelIdx = 0;
-        int winnerXP = -1;
-        for (int i = 0; i < p_levelXPs.Length; ++i)
+        for (int i = 1; p_levelAchievements != null && i < p_levelAchievements.Length; ++i)
         {
-            if (winnerXP < p_levelXPs[i])
+            GUILevelAchievements player = p_levelAchievements[i], winner = p_levelAchievements[winnerLevelIdx];
+            if (player.Time != -1f && (winner.Time == -1f || (DatabaseHelper.IsTrickLevel(player.GuiType) ? player.Score > winner.Score : player.Time < winner.Time)))
             {
-                winnerXP = p_levelXPs[i];
                 winnerLevelIdx = i;
             }
         }

@@ -18,6 +18,12 @@ public class GUIWindowSplitScreenPopup : GUIWindowPopupCircleButtons
     bool isTrick = p_guiType == LevelLoader.GUIType.TRICK;
     m_playerJoinUI = (GUIMyContainer)m_content;
     GUIMySettings.SplitScreenPlayerCount = 0;
+    // pads that joined on an earlier visit are released, so that they can join again
+    foreach (Player p in ReInput.players.GetPlayers(false)) {
+      for (int i = p.controllers.joystickCount - 1; p.id != 0 && i >= 0; i--) {
+        p.controllers.RemoveController(p.controllers.Joysticks[i]);
+      }
+    }
     RebuildPlayerJoinUI();
     AddOnButtonFunction(VERSUS_BTN, () => PlaySplitScreenMode(p_parent, p_levelName, isTrick ? LevelLoader.GUIType.TRICK_VS : LevelLoader.GUIType.RACE_VS, p_onContinue));
     AddOnButtonFunction(COOP_BTN, () => PlaySplitScreenMode(p_parent, p_levelName, isTrick ? LevelLoader.GUIType.TRICK_COOP : LevelLoader.GUIType.RACE_COOP, p_onContinue));

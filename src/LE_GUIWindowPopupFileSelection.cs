@@ -53,7 +53,7 @@ public class LE_GUIWindowPopupFileSelection : LE_GUIWindowPopupSimple
 		{
 			GUIMyInputBox newFileNameInput = new GUIMyInputBox(textRect, "New Map Name", p_conf.MenuGroupNameStyle, 0.35f, delegate(GUIMyInputBox p_inputBox) {
 				string result = Regex.Replace(p_inputBox.mInputText, @"[^a-zA-Z0-9_]", string.Empty);
-				result.Substring(0, Mathf.Min(25, result.Length));
+				result = result.Substring(0, Mathf.Min(25, result.Length));
 				p_inputBox.mInputText = result;
 			});
 			newFileNameInput.mMaxLength = 35;

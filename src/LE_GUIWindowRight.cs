@@ -694,7 +694,7 @@ public class LE_GUIWindowRight : GUIMyWindowBase
 			{
 				newValue = Mathf.Max(0.002f, newValue);
 				m_GUI3dTerrain.Amount = m_isHeightRaise ? newValue : -newValue;
-			}, m_GUI3dTerrain.Amount);
+			}, Mathf.Abs(m_GUI3dTerrain.Amount));
 	}
 
 	private void AddBrushTargetValueSlider(GUIMyContainer p_container, Rect p_tabRect)
@@ -793,7 +793,7 @@ public class LE_GUIWindowRight : GUIMyWindowBase
 				m_GUI3dTerrain.DirectedSmoothAngle = newValue * 360.0f;
 				((LE_IInputHandler)m_GUI3dTerrain).SetCursorPosition(new Vector3(Screen.width / 2, Screen.height / 2, 0));
 			},
-		          m_GUI3dTerrain.DirectedSmoothAngle);
+		          m_GUI3dTerrain.DirectedSmoothAngle / 360f);
 	}
 
 	private void AddTextureSelection(GUIMyContainer p_container, Rect p_tabRect, int p_elementCount)

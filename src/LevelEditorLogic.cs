@@ -180,6 +180,7 @@ public class LevelEditorLogic : MonoBehaviour
                                                                                               {
                                                                                                   if (p_data.Data != null && p_data.Meta != null)
                                                                                                   {
+                                                                                                      m_lastSaveFrame = Time.frameCount;
                                                                                                       StartCoroutine(LateLoad(p_args, p_data, loadingPopup));
                                                                                                   }
                                                                                                   else
@@ -189,7 +190,6 @@ public class LevelEditorLogic : MonoBehaviour
                                                                                                                 "No saved level was found!\n" +
                                                                                                                 "In the webplayer the level must be in the clipboard!");
                                                                                                   }
-                                                                                                  m_lastSaveFrame = Time.frameCount;
                                                                                               }
                                                                                              );
                                                                   }

@@ -227,7 +227,7 @@ public static class UtilitySplitScreen
             levelAchievements[i].Time = p_finishTimes[i];
 
             levelAchievements[i].ScoreWithoutTimeBonus = p_scores[i];
-            levelAchievements[i].Score = GUITrickBase.GetScoreWithTimeBonus(p_finishTimes[i], p_levelTime, p_scores[i]);
+            levelAchievements[i].Score = p_finishTimes[i] != -1f ? GUITrickBase.GetScoreWithTimeBonus(p_finishTimes[i], p_levelTime, p_scores[i]) : 0;
 
             levelAchievements[i].EndLevel();
         }

@@ -57,7 +57,7 @@ namespace UnityEngine
 
         public void SetParent(Transform p, bool worldPositionStays)
         {
-            if (p == m_parent) return;
+            if (ReferenceEquals(p, m_parent)) return;
             Vector3 pos = position, scale = lossyScale;
             Quaternion rot = rotation;
             m_parent?.m_children.Remove(this);

@@ -1,6 +1,8 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Text;
+using System.Threading;
 using Xunit;
 
 /// <summary>
@@ -17,6 +19,15 @@ public static class Start
 
 	public static string Run(string p_dataDir, params string[] p_commands)
 	{
+		return Run(p_dataDir, p_commands, new (Action, string[])[0]);
+	}
+
+	/// <summary>
+	/// Runs p_commands, then each step: once the start has done the commands before it, calls its action (e.g. to stop
+	/// or start the server) and runs its commands.
+	/// </summary>
+	public static string Run(string p_dataDir, string[] p_commands, params (Action action, string[] commands)[] p_steps)
+	{
 		ProcessStartInfo info = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "host.dll") + "\" --data \"" + p_dataDir + "\"");
 		info.RedirectStandardInput = true;
 		info.RedirectStandardOutput = true;
@@ -24,16 +35,29 @@ public static class Start
 		info.WorkingDirectory = AppContext.BaseDirectory;
 		using (Process process = Process.Start(info))
 		{
-			process.StandardInput.Write(string.Join("\n", p_commands) + "\n");
-			process.StandardInput.Close();
+			StringBuilder output = new StringBuilder();
 			string error = null;
+			process.OutputDataReceived += (s, e) => { if (e.Data != null) { lock (output) { output.Append(e.Data).Append('\n'); } } };
 			process.ErrorDataReceived += (s, e) => { if (e.Data != null) { error += e.Data + "\n"; } };
+			process.BeginOutputReadLine();
 			process.BeginErrorReadLine();
-			string output = process.StandardOutput.ReadToEnd();
+			process.StandardInput.Write(string.Join("\n", p_commands) + "\n");
+			for (int i = 0; i < p_steps.Length; i++)
+			{
+				// the start echoes a command before it runs it: the marker's echo comes once the commands before it are done
+				string marker = "step" + i;
+				process.StandardInput.Write(marker + "\n");
+				process.StandardInput.Flush();
+				Assert.True(SpinWait.SpinUntil(() => { lock (output) { return output.ToString().Contains("> " + marker + "\n"); } }, 120000), "the start did not get to " + marker);
+				p_steps[i].action();
+				process.StandardInput.Write(string.Join("\n", p_steps[i].commands) + "\n");
+			}
+			process.StandardInput.Close();
 			Assert.True(process.WaitForExit(120000), "the start did not end");
+			process.WaitForExit();
 			Assert.True(error == null, "standard error: " + error);
-			Assert.DoesNotContain("Exception", output);
-			return output;
+			Assert.DoesNotContain("Exception", output.ToString());
+			return output.ToString();
 		}
 	}
 }

@@ -1,0 +1,120 @@
+using System.IO;
+using Xunit;
+
+/// <summary>
+/// Control mode, key and pad remapping, split-screen joining and the menu keys, driven through the start.
+/// </summary>
+public class InputTests
+{
+	private static readonly string[] s_inputSettings = { "wait 3", "click Settings", "wait 1", "click v3_btn_settings", "wait 1" };
+
+	private static string Slot(string p_text, int p_x, int p_y)
+	{
+		return "Button \"" + (p_text == "" ? "" : "<size=27>" + p_text + "</size>") + "\" [Button] (" + p_x + "," + p_y + ",";
+	}
+
+	[Fact]
+	public void ControlModeHasTheKeyboardSelectedAndNoTouchScreen()
+	{
+		string output = Start.Run(Start.NewDataDir(), "wait 3", "click Settings", "wait 1", "screen");
+		Assert.Equal(3, output.Split("\"<color=#d03c01ff>touchscreen not found</color>\"").Length - 1);
+		Assert.Contains("Button \"\" [v3_keyboard_ctrl_mode] (811,393,420,174) disabled", output);
+		Assert.Contains("Toggle on \"always accelerate\"", output);
+	}
+
+	[Fact]
+	public void KeysAreRemappedAndClearedAndKeptAfterARestart()
+	{
+		string data = Start.NewDataDir();
+		string output = Start.Run(data, [.. s_inputSettings, "screen", "click Space", "wait 0.3", "screen", "key J", "wait 0.3",
+			"click >W<", "wait 0.3", "key F12", "wait 0.3", "click >S<", "wait 0.3", "click v3_btn_delete", "wait 0.3"]);
+		string[] screens = output.Split("> screen\n");
+		foreach (string tab in new[] { "v3_btn_account", "\"1\"", "\"2\"", "\"3\"", "\"4\"" })
+		{
+			Assert.Contains(tab, screens[1]);
+		}
+		Assert.Contains("Label \"Press any key...\"", screens[2]);
+
+		// after a restart the slots are kept and the player jumps with J, no longer with Space
+		string[] again = Start.Run(data, [.. s_inputSettings, "screen", "click v3_btn_accept", "wait 0.5", "click v3_btn_home", "wait 1",
+			"click Play", "wait 6", "hold Space", "wait 0.1", "release Space", "wait 2", "screen", "hold J", "wait 0.1", "release J", "wait 2", "screen"]).Split("> screen\n");
+		Assert.Contains(Slot("J", 240, 534), again[1]);
+		Assert.Contains(Slot("", 435, 274), again[1]);
+		Assert.Contains(Slot("", 435, 339), again[1]);
+		Assert.Contains(Slot("D", 435, 404), again[1]);
+		Assert.DoesNotContain("Label \"Jump\"", again[2]);
+		Assert.Contains("Label \"Jump\" [v3_trick_name]", again[3]);
+	}
+
+	[Fact]
+	public void APadIsAssignedRemappedAndFollowsItsPlug()
+	{
+		string output = Start.Run(Start.NewDataDir(), [.. s_inputSettings, "pad connect Pad X", "click 2", "wait 0.3", "screen",
+			"pad button 0 3", "wait 0.3", "screen", "click Axis 1", "wait 0.3", "pad axis 0 2 -0.9", "wait 0.3", "pad axis 0 2 0",
+			"click Button 0", "wait 0.3", "pad button 0 5", "wait 0.3", "click Button 1", "wait 0.3", "click v3_btn_delete", "wait 0.3", "screen",
+			"pad disconnect 0", "wait 0.3", "screen", "pad connect Pad X", "wait 0.3", "screen"]);
+		string[] screens = output.Split("> screen\n");
+		Assert.Contains("Label \"not assigned\"", screens[1]);
+		Assert.Contains("Label \"Press any joystick button...", screens[1]);
+		Assert.Contains("Label \"Pad X\"", screens[2]);
+		Assert.Contains("Button \"<size=21>Right Control</size>\"", screens[2]);
+		Assert.Contains("Button \"<size=27>Button 1</size>\" [Button] (855,529,", screens[2]);
+		Assert.Contains("Button \"<size=21>Axis 2 (inverted)</size>\" [Button] (915,334,", screens[3]);
+		Assert.Contains(Slot("Button 5", 855, 464), screens[3]);
+		Assert.Contains(Slot("", 855, 529), screens[3]);
+		Assert.Contains("Label \"not assigned\"", screens[4]);
+		Assert.Contains("Label \"Pad X\"", screens[5]);
+		Assert.Contains(Slot("Button 5", 855, 464), screens[5]);
+	}
+
+	[Fact]
+	public void ARemappedPadGetsItsOwnMapBackAfterARestartAndOtherPadsTheDefault()
+	{
+		string data = Start.NewDataDir();
+		Start.Run(data, [.. s_inputSettings, "pad connect Pad X", "pad button 0 3", "wait 0.3", "click Button 0", "wait 0.3", "pad button 0 5", "wait 0.3"]);
+		string output = Start.Run(data, [.. s_inputSettings, "pad connect Pad X", "pad connect Pad Y", "pad button 0 3", "wait 0.3", "screen",
+			"click v3_btn_close", "wait 0.3", "pad button 1 3", "wait 0.3", "screen"]);
+		string[] screens = output.Split("> screen\n");
+		Assert.Contains(Slot("Button 5", 855, 464), screens[1]);
+		Assert.Contains("Label \"Pad Y\"", screens[2]);
+		Assert.Contains(Slot("Button 0", 855, 464), screens[2]);
+	}
+
+	[Fact]
+	public void SplitScreenPlayersJoinWithTheirJumpKeyOrAPadAndTwoStartTheChosenMode()
+	{
+		string data = Start.NewDataDir();
+		File.WriteAllText(Path.Combine(data, "PlayerPrefs.json"), "{\"level_1F\":[\"int\",\"1\"]}");
+		string output = Start.Run(data, "wait 3", "click Play", "wait 1", "click none", "wait 1", "click v3_btn_play_split_screen", "wait 1", "screen",
+			"key Space", "wait 0.3", "click v3_btn_white", "wait 0.3", "screen", "pad connect Pad X", "pad button 0 0", "wait 0.3", "screen",
+			"click v3_btn_white", "wait 5", "touch PlayerA Objects/Obstacles/DeadlySurface", "wait 1", "screen",
+			"click v3_btn_home", "wait 4", "click none", "wait 1", "click v3_btn_play_split_screen", "wait 1", "key Space", "pad button 0 0", "wait 0.3", "screen");
+		string[] screens = output.Split("> screen\n");
+		Assert.Contains("Box \"Split Screen\"", screens[1]);
+		Assert.Contains("Box \"P1: 'Space'/any joystick button to join\"", screens[1]);
+		Assert.Contains("Box \"<color=#cf3c00ff>P1: joined\\nKeyboard</color>\"", screens[2]);
+		Assert.Contains("Box \"At least two players must join to play in split screen mode!\" [v3_error_message_box]", screens[2]);
+		Assert.Contains("Box \"<color=#cf3c00ff>P2: joined\\nPad X</color>\"", screens[3]);
+		Assert.Contains("Box \"P3: 'Keypad 0'/any joystick button to join\"", screens[3]);
+		Assert.Contains("All players have to reach the finish!", screens[4]);
+		// on the next visit the pad joins again
+		Assert.Contains("Box \"<color=#cf3c00ff>P2: joined\\nPad X</color>\"", screens[5]);
+	}
+
+	[Fact]
+	public void ReturnOrThePadsContinueButtonContinuesAndROrItsRestartButtonRestarts()
+	{
+		string finish = "touch Player Objects/GameLogic/FinishLine";
+		string output = Start.Run(Start.NewDataDir(), "wait 3", "pad connect Pad X", "click Play", "wait 5", finish, "wait 3", "screen",
+			"pad button 0 7", "wait 1", "screen", "key R", "wait 1", "screen", "wait 5", finish, "wait 3", "key Return", "wait 1", "screen",
+			"pad button 0 6", "wait 1", "screen");
+		string[] screens = output.Split("> screen\n");
+		Assert.Contains("Box \"Completed\"", screens[1]);
+		Assert.Contains("Box \"Highscores\"", screens[2]);
+		Assert.DoesNotContain("Completed", screens[2]);
+		Assert.Contains("Label \"<size=77>2</size>\"", screens[3]);
+		Assert.Contains("Box \"Highscores\"", screens[4]);
+		Assert.Contains("Label \"<size=77>2</size>\"", screens[5]);
+		Assert.DoesNotContain("Highscores", screens[5]);
+	}
+}
