@@ -71,6 +71,16 @@ public class OnlineTests
 		return dir;
 	}
 
+	/// <summary>Puts the built-in level_2's files on the server as the community level p_name's.</summary>
+	private static void LevelFiles(string p_serverDir, string p_name)
+	{
+		Directory.CreateDirectory(Path.Combine(p_serverDir, "levels"));
+		foreach (string ext in new[] { ".lvl1", ".lvl2" })
+		{
+			File.Copy(Path.Combine(AppContext.BaseDirectory, "Assets", "StreamingAssets", "BuildInLevels", "level_2" + ext), Path.Combine(p_serverDir, "levels", p_name + ext));
+		}
+	}
+
 	private static string[] Screens(string p_output)
 	{
 		return p_output.Split("> screen\n");
@@ -164,13 +174,13 @@ public class OnlineTests
 			string[] add = { "click v3_btn_plus", "wait 1", "click textfield", "type ", "click v3_btn_accept", "wait 2", "screen" };
 			string[] commands = new[] { "wait 3", "click v3_btn_close", "wait 1", "click Global Ranking", "wait 2", "click v3_btn_community", "wait 1", "clickat 552 662", "wait 2" }
 				.Concat(new[] { "nobody", "rich", "alice", "alice" }.SelectMany(n => add.Select(c => c == "type " ? c + n : c)))
-				.Concat(new[] { "click v3_btn_close", "wait 2", "screen", "click v3_btn_accept", "wait 1", "clickat 552 662", "wait 2", "screen" }).ToArray();
+				.Concat(new[] { "click v3_btn_close", "wait 2", "click v3_btn_accept", "wait 1", "clickat 552 662", "wait 2", "screen" }).ToArray();
 			string[] screens = Screens(Start.Run(Player("rich", "secret12"), commands));
 			Assert.Contains("Box \"User 'nobody' not found!\"", screens[1]);
 			Assert.Contains("Box \"You are always your friend,\\nNEVER FORGET THIS!\"", screens[2]);
 			Assert.Contains("Box \"<size=21>alice</size>\"", screens[3]);
 			Assert.Contains("Box \"Friend is already in the list!\"", screens[4]);
-			Assert.DoesNotContain("alice", screens[6]);
+			Assert.DoesNotContain("alice", screens[5]);
 		});
 	}
 
@@ -182,14 +192,19 @@ public class OnlineTests
 			+ ",\"Bytes\":524288,\"Uploaded\":" + (1000 + i * 7 % 25) + "}"));
 		WithServer("\"Levels\":{" + levels + "}", p_serverDir =>
 		{
+			for (int i = 0; i < 25; i++)
+			{
+				LevelFiles(p_serverDir, "Level_" + i.ToString("00"));
+			}
 			string[] screens = Screens(Start.Run(Player(), "wait 3", "click Play", "wait 1", "click v3_btn_community", "wait 2",
 				"click new", "wait 2", "screen", "click plays", "wait 2", "screen", "click downloads", "wait 2", "screen",
 				"clickat 1242 601", "wait 1", "click more levels", "wait 2", "clickat 1242 601", "wait 1", "screen"));
-			Assert.Matches("Label \"Level_07\"[^$]*Label \"Level_14\"", screens[1]);
-			Assert.Matches("Label \"Level_00\"[^$]*Label \"Level_01\"", screens[2]);
-			Assert.Matches("Label \"Level_24\"[^$]*Label \"Level_23\"", screens[3]);
+			Assert.Matches("Label \"Level_07\"[\\s\\S]*Label \"Level_14\"", screens[1]);
+			Assert.Matches("Label \"Level_00\"[\\s\\S]*Label \"Level_01\"", screens[2]);
+			Assert.Matches("Label \"Level_24\"[\\s\\S]*Label \"Level_23\"", screens[3]);
 			Assert.Contains("Label \"<size=25>24</size><size=19>  (0.50Mb)</size>\"", screens[3]);
-			Assert.Matches("Label \"Level_01\"[^$]*Label \"Level_00\"", screens[4]);
+			Assert.Contains("Texture \"\" [] (58,247,100,100)", screens[3]);
+			Assert.Matches("Label \"Level_01\"[\\s\\S]*Label \"Level_00\"", screens[4]);
 			Assert.DoesNotContain("more levels", screens[4]);
 		});
 	}
@@ -207,6 +222,8 @@ public class OnlineTests
 				"click v3_btn_account", "wait 1", "screen", "click all", "wait 1", "screen" }).ToArray()));
 			// the friends tab comes first as the friend list is not empty
 			Assert.Contains("Box \"Top 10 (friends)\"", screens[1]);
+			Assert.Contains("Button \"7d\"", screens[1]);
+			Assert.Contains("Button \"30d\"", screens[1]);
 			Assert.Contains("Label \"<size=29>New friends record!</size>\"", screens[1]);
 			Assert.Contains("Label \"2nd\"", screens[1]);
 			Assert.Contains("Label \"bob\\n<color=#d03c01ff>rich</color>\\n\" [v3_score_left]", screens[1]);
@@ -237,8 +254,8 @@ public class OnlineTests
 				"clickat 87 349", "wait 1", "click v3_btn_accept", "wait 0.5", "screen",
 				PlayTests.FINISH, "wait 3", "clickat 332 652", "wait 2", "clickat 790 662", "wait 1", "click v3_btn_replay", "wait 1", "screen" }).ToArray()));
 			string bob = Regex.Match(screens[1], "Box \"<size=21>bob\\\\n(\\d+)</size>\"").Groups[1].Value;
-			Assert.Matches("Friends[^$]*bob[^$]*All Time[^$]*bob[^$]*Month", screens[1]);
-			Assert.Matches("Week[^$]*bob[^$]*24h[^$]*bob", screens[2]);
+			Assert.Matches("Friends[\\s\\S]*bob[\\s\\S]*All Time[\\s\\S]*bob[\\s\\S]*Month", screens[1]);
+			Assert.Matches("Week[\\s\\S]*bob[\\s\\S]*24h[\\s\\S]*bob", screens[2]);
 			Assert.Contains("Label \"bob\\n" + bob.Insert(bob.Length - 3, ".") + "\" [v3_ghost_text]", screens[3]);
 			Assert.Contains("[v3_btn_pause]", screens[4]);
 			Assert.Contains("Label \"bob\\n" + bob.Insert(bob.Length - 3, ".") + "\" [v3_label_middle_left]", screens[4]);
@@ -272,11 +289,7 @@ public class OnlineTests
 	{
 		// the community level Powder_Run is a copy of the built-in level_2
 		string dir = ServerDir("\"Levels\":{\"Powder_Run\":{\"Bytes\":50000}}");
-		Directory.CreateDirectory(Path.Combine(dir, "levels"));
-		foreach (string ext in new[] { ".lvl1", ".lvl2" })
-		{
-			File.Copy(Path.Combine(AppContext.BaseDirectory, "Assets", "StreamingAssets", "BuildInLevels", "level_2" + ext), Path.Combine(dir, "levels", "Powder_Run" + ext));
-		}
+		LevelFiles(dir, "Powder_Run");
 		IHost server = StartServer(dir);
 		try
 		{
