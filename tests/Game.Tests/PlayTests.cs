@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
+using System.Threading.Tasks;
 using Microsoft.Extensions.Hosting;
 using Xunit;
 
@@ -171,7 +172,7 @@ public class PlayTests
 public class PlayGhostTests
 {
 	[Fact]
-	public void TheBestRunRidesAlongAsGhostAndTheGhostListNamesYou()
+	public async Task TheBestRunRidesAlongAsGhostAndTheGhostListNamesYou()
 	{
 		string dir = Start.NewDataDir();
 		// someone else's run on the server, so that it lists ghosts for the level
@@ -182,7 +183,7 @@ public class PlayGhostTests
 			server.Start();
 			string[] screens = PlayTests.Run(Start.NewDataDir(), PlayTests.TRICK, PlayTests.JUMP, new[] { "wait 2", PlayTests.FINISH, "wait 3", "key Return", "wait 2",
 				"click v3_btn_restart", "wait 5", "screen", "click v3_btn_multiplayer", "wait 1", "screen" });
-			server.StopAsync().Wait();
+			await server.StopAsync();
 			Assert.Matches("Label \"you\\\\n[\\d.]+\" \\[v3_ghost_text\\]", screens[1]);
 			Assert.Matches("Box \"<size=21>you\\\\n\\d+</size>\"", screens[2]);
 			Assert.Contains("Box \"<size=21>bob\\n900</size>\"", screens[2]);
