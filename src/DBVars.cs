@@ -55,17 +55,17 @@ public static class DBVars {
 	public static readonly DBVar<bool> ForceAdsNextRun = DBVarCreator.GetOrCreateBool(DBVarType.LOCAL, "ddd01", false);
 
 	private static readonly Dictionary<string, string> s_initialLevelHashes = new Dictionary<string, string> {
-		{ "level_1HM", "b865aea5474d73ad16a246426b9b1a61253a8a70" },
+		{ "level_1HM", "834768e5a48d56179b9c5bca21b79ccb1df94d28" },
 		{ "level_1H", "f652d6febd09b5c3d2ca64fdfc1a6007d70fe6da" },
-		{ "level_2HM", "3beb941467031d65527ff60da245d16853b8ff59" },
+		{ "level_2HM", "bbeebb05288c62cec4dcf69bd4e676741622bad4" },
 		{ "level_2H", "311a1db16d58d021124504bb8c2dbdc0e5b99773" },
-		{ "level_3HM", "3beb941467031d65527ff60da245d16853b8ff59" },
+		{ "level_3HM", "584b029edefef2d6de3e15fa6def6e84ef4370ef" },
 		{ "level_3H", "bbbf81f7dcfa017258776cd22096f95bf4cc6284" },
-		{ "level_4HM", "f00ef10ab9dd20087af40743ebbb3dcc1b21ef85" },
+		{ "level_4HM", "2878bdbd083b583a842e6428b834047c6c294d4c" },
 		{ "level_4H", "41075b12945a6a042c339e2d21310d56628bc5f5" },
-		{ "MountainExtreme_1HM", "ac5cce0fa19e1c20f503debea05bbf9f37d396b6" },
+		{ "MountainExtreme_1HM", "e200afd912bcc071ab08a42f761c6a1a410576a0" },
 		{ "MountainExtreme_1H", "2dc8d890d40036c8dcb859a30c3b77f52e941351" },
-		{ "MountainExtreme_2HM", "ac5cce0fa19e1c20f503debea05bbf9f37d396b6" },
+		{ "MountainExtreme_2HM", "435df9c6f9c6a3c283e17acfede153c4fa3aadf0" },
 		{ "MountainExtreme_2H", "03d57a4d70ad404ef2facedac050680bae75aacd" }
 	};
 

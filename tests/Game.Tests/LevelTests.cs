@@ -38,7 +38,7 @@ public class LevelTests
 		string output = Start.Run(data, "wait 3", "click Play", "wait 5", "screen", "touch Player Objects/GameLogic/FinishLine", "wait 3", "screen");
 		Assert.DoesNotContain("ERROR", output.Substring(0, output.IndexOf("> click Play", StringComparison.Ordinal)));
 		string[] screens = Screens(output);
-		Assert.Matches("Box \"04:5\\d\" \\[v3_timer\\]", screens[1]);
+		Assert.Matches("Box \"01:5\\d\" \\[v3_timer\\]", screens[1]);
 		Assert.Contains("Box \"Completed\"", screens[2]);
 
 		string again = Start.Run(data, "wait 3", "click Play", "wait 1", "screen");
@@ -74,7 +74,7 @@ public class LevelTests
 		Assert.Equal(2, Regex.Matches(screens[1], "Button \"\" \\[v3_btn_play\\]").Count);
 		Assert.Equal(3, Regex.Matches(screens[1], "Texture \"ClockGold\" \\[\\] \\(142,\\d+,65,65\\)").Count);
 		Assert.Equal(3, Regex.Matches(screens[1], "Texture \"StarGrey\" \\[\\] \\(1074,\\d+,65,65\\)").Count);
-		foreach (string target in new[] { "02:30", "03:45", "07:30", "150000", "75000", "22500" })
+		foreach (string target in new[] { "00:56", "01:24", "02:48", "11605", "5802", "1740" })
 		{
 			Assert.Contains(">" + target + "</size>", screens[1]);
 		}

@@ -140,8 +140,9 @@ public class OnlineTests
 		WithServer(Accounts("carol:c:"), p_serverDir =>
 		{
 			string end = Start.Run(Player("carol", "c", false), PlayTests.TRICK.Concat(PlayTests.JUMP).Concat(new[] { "wait 2.5", PlayTests.FINISH, "wait 3", "screen" }).ToArray());
-			string xp = Regex.Match(end, "Box \"(\\d+)\" \\[v3_level_and_xp\\]").Groups[1].Value;
-			// the locked next character shows the XP sum
+			int xp = int.Parse(Regex.Match(end, "Box \"(\\d+)\" \\[v3_level_and_xp\\]").Groups[1].Value)
+				+ Regex.Matches(end, "Label \"\\+(\\d+)XP\" \\[v3_medal_xp\\]").Sum(m => int.Parse(m.Groups[1].Value));
+			// the locked next character shows the XP sum (the run's XP and its medals' XP)
 			string[] screens = Screens(Start.Run(Player(), "wait 3", "click Play", "wait 1", "click v3_btn_right", "wait 1", "screen", "click v3_btn_account", "wait 1",
 				"click I have a player name", "wait 1", "click textfield", "type carol", "clickat 640 460", "type c", "click v3_btn_accept", "wait 2",
 				"click v3_btn_home", "wait 1", "click v3_btn_right", "wait 1", "screen"));
