@@ -28,7 +28,7 @@ public class InputTests
 		string data = Start.NewDataDir();
 		string output = Start.Run(data, [.. s_inputSettings, "screen", "click Space", "wait 0.3", "screen", "key J", "wait 0.3",
 			"click >W<", "wait 0.3", "key F12", "wait 0.3", "click >S<", "wait 0.3", "click v3_btn_delete", "wait 0.3"]);
-		string[] screens = output.Split("> screen\n");
+		string[] screens = Start.Screens(output);
 		foreach (string tab in new[] { "v3_btn_account", "\"1\"", "\"2\"", "\"3\"", "\"4\"" })
 		{
 			Assert.Contains(tab, screens[1]);
@@ -36,8 +36,8 @@ public class InputTests
 		Assert.Contains("Label \"Press any key...\"", screens[2]);
 
 		// after a restart the slots are kept and the player jumps with J, no longer with Space
-		string[] again = Start.Run(data, [.. s_inputSettings, "screen", "click v3_btn_accept", "wait 0.5", "click v3_btn_home", "wait 1",
-			"click Play", "wait 6", "hold Space", "wait 0.1", "release Space", "wait 2", "screen", "hold J", "wait 0.1", "release J", "wait 2", "screen"]).Split("> screen\n");
+		string[] again = Start.Screens(Start.Run(data, [.. s_inputSettings, "screen", "click v3_btn_accept", "wait 0.5", "click v3_btn_home", "wait 1",
+			"click Play", "wait 6", "hold Space", "wait 0.1", "release Space", "wait 2", "screen", "hold J", "wait 0.1", "release J", "wait 2", "screen"]));
 		Assert.Contains(Slot("J", 240, 534), again[1]);
 		Assert.Contains(Slot("", 435, 274), again[1]);
 		Assert.Contains(Slot("", 435, 339), again[1]);
@@ -53,7 +53,7 @@ public class InputTests
 			"pad button 0 3", "wait 0.3", "screen", "click Axis 1", "wait 0.3", "pad axis 0 2 -0.9", "wait 0.3", "pad axis 0 2 0",
 			"click Button 0", "wait 0.3", "pad button 0 5", "wait 0.3", "click Button 1", "wait 0.3", "click v3_btn_delete", "wait 0.3", "screen",
 			"pad disconnect 0", "wait 0.3", "screen", "pad connect Pad X", "wait 0.3", "screen"]);
-		string[] screens = output.Split("> screen\n");
+		string[] screens = Start.Screens(output);
 		Assert.Contains("Label \"not assigned\"", screens[1]);
 		Assert.Contains("Label \"Press any joystick button...", screens[1]);
 		Assert.Contains("Label \"Pad X\"", screens[2]);
@@ -74,7 +74,7 @@ public class InputTests
 		Start.Run(data, [.. s_inputSettings, "pad connect Pad X", "pad button 0 3", "wait 0.3", "click Button 0", "wait 0.3", "pad button 0 5", "wait 0.3"]);
 		string output = Start.Run(data, [.. s_inputSettings, "pad connect Pad X", "pad connect Pad Y", "pad button 0 3", "wait 0.3", "screen",
 			"click v3_btn_close", "wait 0.3", "pad button 1 3", "wait 0.3", "screen"]);
-		string[] screens = output.Split("> screen\n");
+		string[] screens = Start.Screens(output);
 		Assert.Contains(Slot("Button 5", 855, 464), screens[1]);
 		Assert.Contains("Label \"Pad Y\"", screens[2]);
 		Assert.Contains(Slot("Button 0", 855, 464), screens[2]);
@@ -83,13 +83,12 @@ public class InputTests
 	[Fact]
 	public void SplitScreenPlayersJoinWithTheirJumpKeyOrAPadAndTwoStartTheChosenMode()
 	{
-		string data = Start.NewDataDir();
-		File.WriteAllText(Path.Combine(data, "PlayerPrefs.json"), "{\"level_1F\":[\"int\",\"1\"]}");
+		string data = Start.NewDataDir(Start.LEVEL_1_FINISHED);
 		string output = Start.Run(data, "wait 3", "click Play", "wait 1", "click none", "wait 1", "click v3_btn_play_split_screen", "wait 1", "screen",
 			"key Space", "wait 0.3", "click v3_btn_white", "wait 0.3", "screen", "pad connect Pad X", "pad button 0 0", "wait 0.3", "screen",
 			"click v3_btn_white", "wait 5", "touch PlayerA Objects/Obstacles/DeadlySurface", "wait 1", "screen",
 			"click v3_btn_home", "wait 4", "click none", "wait 1", "click v3_btn_play_split_screen", "wait 1", "key Space", "pad button 0 0", "wait 0.3", "screen");
-		string[] screens = output.Split("> screen\n");
+		string[] screens = Start.Screens(output);
 		Assert.Contains("Box \"Split Screen\"", screens[1]);
 		Assert.Contains("Box \"P1: 'Space'/any joystick button to join\"", screens[1]);
 		Assert.Contains("Box \"<color=#cf3c00ff>P1: joined\\nKeyboard</color>\"", screens[2]);
@@ -108,7 +107,7 @@ public class InputTests
 		string output = Start.Run(Start.NewDataDir(), "wait 3", "pad connect Pad X", "click Play", "wait 5", finish, "wait 3", "screen",
 			"pad button 0 7", "wait 1", "screen", "key R", "wait 1", "screen", "wait 5", finish, "wait 3", "key Return", "wait 1", "screen",
 			"pad button 0 6", "wait 1", "screen");
-		string[] screens = output.Split("> screen\n");
+		string[] screens = Start.Screens(output);
 		Assert.Contains("Box \"Completed\"", screens[1]);
 		Assert.Contains("Box \"Highscores\"", screens[2]);
 		Assert.DoesNotContain("Completed", screens[2]);

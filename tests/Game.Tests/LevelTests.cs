@@ -17,8 +17,7 @@ public class LevelTests
 	/// <summary>A player who finished level_1 with three race medals and who saved the playable level "mine" (a copy of level_3).</summary>
 	private static string Player()
 	{
-		string dir = Start.NewDataDir();
-		File.WriteAllText(Path.Combine(dir, "PlayerPrefs.json"), "{\"level_1F\":[\"int\",\"1\"],\"level_1RaceMM\":[\"int\",\"3\"]}");
+		string dir = Start.NewDataDir("{\"level_1F\":[\"int\",\"1\"],\"level_1RaceMM\":[\"int\",\"3\"]}");
 		foreach (string ext in new[] { ".lvl1", ".lvl2" })
 		{
 			File.Copy(Path.Combine(AppContext.BaseDirectory, "Assets", "StreamingAssets", "BuildInLevels", "level_3" + ext), Path.Combine(dir, "mine" + ext));
@@ -26,10 +25,6 @@ public class LevelTests
 		return dir;
 	}
 
-	private static string[] Screens(string p_output)
-	{
-		return p_output.Split("> screen\n");
-	}
 
 	[Fact]
 	public void FirstPlayStartsLevel1InTrickModeAndOnceFinishedPlayOpensThePlayWindow()
@@ -37,7 +32,7 @@ public class LevelTests
 		string data = Start.NewDataDir();
 		string output = Start.Run(data, "wait 3", "click Play", "wait 5", "screen", "touch Player Objects/GameLogic/FinishLine", "wait 3", "screen");
 		Assert.DoesNotContain("ERROR", output.Substring(0, output.IndexOf("> click Play", StringComparison.Ordinal)));
-		string[] screens = Screens(output);
+		string[] screens = Start.Screens(output);
 		Assert.Matches("Box \"01:5\\d\" \\[v3_timer\\]", screens[1]);
 		Assert.Contains("Box \"Completed\"", screens[2]);
 
@@ -51,7 +46,7 @@ public class LevelTests
 	{
 		string output = Start.Run(Player(), new[] { "wait 3", "click Play", "wait 2", "screen", LEFT, "wait 1", "screen", RIGHT, "wait 1", RIGHT, "wait 1", "click none", "wait 0.5", "screen" }
 			.Concat(Enumerable.Repeat(new[] { RIGHT, "wait 1" }, 4).SelectMany(c => c)).Concat(new[] { "screen", RIGHT, "wait 1", "screen" }).ToArray());
-		string[] screens = Screens(output);
+		string[] screens = Start.Screens(output);
 		Assert.Contains("Box \"Level\\nEditor\" [v3_btn_box] (516,344,175,134)", screens[1]);
 		Assert.Equal(3, Regex.Matches(screens[1], "Texture \"ClockGold\" \\[\\] \\(582,\\d+,49,49\\)").Count);
 		Assert.Contains("Box \"Level\\nEditor\" [v3_btn_box]", screens[2]);
@@ -67,7 +62,7 @@ public class LevelTests
 	public void LevelPreviewShowsRaceAndTrickWithMedalsAndTargets()
 	{
 		string output = Start.Run(Player(), "wait 3", "click Play", "wait 2", LEFT, "wait 1", "click none", "wait 1", "screen", "click v3_btn_close", "wait 1", RIGHT, "wait 1", "click none", "wait 1", "screen");
-		string[] screens = Screens(output);
+		string[] screens = Start.Screens(output);
 		Assert.Contains("Label \"<size=35>level 1</size>\"", screens[1]);
 		Assert.Contains("Box \"Race\" [v3_box_head_small]", screens[1]);
 		Assert.Contains("Box \"Trick\" [v3_box_head_small]", screens[1]);
@@ -86,18 +81,17 @@ public class LevelTests
 	public void CharacterArrowsShowTheXPNeededAndReachingItUnlocksOnce()
 	{
 		// 5900 XP collected so far (a plain value, as older saves kept it): the first character needs 5903
-		string data = Start.NewDataDir();
-		File.WriteAllText(Path.Combine(data, "PlayerPrefs.json"), "{\"level_1F\":[\"int\",\"1\"],\"g4\":[\"int\",\"5900\"]}");
+		string data = Start.NewDataDir("{\"level_1F\":[\"int\",\"1\"],\"g4\":[\"int\",\"5900\"]}");
 		string before = Start.Run(data, "wait 3", "click Play", "wait 2", "screen", "clickat 367 371", "wait 1", "screen", LEFT, "wait 1", "click none", "wait 1",
 			"click v3_btn_play", "wait 5", "touch Player Objects/GameLogic/FinishLine", "wait 6", "screen");
-		string[] screens = Screens(before);
+		string[] screens = Start.Screens(before);
 		Assert.Contains("Button \"\" [v3_btn_left] (96,324,95,95) disabled", screens[1]);
 		Assert.Contains("Label \"<size=19>5.900/<color=#d03c01ff>5.903 XP</color></size>\"", screens[2]);
 		Assert.Contains("Label \"+500XP\"", screens[3]);
 
 		string unlocked = Start.Run(data, "wait 3", "click Play", "wait 3", "screen", "click v3_btn_close", "wait 1", "clickat 367 371", "wait 1", "screen");
-		Assert.Contains("Box \"Character Unlocked!\"", Screens(unlocked)[1]);
-		Assert.DoesNotContain(" XP</color>", Screens(unlocked)[2]);
+		Assert.Contains("Box \"Character Unlocked!\"", Start.Screens(unlocked)[1]);
+		Assert.DoesNotContain(" XP</color>", Start.Screens(unlocked)[2]);
 		Assert.DoesNotContain("Character Unlocked!", Start.Run(data, "wait 3", "click Play", "wait 3", "screen"));
 	}
 }
@@ -111,9 +105,8 @@ public class LevelVersionTests
 	[Fact]
 	public async Task UnsupportedLevelVersionShowsVersionError()
 	{
-		string server = Start.NewDataDir(), data = Start.NewDataDir();
+		string server = Start.NewDataDir(), data = Start.NewDataDir(Start.LEVEL_1_FINISHED);
 		File.WriteAllText(Path.Combine(server, "server.json"), "{\"Levels\":{\"Future\":{\"Downloads\":1,\"Bytes\":1000}}}");
-		File.WriteAllText(Path.Combine(data, "PlayerPrefs.json"), "{\"level_1F\":[\"int\",\"1\"]}");
 		string level = Path.Combine(AppContext.BaseDirectory, "Assets", "StreamingAssets", "BuildInLevels", "level_3");
 		File.Copy(level + ".lvl1", Path.Combine(data, "Future.lvl1"));
 		MemoryStream meta = new MemoryStream();

@@ -47,7 +47,7 @@ public class MenuTests
 	{
 		string output = Start.Run(Start.NewDataDir(), "wait 3", "click How To", "wait 1", "screen",
 			"click v3_btn_right", "wait 1", "screen", "click v3_btn_left", "wait 1", "screen", "click v3_btn_home", "wait 1", "screen");
-		string[] screens = output.Split("> screen\n");
+		string[] screens = Start.Screens(output);
 		Assert.Contains("Texture \"Move", screens[1]);
 		Assert.Contains("[v3_btn_left] (10,510,95,95) disabled", screens[1]);
 		Assert.DoesNotContain("Texture \"Move", screens[2]);
@@ -61,7 +61,7 @@ public class MenuTests
 	{
 		string output = Start.Run(Start.NewDataDir(), "wait 3", "click Credits", "wait 1", "screen",
 			"click Webpage", "click v3_btn_home", "wait 1", "click More Games", "wait 0.5", "screen");
-		Assert.Contains("Box \"Credits\"", output.Split("> screen\n")[1]);
+		Assert.Contains("Box \"Credits\"", Start.Screens(output)[1]);
 		Assert.Matches("> click Webpage\nOpenURL: http://\\S+\n", output);
 		Assert.Matches("> click More Games\nOpenURL: http://\\S+\n", output);
 		Assert.Contains("Button \"Play\"", After(output, "screen"));
@@ -72,7 +72,7 @@ public class MenuTests
 	{
 		string output = Start.Run(Start.NewDataDir(), "wait 3", "key Escape", "wait 0.5", "screen",
 			"click v3_btn_close", "wait 0.5", "screen", "key Escape", "wait 0.5", "click v3_btn_accept", "wait 1", "screen");
-		string[] screens = output.Split("> screen\n");
+		string[] screens = Start.Screens(output);
 		Assert.Contains("Box \"Exit Game?\"", screens[1]);
 		Assert.DoesNotContain("Exit Game?", screens[2]);
 		Assert.Contains("Button \"Play\"", screens[2]);

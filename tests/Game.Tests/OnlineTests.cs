@@ -65,10 +65,8 @@ public class OnlineTests
 	/// <summary>A new data folder; with a name the player is logged in as name/secret; with p_isFinished level_1 is finished (Play opens the Play window).</summary>
 	private static string Player(string p_name = null, string p_secret = null, bool p_isFinished = true)
 	{
-		string dir = Start.NewDataDir();
-		File.WriteAllText(Path.Combine(dir, "PlayerPrefs.json"), "{\"level_1F\":[\"int\",\"" + (p_isFinished ? 1 : 0) + "\"]" +
+		return Start.NewDataDir("{\"level_1F\":[\"int\",\"" + (p_isFinished ? 1 : 0) + "\"]" +
 			(p_name == null ? "" : ",\"lg3\":[\"string\",\"" + p_name + "\"],\"lg4\":[\"string\",\"" + p_secret + "\"]") + "}");
-		return dir;
 	}
 
 	/// <summary>Puts the built-in level_2's files on the server as the community level p_name's.</summary>
@@ -81,10 +79,6 @@ public class OnlineTests
 		}
 	}
 
-	private static string[] Screens(string p_output)
-	{
-		return p_output.Split("> screen\n");
-	}
 
 	[Fact]
 	public void AccountIsCreatedRefusedLoggedIntoAndKept()
@@ -97,7 +91,7 @@ public class OnlineTests
 			Assert.Contains("Box \"Online\"", created);
 			Assert.Contains("Label \"Name: alice\"", created);
 
-			string[] other = Screens(Start.Run(Player(), ACCOUNT.Concat(new[] { "click v3_btn_accept", "wait 1", "screen", "click v3_btn_accept", "wait 1",
+			string[] other = Start.Screens(Start.Run(Player(), ACCOUNT.Concat(new[] { "click v3_btn_accept", "wait 1", "screen", "click v3_btn_accept", "wait 1",
 				"click textfield", "type alice", "click v3_btn_accept", "wait 2", "screen", "click v3_btn_accept", "wait 1",
 				"click I have a player name", "wait 1", "click textfield", "type alice", "clickat 640 460", "type wrong", "click v3_btn_accept", "wait 1", "screen",
 				"click v3_btn_accept", "wait 1", "click I have a player name", "wait 1", "click textfield", "type alice", "clickat 640 460", "type " + secret,
@@ -122,7 +116,7 @@ public class OnlineTests
 		StopServer(server);
 		try
 		{
-			string[] screens = Screens(Start.Run(player, ACCOUNT.Append("screen").ToArray(), (() => server = StartServer(serverDir),
+			string[] screens = Start.Screens(Start.Run(player, ACCOUNT.Append("screen").ToArray(), (() => server = StartServer(serverDir),
 				new[] { "click v3_btn_restart", "wait 2", "screen" })));
 			Assert.Contains("Box \"<color=#d03c01ff>Offline</color>\"", screens[1]);
 			Assert.Contains("Box \"Online\"", screens[2]);
@@ -143,7 +137,7 @@ public class OnlineTests
 			int xp = int.Parse(Regex.Match(end, "Box \"(\\d+)\" \\[v3_level_and_xp\\]").Groups[1].Value)
 				+ Regex.Matches(end, "Label \"\\+(\\d+)XP\" \\[v3_medal_xp\\]").Sum(m => int.Parse(m.Groups[1].Value));
 			// the locked next character shows the XP sum (the run's XP and its medals' XP)
-			string[] screens = Screens(Start.Run(Player(), "wait 3", "click Play", "wait 1", "click v3_btn_right", "wait 1", "screen", "click v3_btn_account", "wait 1",
+			string[] screens = Start.Screens(Start.Run(Player(), "wait 3", "click Play", "wait 1", "click v3_btn_right", "wait 1", "screen", "click v3_btn_account", "wait 1",
 				"click I have a player name", "wait 1", "click textfield", "type carol", "clickat 640 460", "type c", "click v3_btn_accept", "wait 2",
 				"click v3_btn_home", "wait 1", "click v3_btn_right", "wait 1", "screen"));
 			Assert.Contains("Label \"<size=19>0/<color=#d03c01ff>", screens[1]);
@@ -156,7 +150,7 @@ public class OnlineTests
 	{
 		WithServer(Accounts("rich:secret12:1|5|0|10|100|6000|||||"), p_serverDir =>
 		{
-			string[] screens = Screens(Start.Run(Player(), ACCOUNT.Concat(new[] { "click I have a player name", "wait 1", "click textfield", "type rich",
+			string[] screens = Start.Screens(Start.Run(Player(), ACCOUNT.Concat(new[] { "click I have a player name", "wait 1", "click textfield", "type rich",
 				"clickat 640 460", "type secret12", "click v3_btn_accept", "wait 2", "screen", "click v3_btn_close", "wait 1", "click v3_btn_home", "wait 1",
 				"click v3_btn_home", "wait 2", "screen", "click Global Ranking", "wait 2", "screen" }).ToArray()));
 			Assert.Contains("Box \"Character Unlocked!\"", screens[1]);
@@ -176,7 +170,7 @@ public class OnlineTests
 			string[] commands = new[] { "wait 3", "click v3_btn_close", "wait 1", "click Global Ranking", "wait 2", "click v3_btn_community", "wait 1", "clickat 552 662", "wait 2" }
 				.Concat(new[] { "nobody", "rich", "alice", "alice" }.SelectMany(n => add.Select(c => c == "type " ? c + n : c)))
 				.Concat(new[] { "click v3_btn_close", "wait 2", "click v3_btn_accept", "wait 1", "clickat 552 662", "wait 2", "screen" }).ToArray();
-			string[] screens = Screens(Start.Run(Player("rich", "secret12"), commands));
+			string[] screens = Start.Screens(Start.Run(Player("rich", "secret12"), commands));
 			Assert.Contains("Box \"User 'nobody' not found!\"", screens[1]);
 			Assert.Contains("Box \"You are always your friend,\\nNEVER FORGET THIS!\"", screens[2]);
 			Assert.Contains("Box \"<size=21>alice</size>\"", screens[3]);
@@ -197,7 +191,7 @@ public class OnlineTests
 			{
 				LevelFiles(p_serverDir, "Level_" + i.ToString("00"));
 			}
-			string[] screens = Screens(Start.Run(Player(), "wait 3", "click Play", "wait 1", "click v3_btn_community", "wait 2",
+			string[] screens = Start.Screens(Start.Run(Player(), "wait 3", "click Play", "wait 1", "click v3_btn_community", "wait 2",
 				"click new", "wait 2", "screen", "click plays", "wait 2", "screen", "click downloads", "wait 2", "screen",
 				"clickat 1242 601", "wait 1", "click more levels", "wait 2", "clickat 1242 601", "wait 1", "screen"));
 			Assert.Matches("Label \"Level_07\"[\\s\\S]*Label \"Level_14\"", screens[1]);
@@ -219,7 +213,7 @@ public class OnlineTests
 		{
 			string[] play = PlayTests.TRICK.Concat(PlayTests.JUMP).Concat(new[] { "hold V", "wait 0.2", "release V", "wait 2.5", PlayTests.FINISH, "wait 3",
 				"clickat 332 652", "wait 2", "screen" }).ToArray();
-			string[] screens = Screens(Start.Run(Player("rich", "secret12", false), play.Concat(new[] { "click 24h", "wait 1", "screen",
+			string[] screens = Start.Screens(Start.Run(Player("rich", "secret12", false), play.Concat(new[] { "click 24h", "wait 1", "screen",
 				"click v3_btn_account", "wait 1", "screen", "click all", "wait 1", "screen" }).ToArray()));
 			// the friends tab comes first as the friend list is not empty
 			Assert.Contains("Box \"Top 10 (friends)\"", screens[1]);
@@ -235,7 +229,7 @@ public class OnlineTests
 			Assert.Contains("Label \"Best local scores\"", screens[3]);
 			Assert.Contains("Box \"Top 10 (all time)\"", screens[4]);
 
-			string[] offline = Screens(Start.Run(Player(null, null, false), play));
+			string[] offline = Start.Screens(Start.Run(Player(null, null, false), play));
 			Assert.Contains("Label \"Set player name and be part of the community!\"", offline[1]);
 			Assert.Contains("Box \"Top 10 (24 hours)\"", offline[1]);
 			Assert.Contains("Label \"bob\\nrich\\n\" [v3_score_left]", offline[1]);
@@ -251,7 +245,7 @@ public class OnlineTests
 			Assert.Contains("Box \"No ghost have been uploaded\\nfor this level yet!\"", Start.Run(Player("rich", "secret12", false), ghosts));
 
 			Start.Run(Player("bob", "b", false), PlayTests.TRICK.Concat(PlayTests.JUMP).Concat(new[] { "wait 2.5", PlayTests.FINISH, "wait 3" }).ToArray());
-			string[] screens = Screens(Start.Run(Player("rich", "secret12", false), ghosts.Concat(new[] { "clickat 492 601", "wait 0.5", "screen",
+			string[] screens = Start.Screens(Start.Run(Player("rich", "secret12", false), ghosts.Concat(new[] { "clickat 492 601", "wait 0.5", "screen",
 				"clickat 87 349", "wait 1", "click v3_btn_accept", "wait 0.5", "screen",
 				PlayTests.FINISH, "wait 3", "clickat 332 652", "wait 2", "clickat 790 662", "wait 1", "click v3_btn_replay", "wait 1", "screen" }).ToArray()));
 			string bob = Regex.Match(screens[1], "Box \"<size=21>bob\\\\n(\\d+)</size>\"").Groups[1].Value;
@@ -270,7 +264,7 @@ public class OnlineTests
 		IHost server = StartServer(dir);
 		try
 		{
-			string[] screens = Screens(Start.Run(Player("rich", "secret12", false), PlayTests.TRICK.Concat(PlayTests.JUMP).Append("wait 2.5").ToArray(),
+			string[] screens = Start.Screens(Start.Run(Player("rich", "secret12", false), PlayTests.TRICK.Concat(PlayTests.JUMP).Append("wait 2.5").ToArray(),
 				(() => StopServer(server), new[] { PlayTests.FINISH, "wait 3", "screen", "click v3_btn_help_red", "wait 1", "screen", "click v3_btn_accept", "wait 1" }),
 				(() => server = StartServer(dir), new[] { "wait 20", "screen", "clickat 332 652", "wait 2", "click 24h", "wait 1", "screen" })));
 			Assert.Contains("Box \"Could not submit highscores!\\nPlease check your internet connection!\"", screens[1]);
@@ -294,7 +288,7 @@ public class OnlineTests
 		IHost server = StartServer(dir);
 		try
 		{
-			string[] screens = Screens(Start.Run(Player(), new[] { "wait 3", "click Play", "wait 1", "click v3_btn_community", "wait 2", "screen" },
+			string[] screens = Start.Screens(Start.Run(Player(), new[] { "wait 3", "click Play", "wait 1", "click v3_btn_community", "wait 2", "screen" },
 				(() => StopServer(server), new[] { "clickat 1167 297", "wait 1", "screen" }),
 				(() => server = StartServer(dir), new[] { "clickat 1167 297", "screen", "wait 1", "screen", "clickat 1167 297", "wait 1", "clickat 1146 527" }
 					.Concat(PlayTests.TRICK.Skip(2)).Concat(PlayTests.JUMP).Concat(new[] { "wait 2.5", PlayTests.FINISH, "wait 3", "clickat 332 652", "wait 2",
@@ -337,7 +331,7 @@ public class OnlineTests
 			editor.AddRange(PlayTests.JUMP.Concat(testPlay).Concat(new[] { "clickat 707 458", "wait 4.5" }).Concat(testPlay));
 			editor.AddRange(new[] { "screen", "click Upload", "wait 1", "click Upload", "screen", "wait 1", "screen",
 				"click OK", "click Level", "click Upload", "wait 1", "click Upload", "wait 1", "click Upload", "wait 1", "screen" });
-			string[] upload = Screens(Start.Run(Player(), editor.ToArray()));
+			string[] upload = Start.Screens(Start.Run(Player(), editor.ToArray()));
 			Assert.Contains("Label \"Upload & Share With Community\"", upload[1]);
 			Assert.Contains("Time Limit: <color=red>NOT SET!</color>", upload[1]);
 			Assert.Matches("Time Limit: <b>\\d+</b> seconds\\\\nGold Score: <b>\\d+</b> points", upload[2]);
@@ -346,7 +340,7 @@ public class OnlineTests
 			Assert.Contains("Label \"Level Upload Successful\"", upload[4]);
 			Assert.Contains("Label \"There is already a level called 'My_Run'!", upload[5]);
 
-			string[] play = Screens(Start.Run(Player("rich", "secret12"), new[] { "wait 3", "click Play", "wait 1", "click v3_btn_community", "wait 2", "screen",
+			string[] play = Start.Screens(Start.Run(Player("rich", "secret12"), new[] { "wait 3", "click Play", "wait 1", "click v3_btn_community", "wait 2", "screen",
 				"clickat 1167 297", "wait 1", "clickat 1167 297", "wait 1", "clickat 1146 527" }.Concat(PlayTests.TRICK.Skip(2)).Concat(PlayTests.JUMP)
 				.Concat(new[] { "wait 1", PlayTests.FINISH, "wait 3", "clickat 332 652", "wait 2", "screen" }).ToArray()));
 			Assert.Contains("Label \"My_Run\"", play[1]);

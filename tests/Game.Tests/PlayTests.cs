@@ -19,9 +19,7 @@ public class PlayTests
 	/// <summary>A data folder of a player who has finished level_1, so that Play opens the Play window.</summary>
 	private static string Player()
 	{
-		string dir = Start.NewDataDir();
-		File.WriteAllText(Path.Combine(dir, "PlayerPrefs.json"), "{\"level_1F\":[\"int\",\"1\"]}");
-		return dir;
+		return Start.NewDataDir(Start.LEVEL_1_FINISHED);
 	}
 
 	/// <summary>From the main menu to the preview of level_2 (the next level), or of level_1 left of it, then a race or trick button.</summary>
@@ -30,14 +28,10 @@ public class PlayTests
 		return new[] { "wait 3", "click Play", "wait 2", p_isLevel1 ? "click v3_btn_left" : "wait 0", "wait 1", "click none", "wait 1", p_button, "wait 1" };
 	}
 
-	private static string[] Screens(string p_output)
-	{
-		return p_output.Split("> screen\n");
-	}
 
 	internal static string[] Run(string p_dir, params string[][] p_parts)
 	{
-		return Screens(Start.Run(p_dir, p_parts.SelectMany(p => p).ToArray()));
+		return Start.Screens(Start.Run(p_dir, p_parts.SelectMany(p => p).ToArray()));
 	}
 
 	private static string Timer(string p_screen)
@@ -141,14 +135,13 @@ public class PlayTests
 	public void TrickVersusWinnerIsTheBestFinisherAndTheOneWhoDiedGetsNoMedals()
 	{
 		// a changed level file: no XP, so the XP cannot tell the winner
-		string dir = Start.NewDataDir();
-		File.WriteAllText(Path.Combine(dir, "PlayerPrefs.json"), "{\"level_1F\":[\"int\",\"1\"],\"level_2H\":[\"string\",\"changed\"]}");
+		string dir = Start.NewDataDir("{\"level_1F\":[\"int\",\"1\"],\"level_2H\":[\"string\",\"changed\"]}");
 		string output = Start.Run(dir, Preview("clickat 1032 642", false).Concat(new[] { "key Space", "key RightShift", "wait 0.5",
 			"click v3_btn_cyan", "wait 7", "hold Space", "wait 0.1", "release Space", "hold V", "wait 0.5", "release V", "wait 2",
 			"hold Space", "wait 0.1", "release Space", "hold V", "wait 0.5", "release V", "wait 2",
 			"touch PlayerA Objects/Obstacles/DeadlySurface", "wait 1", "touch PlayerB Objects/GameLogic/FinishLine", "wait 4", "screen" }).ToArray());
 		Assert.DoesNotContain("milli=-", output);
-		string screen = Screens(output)[1];
+		string screen = Start.Screens(output)[1];
 		Assert.Contains("Player 2 won!", screen);
 		Assert.DoesNotMatch("StarGold\" \\[\\] \\(\\d+,1[5-6]\\d,30,30\\)", screen);
 	}

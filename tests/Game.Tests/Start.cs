@@ -10,11 +10,25 @@ using Xunit;
 /// </summary>
 public static class Start
 {
-	public static string NewDataDir()
+	/// <summary>PlayerPrefs of a player who has finished level_1, so that Play opens the Play window.</summary>
+	public const string LEVEL_1_FINISHED = "{\"level_1F\":[\"int\",\"1\"]}";
+
+	/// <summary>A new data folder, with the given PlayerPrefs file content if any.</summary>
+	public static string NewDataDir(string p_playerPrefs = null)
 	{
 		string dir = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(dir);
+		if (p_playerPrefs != null)
+		{
+			File.WriteAllText(Path.Combine(dir, "PlayerPrefs.json"), p_playerPrefs);
+		}
 		return dir;
+	}
+
+	/// <summary>The output split at each "screen" command: [0] is what came before the first.</summary>
+	public static string[] Screens(string p_output)
+	{
+		return p_output.Split("> screen\n");
 	}
 
 	public static string Run(string p_dataDir, params string[] p_commands)
