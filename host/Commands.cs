@@ -92,6 +92,11 @@ public static class Commands
 	private static bool Pad(string[] p_args)
 	{
 		int id = p_args.Length > 1 && p_args[0] != "connect" ? int.Parse(p_args[1]) : -1;
+		if (id != -1 && ReInput.controllers.GetJoystick(id) == null)
+		{
+			Console.WriteLine("no pad: " + id);
+			return true;
+		}
 		switch (p_args[0])
 		{
 			case "connect": Console.WriteLine("pad id " + HostPads.Connect(string.Join(" ", p_args, 1, p_args.Length - 1))); break;

@@ -173,6 +173,8 @@ public class GUIMyCommunityTab : GUIMyElement
 			}
 			else  //do additional data download steps
 			{
+				if( p_downloadLevel.Icon == null )  //a failed try showed its message instead of the icon
+					p_downloadLevel.Icon = GUIMyLevelPreviewTextures.GetCached( p_levelName );
 				UtilityWorkerBehaviour worker = UtilityWorkerBehaviour.GetWorker();
 				WebDatabase.ReportLevelDownload( worker, p_levelName,
 						(string p_serverAnswerReportDownload)=>

@@ -298,6 +298,7 @@ public class OnlineTests
 			Assert.Contains("Box \"loading failed\\n\"", screens[2]);
 			Assert.Contains("Button \"<size=19>0%</size>\" [v3_btn_toggle_empty] (1120,250,95,95) disabled", screens[3]);
 			Assert.Contains("Button \"\" [v3_btn_play] (1120,250,95,95)", screens[4]);
+			Assert.Contains("Texture \"\" [] (58,247,100,100)", screens[4]);
 			// one download and one play, reported offline
 			Assert.Contains("Label \"<size=25>1</size><size=19>  (0.05Mb)</size>\"", screens[5]);
 			Assert.Contains("Label \"<size=25>1</size><size=19></size>\"", screens[5]);
