@@ -28,6 +28,9 @@ public static class Commands
 			case "mouseup": HostInput.MouseButton(0, false); return Frames(1);
 			case "touch": return Touch(args[0], args[1]);
 			case "tap": HostInput.Tap(F(args[0]), F(args[1])); return Frames(1);
+			case "finger": HostInput.Finger(int.Parse(args[0]), F(args[1]), F(args[2])); return Frames(1);
+			case "lift": if (!HostInput.FingerUp(int.Parse(arg))) { Console.WriteLine("no finger: " + arg); } return Frames(1);
+			case "tilt": HostInput.Tilt(F(args[0]), F(args[1]), F(args[2])); return Frames(1);
 			case "pad": return Pad(args);
 			case "wait": return Frames(Mathf.Max(1, Mathf.RoundToInt(F(arg) * 60f)));
 			case "quit": return false;

@@ -3,7 +3,8 @@ using UnityEngine;
 /// <summary>
 /// The rider on a player root (tagged "Player", with a Rigidbody and a character model below).
 /// It reads its player's PlayerInput device: on the ground axisX turns the board, axisY speeds up
-/// or brakes, the slope pulls it along its heading and jump takes off; in the air grab is a grab.
+/// or brakes ("always accelerate" speeds up unless it brakes), the slope pulls it along its
+/// heading and jump takes off; in the air grab is a grab.
 /// Landing scores the jump from its air time (triple with a grab) in trick levels, landing while
 /// still grabbing bails. Deadly surfaces and the K key kill the rider: it leaves a ragdoll tagged
 /// "DeadPlayer" and reports the death to the level GUI. The single player's run is recorded for
@@ -133,7 +134,9 @@ public class PlayerController : MonoBehaviour
 				forward = -forward;
 				speed = -speed;
 			}
-			speed += input.AxisY * (input.AxisY > 0f ? ACCELERATION : BRAKE) * dt;
+			// "always accelerate" speeds up unless the player brakes
+			float axisY = GUIMySettings.IsAlwaysAccelerate && input.AxisY >= 0f ? 1f : input.AxisY;
+			speed += axisY * (axisY > 0f ? ACCELERATION : BRAKE) * dt;
 			velocity = forward * Mathf.Clamp(speed * (1f - FRICTION * dt), 0f, MAX_SPEED);
 			transform.rotation = Quaternion.LookRotation(forward, normal);
 			m_state = PlayerState.Ground;

@@ -47,6 +47,7 @@ namespace UnityEngine
 
     public struct Touch
     {
+        public int fingerId { get; set; }
         public Vector2 position { get; set; }
         public TouchPhase phase { get; set; }
     }
@@ -60,7 +61,10 @@ namespace UnityEngine
 
         /// <summary>Mouse position in pixels, bottom-left origin as in Unity.</summary>
         public static Vector3 mousePosition => new Vector3(InputRuntime.Mouse.x, Screen.height - InputRuntime.Mouse.y, 0f);
-        public static bool multiTouchEnabled => false;
+        /// <summary>The stand-in screen is a touchscreen.</summary>
+        public static bool multiTouchEnabled => true;
+        /// <summary>The device's tilt in g, as the host sets it; (0, 0, -1) lying flat, face up.</summary>
+        public static Vector3 acceleration => InputRuntime.Acceleration;
         public static int touchCount => InputRuntime.Touches.Count;
         public static Touch[] touches => InputRuntime.Touches.ToArray();
         public static Touch GetTouch(int index) => InputRuntime.Touches[index];
@@ -72,7 +76,9 @@ namespace UnityEngine
         internal static readonly HashSet<KeyCode> Held = new HashSet<KeyCode>();
         internal static readonly HashSet<KeyCode> Down = new HashSet<KeyCode>();
         internal static readonly HashSet<KeyCode> Up = new HashSet<KeyCode>();
+        /// <summary>Fingers down (kept until lifted) and taps (fingerId -1, one frame).</summary>
         internal static readonly List<Touch> Touches = new List<Touch>();
+        internal static Vector3 Acceleration = new Vector3(0f, 0f, -1f);
         /// <summary>Mouse position in screen pixels, top-left origin.</summary>
         internal static Vector2 Mouse;
 
@@ -92,7 +98,9 @@ namespace UnityEngine
         {
             Down.Clear();
             Up.Clear();
-            Touches.Clear();
+            Touches.RemoveAll(t => t.phase == TouchPhase.Ended || t.fingerId < 0);
+            for (int i = 0; i < Touches.Count; i++)
+                Touches[i] = new Touch { fingerId = Touches[i].fingerId, position = Touches[i].position, phase = TouchPhase.Stationary };
         }
     }
 
@@ -135,7 +143,27 @@ namespace UnityEngine
 
         /// <summary>A touch that lasts one frame at a screen point (top-left origin).</summary>
         public static void Tap(float x, float y) =>
-            InputRuntime.Touches.Add(new Touch { position = new Vector2(x, Screen.height - y), phase = TouchPhase.Began });
+            InputRuntime.Touches.Add(new Touch { fingerId = -1, position = new Vector2(x, Screen.height - y), phase = TouchPhase.Began });
+
+        /// <summary>Puts finger id down at a screen point (top-left origin), or moves it there; it stays down until FingerUp.</summary>
+        public static void Finger(int id, float x, float y)
+        {
+            int i = InputRuntime.Touches.FindIndex(t => t.fingerId == id);
+            Touch touch = new Touch { fingerId = id, position = new Vector2(x, Screen.height - y), phase = i < 0 ? TouchPhase.Began : TouchPhase.Moved };
+            if (i < 0) InputRuntime.Touches.Add(touch);
+            else InputRuntime.Touches[i] = touch;
+        }
+
+        /// <summary>Lifts finger id: it ends in the next frame. False when it is not down.</summary>
+        public static bool FingerUp(int id)
+        {
+            int i = InputRuntime.Touches.FindIndex(t => t.fingerId == id);
+            if (i >= 0) InputRuntime.Touches[i] = new Touch { fingerId = id, position = InputRuntime.Touches[i].position, phase = TouchPhase.Ended };
+            return i >= 0;
+        }
+
+        /// <summary>Sets the device's tilt (Input.acceleration, in g).</summary>
+        public static void Tilt(float x, float y, float z) => InputRuntime.Acceleration = new Vector3(x, y, z);
 
         /// <summary>The controls drawn in the last finished OnGUI pass.</summary>
         public static IReadOnlyList<GuiControl> LastFrame => GuiRuntime.LastFrame;

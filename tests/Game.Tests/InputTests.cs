@@ -1,4 +1,7 @@
+using System;
 using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
 using Xunit;
 
 /// <summary>
@@ -14,12 +17,104 @@ public class InputTests
 	}
 
 	[Fact]
-	public void ControlModeHasTheKeyboardSelectedAndNoTouchScreen()
+	public void ControlModeHasTheKeyboardSelectedAndTheTouchModesToChoose()
 	{
 		string output = Start.Run(Start.NewDataDir(), "wait 3", "click Settings", "wait 1", "screen");
-		Assert.Equal(3, output.Split("\"<color=#d03c01ff>touchscreen not found</color>\"").Length - 1);
+		Assert.DoesNotContain("touchscreen not found", output);
+		Assert.Contains("Button \"\" [v3_button_ctrl_mode] (391,219,420,174)\n", output);
 		Assert.Contains("Button \"\" [v3_keyboard_ctrl_mode] (811,393,420,174) disabled", output);
 		Assert.Contains("Toggle on \"always accelerate\"", output);
+	}
+
+	/// <summary>
+	/// level_1 ridden from its start: a steer, a jump, a jump with a grab (a screen after each jump), the finish.
+	/// Each action is a command that presses and one that lets go, one frame each.
+	/// </summary>
+	private static string[] Ride(string p_steer, string p_steerEnd, string p_jump, string p_jumpEnd, string p_grab, string p_grabEnd)
+	{
+		return [.. PlayTests.TRICK.Skip(1), p_steer, "wait 1", p_steerEnd, p_jump, "wait 0.1", p_jumpEnd, "wait 2", "screen",
+			p_jump, "wait 0.1", p_jumpEnd, p_grab, "wait 0.3", p_grabEnd, "wait 2.5", "screen", PlayTests.FINISH, "wait 3"];
+	}
+
+	/// <summary>The stored replay of the run on level_1 (the rider's path).</summary>
+	private static string Replay(string p_dataDir)
+	{
+		return Regex.Match(File.ReadAllText(Path.Combine(p_dataDir, "PlayerPrefs.json")), "\"level_1TrickR\":\\[\"string\",\"([^\"]+)\"").Groups[1].Value;
+	}
+
+	/// <summary>The replay of the ride with the keyboard, jumping and grabbing at the same frames as the touch rides and not steering.</summary>
+	private static readonly Lazy<string> s_keyboardReplay = new Lazy<string>(() =>
+	{
+		string data = Start.NewDataDir();
+		Start.Run(data, ["wait 3", .. Ride("wait 0", "wait 0", "hold Space", "release Space", "hold V", "release V")]);
+		return Replay(data);
+	});
+
+	/// <summary>Asserts that the ride's jump and grab scored and that its steering changed the path.</summary>
+	private static void AssertRidden(string[] p_screens, string p_dataDir)
+	{
+		Assert.Contains("Label \"Jump\" [v3_trick_name]", p_screens[p_screens.Length - 2]);
+		Assert.Contains("Label \"Grab\" [v3_trick_name]", p_screens[p_screens.Length - 1]);
+		Assert.NotEqual(s_keyboardReplay.Value, Replay(p_dataDir));
+	}
+
+	[Fact]
+	public void TouchButtonsShowOnTheChosenSideAndSteerJumpAndGrab()
+	{
+		string data = Start.NewDataDir();
+		string[] screens = Start.Screens(Start.Run(data, ["wait 3", "click Settings", "wait 1", "click v3_button_ctrl_mode", "screen",
+			"click simple layout", "click right", "screen", "wait 1", "click v3_btn_home", "wait 1",
+			.. Ride("finger 1 1200 650", "lift 1", "finger 2 100 620", "lift 2", "finger 3 280 650", "lift 3")]));
+		// the simple layout on the left: big left and right only; jump and grab on the right
+		Assert.Contains("Box \"left\" [box] (0,522,198,198)", screens[1]);
+		Assert.Contains("Box \"right\" [box] (218,522,198,198)", screens[1]);
+		Assert.DoesNotContain("speed up", screens[1]);
+		Assert.Contains("Box \"jump\" [box] (1082,522,198,198)", screens[1]);
+		// the other layout on the right: small, set like the arrow keys; jump and grab on the left
+		Assert.Contains("Box \"left\" [box] (825,581,139,139)", screens[2]);
+		Assert.Contains("Box \"speed up\" [box] (983,423,139,139)", screens[2]);
+		Assert.Contains("Box \"slow down\" [box] (983,581,139,139)", screens[2]);
+		Assert.Contains("Box \"right\" [box] (1141,581,139,139)", screens[2]);
+		Assert.Contains("Box \"jump\" [box] (0,522,198,198)", screens[2]);
+		AssertRidden(screens, data);
+	}
+
+	[Fact]
+	public void JoystickKeepsItsSizeAndSideAfterARestartAndSteersWithTheFingersOffset()
+	{
+		string data = Start.NewDataDir();
+		string first = Start.Run(data, "wait 3", "click Settings", "wait 1", "click v3_touch_ctrl_mode", "screen", "clickat 948 316", "clickat 1154 361", "screen");
+		Assert.Contains("Box \"joystick\" [box] (0,320,400,400)", Start.Screens(first)[1]);
+		Assert.Contains("Box \"joystick\" [box] (956,396,324,324)", Start.Screens(first)[2]);
+
+		string[] screens = Start.Screens(Start.Run(data, ["wait 3", "click Settings", "wait 1", "screen", "click v3_btn_home", "wait 1",
+			.. Ride("finger 1 1248 558", "lift 1", "finger 2 100 620", "lift 2", "finger 3 280 650", "lift 3")]));
+		Assert.Contains("Button \"\" [v3_touch_ctrl_mode] (811,219,420,174) disabled", screens[1]);
+		Assert.Contains("Toggle on \"right\" [toggle] (1087,337,134,48)", screens[1]);
+		Assert.Contains("Box \"joystick\" [box] (956,396,324,324)", screens[2]);
+		AssertRidden(screens, data);
+	}
+
+	[Fact]
+	public void TiltSteersAwayFromTheTiltCalibratedWhenTheControlWasMade()
+	{
+		string[] tilt = { "tilt 0.2 0 -0.98", "wait 3", "click Settings", "wait 1", "click v3_tilt_ctrl_mode", "wait 1", "click v3_btn_home", "wait 1" };
+		string held = Start.NewDataDir(), steered = Start.NewDataDir();
+		Start.Run(held, [.. tilt, .. Ride("wait 0", "wait 0", "finger 2 1180 620", "lift 2", "finger 3 990 650", "lift 3")]);
+		// held at the calibrated tilt the rider goes as straight as with no key pressed
+		Assert.Equal(s_keyboardReplay.Value, Replay(held));
+		string[] screens = Start.Screens(Start.Run(steered, [.. tilt,
+			.. Ride("tilt 0.35 0 -0.94", "tilt 0.2 0 -0.98", "finger 2 1180 620", "lift 2", "finger 3 990 650", "lift 3")]));
+		AssertRidden(screens, steered);
+	}
+
+	[Fact]
+	public void AlwaysAccelerateOffGivesAnotherRunWithTheSameKeys()
+	{
+		string data = Start.NewDataDir();
+		Start.Run(data, ["wait 3", "click Settings", "wait 1", "click always accelerate", "wait 1", "click v3_btn_home", "wait 1",
+			.. Ride("wait 0", "wait 0", "hold Space", "release Space", "hold V", "release V")]);
+		Assert.NotEqual(s_keyboardReplay.Value, Replay(data));
 	}
 
 	[Fact]

@@ -12,7 +12,7 @@ using Xunit;
 public class PlayTests
 {
 	// the first Play of a new player starts level_1 in trick mode; the countdown takes 3 s
-	internal static readonly string[] TRICK = { "wait 3", "click Play", "wait 4.5" };
+	internal static readonly string[] TRICK = { "wait 3", "click Play", "wait 5" };
 	internal static readonly string[] JUMP = { "hold Space", "wait 0.1", "release Space" };
 	internal const string FINISH = "touch Player Objects/GameLogic/FinishLine";
 
