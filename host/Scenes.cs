@@ -24,6 +24,9 @@ public static class Scenes
 				GUIMainMenu menu = MainCamera().AddComponent<GUIMainMenu>();
 				EngineHost.SetFields(menu, TERRAIN_TEXTURE_CONFIG);
 				new GameObject("Debug").AddComponent<GUIDebug>();
+				GameObject characterCamera = new GameObject("CharacterCamera");
+				characterCamera.AddComponent<Camera>();
+				characterCamera.AddComponent<GUIMainMenuPlayerCharacterRenderer>();
 				break;
 			case "LevelEditor":
 				EditorScene.Build();
