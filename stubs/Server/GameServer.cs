@@ -40,17 +40,21 @@ public class GameServer
         public int Int(string key) => int.TryParse(this[key], out int v) ? v : 0;
     }
 
-    const string CameraName = "Main Camera";   // Camera.main.name of every scene; its [8] is part of the login hash
+    const string CameraName = "Main Camera";   // Camera.main.name of every scene; its [8] is part of the login hash and the token
     const string GlobalRankTable = "GlobalRankingTable";
     const int PageSize = 20;
     static readonly JsonSerializerOptions s_json = new() { IncludeFields = true };
     static readonly HashSet<int> s_readOnly = new() { 1, 4, 7, 8, 19, 20, 22, 24, 25, 26 };
+    static readonly HashSet<int> s_passChecked = new() { 3, 6, 9, 10, 21 };   // the calls that change an account's data
+    static readonly string[] s_tokenFields = { "name", "saved_game", "pass_hash", "access_token", "email", "score", "table_name", "int1", "int2" };
 
     readonly string m_dir, m_secret;
     readonly Data m_data;
     readonly Dictionary<int, Func<Call, string>> m_calls;
 
     static long Now => DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+
+    static string Sha1(string text) => Convert.ToHexStringLower(SHA1.HashData(Encoding.UTF8.GetBytes(text)));
 
     /// <summary>
     /// Builds the server on <paramref name="dataDir"/>, listening on <paramref name="url"/> (null: MissionInfo content[0];
@@ -100,7 +104,7 @@ public class GameServer
         m_calls = new()
         {
             [1] = q => Acc(q["name"]) is Account a && a.PassHash == q["pass_hash"]
-                ? Convert.ToHexStringLower(SHA1.HashData(Encoding.UTF8.GetBytes(a.SavedGame + m_secret))) + ";" + a.SavedGame : "ERROR: WRONG PASSWORD!",
+                ? Sha1(a.SavedGame + m_secret) + ";" + a.SavedGame : "ERROR: WRONG PASSWORD!",
             [3] = SaveAccount,
             [4] = q => Acc(q["name"]) != null ? "EXISTS" : "OK",
             [5] = q =>
@@ -144,7 +148,10 @@ public class GameServer
         string answer;
         lock (m_data)
         {
-            answer = m_calls[pA](call);
+            // the client's token: SHA1 of the sent fields in s_tokenFields' order and the secret
+            if (call["token"] != Sha1(string.Concat(s_tokenFields.Select(k => call[k])) + m_secret)) { answer = "ERROR: WRONG TOKEN!"; }
+            else if (s_passChecked.Contains(pA) && Acc(call["name"])?.PassHash != call["pass_hash"]) { answer = "ERROR: WRONG PASSWORD!"; }
+            else { answer = m_calls[pA](call); }
             if (!s_readOnly.Contains(pA))
             {
                 string file = Path.Combine(m_dir, "server.json");
@@ -219,7 +226,7 @@ public class GameServer
         static string Top(List<Score> b) => string.Join("#", b.Take(10).Select(s => s.Name + "#" + s.Value));
         if (q["pass_hash"] == "") { return string.Join(";", periods.Select(Top)); }
         var friends = Acc(name)?.Friends ?? new List<string>();
-        periods.Insert(0, friends.Count == 0 ? new List<Score>() : Board(table, 0, n => n == name || friends.Contains(n)));
+        periods.Insert(0, Board(table, 0, n => n == name || friends.Contains(n)));
         string Value(List<Score> b) => b.Find(s => s.Name == name)?.Value.ToString() ?? "0";
         string Rank(List<Score> b) { int i = b.FindIndex(s => s.Name == name); return (i < 0 ? b.Count : i).ToString(); }
         // name#all#24h#7d#30d#friendsRank#24hRank#7dRank#30dRank#allRank (ranks 0-based)

@@ -2,9 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Net.Http;
 using System.Security.Cryptography;
 using System.Text;
 using System.Text.RegularExpressions;
+using System.Threading.Tasks;
 using Microsoft.Extensions.Hosting;
 using Xunit;
 
@@ -155,7 +157,8 @@ public class OnlineTests
 				"click v3_btn_home", "wait 2", "screen", "click Global Ranking", "wait 2", "screen" }).ToArray()));
 			Assert.Contains("Box \"Character Unlocked!\"", screens[1]);
 			Assert.Contains("Button \"Global Ranking:\\n<size=26>1st with 6000XP</size>\"", screens[2]);
-			Assert.Contains("Box \"Top 10 (24 hours)\"", screens[3]);
+			// the player's own score is on the friends board, so it comes first
+			Assert.Contains("Box \"Top 10 (friends)\"", screens[3]);
 			Assert.Contains("Label \"<color=#d03c01ff>rich</color>\\n\" [v3_score_left]", screens[3]);
 			Assert.Contains("Label \"<color=#d03c01ff>6.000</color>\\n\" [v3_score_right]", screens[3]);
 		});
@@ -177,6 +180,34 @@ public class OnlineTests
 			Assert.Contains("Box \"Friend is already in the list!\"", screens[4]);
 			Assert.DoesNotContain("alice", screens[5]);
 		});
+	}
+
+	[Fact]
+	public async Task CallsWithAMadeUpTokenOrAWrongPasswordAreRefused()
+	{
+		string dir = ServerDir(Accounts("rich:secret12:"));
+		IHost server = StartServer(dir);
+		try
+		{
+			using (HttpClient http = new HttpClient())
+			{
+				FormUrlEncodedContent form = new FormUrlEncodedContent(new Dictionary<string, string> { { "name", "rich" },
+					{ "pass_hash", Convert.ToHexStringLower(SHA1.HashData(Encoding.UTF8.GetBytes("secret12"))) }, { "score", "1" }, { "table_name", "level_1Trick" }, { "token", "made-up" } });
+				Assert.Equal("ERROR: WRONG TOKEN!", await (await http.PostAsync(URL + "score/submit", form)).Content.ReadAsStringAsync());
+			}
+			// rich's secret changes on the server once the start has logged in with the old one
+			string[] screens = Start.Screens(Start.Run(Player("rich", "secret12", false), new[] { "wait 3" }, (() =>
+			{
+				StopServer(server);
+				File.WriteAllText(Path.Combine(dir, "server.json"), "{" + Accounts("rich:other:") + "}");
+				server = StartServer(dir);
+			}, PlayTests.TRICK.Skip(1).Concat(PlayTests.JUMP).Concat(new[] { "wait 2.5", PlayTests.FINISH, "wait 3", "screen" }).ToArray())));
+			Assert.Contains("Box \"Could not submit highscores!\\nRejected by server...\\nERROR: WRONG PASSWORD!\"", screens[1]);
+		}
+		finally
+		{
+			StopServer(server);
+		}
 	}
 
 	[Fact]
@@ -345,7 +376,7 @@ public class OnlineTests
 				"clickat 1167 297", "wait 1", "clickat 1167 297", "wait 1", "clickat 1146 527" }.Concat(PlayTests.TRICK.Skip(2)).Concat(PlayTests.JUMP)
 				.Concat(new[] { "wait 1", PlayTests.FINISH, "wait 3", "clickat 332 652", "wait 2", "screen" }).ToArray()));
 			Assert.Contains("Label \"My_Run\"", play[1]);
-			Assert.Contains("Box \"Top 10 (24 hours)\"", play[2]);
+			Assert.Contains("Box \"Top 10 (friends)\"", play[2]);
 			Assert.Contains("Label \"<color=#d03c01ff>rich</color>\\n\" [v3_score_left]", play[2]);
 		});
 	}
