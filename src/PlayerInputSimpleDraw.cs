@@ -2,7 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// Base of the on-screen touch controls: the jump and grab button rects and the button sizes, in
-/// screen pixels. The big button's size follows the "button size" setting.
+/// screen pixels. The big button's size follows the "button size" setting. A finger on the jump or
+/// grab button holds it.
 /// </summary>
 public abstract class PlayerInputSimpleDraw : PlayerInputDevice
 {

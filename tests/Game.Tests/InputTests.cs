@@ -27,13 +27,13 @@ public class InputTests
 	}
 
 	/// <summary>
-	/// level_1 ridden from its start: a steer, a jump, a jump with a grab (a screen after each jump), the finish.
+	/// level_1 ridden from its start: a jump, a jump with a grab (a screen after each jump), a steer, the finish.
 	/// Each action is a command that presses and one that lets go, one frame each.
 	/// </summary>
 	private static string[] Ride(string p_steer, string p_steerEnd, string p_jump, string p_jumpEnd, string p_grab, string p_grabEnd)
 	{
-		return [.. PlayTests.TRICK.Skip(1), p_steer, "wait 1", p_steerEnd, p_jump, "wait 0.1", p_jumpEnd, "wait 2", "screen",
-			p_jump, "wait 0.1", p_jumpEnd, p_grab, "wait 0.3", p_grabEnd, "wait 2.5", "screen", PlayTests.FINISH, "wait 3"];
+		return [.. PlayTests.TRICK.Skip(1), p_jump, "wait 0.1", p_jumpEnd, "wait 2", "screen", p_jump, "wait 0.1", p_jumpEnd,
+			p_grab, "wait 0.3", p_grabEnd, "wait 2.5", "screen", p_steer, "wait 1", p_steerEnd, "wait 1", PlayTests.FINISH, "wait 3"];
 	}
 
 	/// <summary>The stored replay of the run on level_1 (the rider's path).</summary>
