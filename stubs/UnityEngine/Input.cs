@@ -94,13 +94,20 @@ namespace UnityEngine
             }
         }
 
+        internal static void SetPhase(int index, TouchPhase phase)
+        {
+            Touch touch = Touches[index];
+            touch.phase = phase;
+            Touches[index] = touch;
+        }
+
         internal static void EndFrame()
         {
             Down.Clear();
             Up.Clear();
             Touches.RemoveAll(t => t.phase == TouchPhase.Ended || t.fingerId < 0);
             for (int i = 0; i < Touches.Count; i++)
-                Touches[i] = new Touch { fingerId = Touches[i].fingerId, position = Touches[i].position, phase = TouchPhase.Stationary };
+                SetPhase(i, TouchPhase.Stationary);
         }
     }
 
@@ -158,7 +165,7 @@ namespace UnityEngine
         public static bool FingerUp(int id)
         {
             int i = InputRuntime.Touches.FindIndex(t => t.fingerId == id);
-            if (i >= 0) InputRuntime.Touches[i] = new Touch { fingerId = id, position = InputRuntime.Touches[i].position, phase = TouchPhase.Ended };
+            if (i >= 0) InputRuntime.SetPhase(i, TouchPhase.Ended);
             return i >= 0;
         }
 
