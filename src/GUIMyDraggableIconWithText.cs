@@ -8,6 +8,7 @@ public class GUIMyDraggableIconWithText : GUIMyDraggableIcon
 	public GUIMyDraggableIconWithText(Rect pRect, Texture2D pTexture, Rect pTextRect, string pText, string pTextStyle) : base(pRect, pTexture)
 	{
 		m_originalPosText = new Vector2(pTextRect.x, pTextRect.y);
+		text = pText;
 
 		m_text = new GUIMyText(pTextRect, pText, pTextStyle);
 	}
