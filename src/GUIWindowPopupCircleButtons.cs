@@ -136,7 +136,7 @@ public class GUIWindowPopupCircleButtons : GUIMyWindowPopupBase
                     m_btnActions.TryGetValue(m_closeWithContinueButtonFunction.Value, out lFunc);
                     CloseByKeyOrButton(lFunc);
                 }
-                if (lIsESC && m_closeWithRestartButtonFunction != null)
+                else if (lIsESC && m_closeWithRestartButtonFunction != null)
                 {
                     Action lFunc;
                     m_btnActions.TryGetValue(m_closeWithRestartButtonFunction.Value, out lFunc);
