@@ -162,19 +162,21 @@ public partial class GUIWindowSettingsInputPopup : GUIWindowPopupCircleButtons
     {
       int indexCopy = i;
       string actionName = string.Empty;
+      InputAction action = null;
+      Pole pole = Pole.Positive;
 
       switch (i)
       {
-        case 0: actionName = "up"; break;
-        case 1: actionName = "down"; break;
-        case 2: actionName = "right"; break;
-        case 3: actionName = "left"; break;
-        case 4: actionName = "jump"; break;
-        case 5: actionName = "grab"; break;
+        case 0: actionName = "up"; action = ReInput.mapping.GetAction("axisY"); break;
+        case 1: actionName = "down"; action = ReInput.mapping.GetAction("axisY"); pole = Pole.Negative; break;
+        case 2: actionName = "right"; action = ReInput.mapping.GetAction("axisX"); break;
+        case 3: actionName = "left"; action = ReInput.mapping.GetAction("axisX"); pole = Pole.Negative; break;
+        case 4: actionName = "jump"; action = ReInput.mapping.GetAction("jump"); break;
+        case 5: actionName = "grab"; action = ReInput.mapping.GetAction("grab"); break;
       }
       p_tab.Add(new GUIMyText(labelRect, actionName, "v3_label_middle_left"));
-      p_tab.Add(new GUIMyButton(btn1Rect, keyNames[0, i], () => OnReassignKeyboard(player, keyMapElements[0, indexCopy])));
-      p_tab.Add(new GUIMyButton(btn2Rect, keyNames[1, i], () => OnReassignKeyboard(player, keyMapElements[1, indexCopy])));
+      p_tab.Add(new GUIMyButton(btn1Rect, keyNames[0, i], () => OnReassignKeyboard(player, keyMapElements[0, indexCopy], action, pole)));
+      p_tab.Add(new GUIMyButton(btn2Rect, keyNames[1, i], () => OnReassignKeyboard(player, keyMapElements[1, indexCopy], action, pole)));
 
       float offset = labelRect.height + 5;
       labelRect.y += offset;
@@ -354,15 +356,17 @@ public partial class GUIWindowSettingsInputPopup : GUIWindowPopupCircleButtons
   }
 
 
-  private void OnReassignKeyboard(EPlayers p_player, ActionElementMap p_keyMapElement)
+  // p_keyMapElement is null for a slot without a key; the new key then gets a new element map (id -1)
+  private void OnReassignKeyboard(EPlayers p_player, ActionElementMap p_keyMapElement, InputAction p_action, Pole p_axisContribution)
   {
     SetPopup(new GUIWindowSettingsInputPollInputPopup(m_sound, GUIWindowSettingsInputPollInputPopup.EInputType.KEYBOARD_KEY, (ControllerPollingInfo? p_keyInfo) => {
       int playerID = (int)p_player;
+      int elementMapID = p_keyMapElement != null ? p_keyMapElement.id : -1;
       ControllerMap keyboardMap = ReInput.players.GetPlayer(playerID).controllers.maps.GetFirstMapInCategory(ControllerType.Keyboard, 0, playerID);
       if (p_keyInfo != null) {
-        keyboardMap.ReplaceOrCreateElementMap(new ElementAssignment(p_keyInfo.Value.keyboardKey, ModifierKeyFlags.None, p_keyMapElement.actionId, p_keyMapElement.axisContribution, p_keyMapElement.id));
+        keyboardMap.ReplaceOrCreateElementMap(new ElementAssignment(p_keyInfo.Value.keyboardKey, ModifierKeyFlags.None, p_action.id, p_axisContribution, elementMapID));
       } else {
-        keyboardMap.ReplaceOrCreateElementMap(new ElementAssignment(CLEAR_KEY_CODE, ModifierKeyFlags.None, p_keyMapElement.actionId, p_keyMapElement.axisContribution, p_keyMapElement.id));
+        keyboardMap.ReplaceOrCreateElementMap(new ElementAssignment(CLEAR_KEY_CODE, ModifierKeyFlags.None, p_action.id, p_axisContribution, elementMapID));
       }
       m_isRebuildNeeded = 1;
       UtilityRewired.SaveAllMaps();

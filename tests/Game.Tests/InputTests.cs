@@ -141,6 +141,29 @@ public class InputTests
 		Assert.Contains("Label \"Jump\" [v3_trick_name]", again[3]);
 	}
 
+	/// <summary>One key of a saved keyboard map (action id, pole, key).</summary>
+	private static string SavedKey(int p_actionId, string p_pole, string p_key)
+	{
+		return "<ActionElementMap actionId='" + p_actionId + "' elementType='Button' elementIdentifierId='0' axisRange='Full' invert='false' axisContribution='"
+			+ p_pole + "' keyCode='" + p_key + "' modifierKeyFlags='None' />";
+	}
+
+	[Fact]
+	public void ASlotWithoutAKeyInASavedMapTakesAKeyOrIsCleared()
+	{
+		// a saved map of SINGLE with one key an action: the second slots have no element map
+		string map = "<KeyboardMap categoryId='0' layoutId='0'>" + SavedKey(1, "Positive", "UpArrow") + SavedKey(1, "Negative", "DownArrow")
+			+ SavedKey(0, "Positive", "RightArrow") + SavedKey(0, "Negative", "LeftArrow") + SavedKey(2, "Positive", "Space") + SavedKey(3, "Positive", "V") + "</KeyboardMap>";
+		string data = Start.NewDataDir("{\"s100&pN=SINGLE&dT=ControllerMap&cMT=KeyboardMap&cId=0&lId=0&hId=Keyboard\":[\"string\",\"" + map + "\"]}");
+		string[] screens = Start.Screens(Start.Run(data, [.. s_inputSettings, "screen", "clickat 500 560", "wait 0.3", "key J", "wait 0.3",
+			"clickat 500 625", "wait 0.3", "key F12", "wait 0.3", "screen"]));
+		Assert.Contains(Slot("", 435, 534), screens[1]);
+		Assert.Contains(Slot("Space", 240, 534), screens[2]);
+		Assert.Contains(Slot("J", 435, 534), screens[2]);
+		Assert.Contains(Slot("V", 240, 599), screens[2]);
+		Assert.Contains(Slot("", 435, 599), screens[2]);
+	}
+
 	[Fact]
 	public void APadIsAssignedRemappedAndFollowsItsPlug()
 	{
