@@ -66,11 +66,12 @@ namespace Rewired
             public int joystickCount { get { return joysticks.Count; } }
             public IList<Joystick> Joysticks { get { return joysticks.AsReadOnly(); } }
 
-            /// <summary>Assigns a pad with the default pad map in the player's category. The game always keeps
-            /// other players' assignments (removeFromOtherPlayers false), so a pad may be shared.</summary>
+            /// <summary>Assigns a pad with the default pad map in the player's category. With removeFromOtherPlayers
+            /// false other players keep it, so a pad may be shared.</summary>
             public void AddController(Controller controller, bool removeFromOtherPlayers)
             {
                 Joystick j = (Joystick)controller;
+                if (removeFromOtherPlayers) foreach (Player p in ReInput.players.AllPlayers) if (p.controllers != this) p.controllers.RemoveController(j);
                 if (joysticks.Contains(j)) return;
                 joysticks.Add(j);
                 maps.list.Add(ControllerMap.Create(j, m_mapCategory, ReInput.Data.joystickMap));
