@@ -114,8 +114,9 @@ public partial class GUIWindowSettingsInputPopup : GUIWindowPopupCircleButtons
       foreach (Joystick joystick in ReInput.controllers.Joysticks) {
         if (joystick.PollForFirstButton().success) {
           // add joystick to current player
-          ReInput.players.GetPlayer(m_tabBox.mSelectedTab).controllers.AddController(joystick, false);
+          ReInput.players.GetPlayer(m_tabBox.mSelectedTab).controllers.AddController(joystick, true);
           m_isRebuildNeeded = 1;
+          break;
         }
       }
     } 
