@@ -62,11 +62,11 @@ public class GUIWindowSplitScreenPopup : GUIWindowPopupCircleButtons
         }
 
         // check for first button press if joystick was not yet added
-        if (!isAlreadyAdded) {
+        if (!isAlreadyAdded && GUIMySettings.SplitScreenPlayerCount < 4) {
           var joystickInfo = joystick.PollForFirstButton();
           if (joystickInfo.success) {
             ++GUIMySettings.SplitScreenPlayerCount;
-            ReInput.players.GetPlayer((int)playerIndex).controllers.AddController(joystick, false);
+            ReInput.players.GetPlayer(GUIMySettings.SplitScreenPlayerCount).controllers.AddController(joystick, false);
             RebuildPlayerJoinUI();
           }
         }
