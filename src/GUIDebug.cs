@@ -91,7 +91,7 @@ public class GUIDebug : MonoBehaviour {
             if (m_FPSTime <= Time.realtimeSinceStartup) {
                 m_FPSTime = Time.realtimeSinceStartup + 1.0f;
                 m_FPS = m_FPSCounter;
-                m_FPSCounter = 0;
+                m_FPSCounter = 1;
             }
             else {
                 m_FPSCounter++;
