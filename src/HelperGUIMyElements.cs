@@ -6,7 +6,7 @@ public static class HelperGUIMyElements
 {
     public static Rect AnimateRect(Rect pRect, float pAnimIntensity)
     {
-        float tempSin = (int) (Time.realtimeSinceStartup * 1500000f) % 1000000 * 0.000001f;
+        float tempSin = (long) (Time.realtimeSinceStartup * 1500000f) % 1000000 * 0.000001f;
         if (tempSin > 0.5f)
         {
             tempSin = 1 - tempSin;

@@ -87,4 +87,21 @@ public class MenuTests
 		Assert.Matches("Label \"DEBUG: \\d+ FPS\\t\\t1280x720\\\\n", After(output, "screen"));
 		Assert.Contains("exec: printUrls", After(output, "key S"));
 	}
+
+	[Fact]
+	public void UnfinishedLevelStarStillPulsesAfterHalfAnHour()
+	{
+		string output = Start.Run(Start.NewDataDir(Start.LEVEL_1_FINISHED), "wait 3", "click Play", "wait 1800",
+			"screen", "wait 0.2", "screen", "wait 0.2", "screen");
+		string[] screens = Start.Screens(output);
+		string[] stars = new string[3];
+		for (int i = 0; i < stars.Length; i++)
+		{
+			string screen = screens[i + 1];
+			int index = screen.LastIndexOf("Texture \"IconStar\"", StringComparison.Ordinal);
+			Assert.True(index >= 0, "no star drawn");
+			stars[i] = screen.Substring(index, screen.IndexOf('\n', index) - index);
+		}
+		Assert.False(stars[0] == stars[1] && stars[1] == stars[2], "the star's rect stays " + stars[0]);
+	}
 }
