@@ -39,14 +39,17 @@ public class GUIMyTabBox : GUIMyElement
                 {
                     var tempOldSelectedTab = mSelectedTab;
                     mSelectedTab = tempI;
-                    if(tempOldSelectedTab != mSelectedTab && mOnTabChanged != null)
+                    if(tempOldSelectedTab != mSelectedTab)
                     {
                         if (mSelectedStyle != null)
                         {
                             mButtons[tempOldSelectedTab].style = "button";
                             mButtons[tempI].style = mSelectedStyle;
                         }
-                        mOnTabChanged(this, EventArgs.Empty);
+                        if (mOnTabChanged != null)
+                        {
+                            mOnTabChanged(this, EventArgs.Empty);
+                        }
                     }
                 });
             tempRect.x += tempRect.width;
@@ -117,6 +120,11 @@ public class GUIMyTabBox : GUIMyElement
     {
         if (pTabIndex >= 0 && pTabIndex < mTabs.Length)
         {
+            if (mSelectedStyle != null)
+            {
+                mButtons[mSelectedTab].style = "button";
+                mButtons[pTabIndex].style = mSelectedStyle;
+            }
             mSelectedTab = pTabIndex;
         }
     }
