@@ -18,7 +18,7 @@ public class GUIMyControlModeButtonWithSettingsMenu : GUIMyControlModeButtonSimp
 	public override void DrawActive (GUIMyISoundHandler p_sound) {
 		base.DrawActive (p_sound);
 		
-		if(!m_ctrlModeBtn.isActive) {
+		if(!m_ctrlModeBtn.isActive && m_isSupported) {
 			m_settingsButton.Draw(p_sound);	
 		}
 		
