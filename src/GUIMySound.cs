@@ -22,14 +22,14 @@ public static class GUIMySound
     {
        Vector3 tempMousePos = Input.mousePosition;
        tempMousePos.y = Screen.height - tempMousePos.y;
-       tempMousePos = s_GUIMatrixInv * tempMousePos;
+       tempMousePos = s_GUIMatrixInv.MultiplyPoint3x4(tempMousePos);
        return pRect.Contains(tempMousePos);
     }
 
     public static bool IsTouchOverRect(Rect pRect, Vector2 pTochPosition)
     {
         pTochPosition.y = Screen.height - pTochPosition.y;
-        pTochPosition = s_GUIMatrixInv * pTochPosition;
+        pTochPosition = s_GUIMatrixInv.MultiplyPoint3x4(pTochPosition);
         return pRect.Contains(pTochPosition);
     }
 
