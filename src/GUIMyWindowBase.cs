@@ -113,8 +113,8 @@ public abstract class GUIMyWindowBase
         if (m_elements.Contains(oldElement))
         {
             tempIndex = m_elements.IndexOf(oldElement);
+            m_elements.RemoveAt(tempIndex);
         }
-        m_elements.RemoveAt(tempIndex);
         m_elements.Insert(tempIndex, newElement);
     }
 
