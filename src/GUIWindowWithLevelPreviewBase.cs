@@ -44,7 +44,7 @@ public class GUIWindowWithLevelPreviewBase : GUIMyWindowBase
                 m_lvlPreviewTimer = 0;
             }
 
-            if(!needToHide)
+            if(!needToHide && m_lvlPreviewTimer == 0)
             {
                 m_uiContainer.isDrawn = true;
             }
