@@ -43,8 +43,8 @@ public static class UtilityPlatform
 
 #if !(UNITY_ANDROID || UNITY_IPHONE || UNITY_WP8 || UNITY_BLACKBERRY)
             o_isKeyboardSupported = true;
-            o_isTouchSupported = Input.multiTouchEnabled;
 #endif
+        o_isTouchSupported = Input.multiTouchEnabled;
 
     }
 }
