@@ -162,6 +162,7 @@ public static class MyConst {
 
 
             GUIMySound.GUIMatrixInv = s_guiMatrixInv;
+			s_mfPopupFullscreenRect = s_mfPopupHugeRect = s_mfPopupWideRect = s_mfPopupWideSmallRect = s_mfPopupBigRect = s_mfPopupSmallRect = new Rect();
 			
 			s_guiMatrixScreenWidth = Screen.width;
 			s_guiMatrixScreenHeight = Screen.height;
