@@ -56,6 +56,7 @@ public abstract class GUIWindowNameListPopupBase : GUIWindowPopupCircleButtons
         btnRect.width = btnRect.height;
         textRect.xMin = btnRect.xMax + 5f;
         const float entryDistance = 100f;
+        float contentYMax = containerRect.yMin;
         for (int i = 0; i < p_btnTexts.Length; ++i)
         {
             if (p_btnFunctions[i] == null)//heading without button
@@ -63,6 +64,7 @@ public abstract class GUIWindowNameListPopupBase : GUIWindowPopupCircleButtons
                 Rect headingRect = new Rect(btnRect);
                 headingRect.height = 60f;
                 listEntryContainer.Add(new GUIMyBox(headingRect, "<size=35>" + p_btnTexts[i] + "</size>", "v3_label_middle_left"));
+                contentYMax = headingRect.yMax;
                 textRect.y += headingRect.height;
                 btnRect.y += headingRect.height;
             }
@@ -76,11 +78,12 @@ public abstract class GUIWindowNameListPopupBase : GUIWindowPopupCircleButtons
                 listEntryContainer.Add(button);
                 m_listButtons.Add(button);
 
+                contentYMax = textRect.yMax;
                 textRect.y += entryDistance;
                 btnRect.y += entryDistance;
             }
         }
-        containerRect.yMax = textRect.yMax - entryDistance;
+        containerRect.yMax = contentYMax;
 
         GUIMyScrollView scrollView = new GUIMyScrollView(containerViewRect, containerRect);
         scrollView.Add(listEntryContainer);
