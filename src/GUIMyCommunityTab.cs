@@ -337,7 +337,7 @@ public class GUIMyCommunityTab : GUIMyElement
 					int indexCopy = i;
 					GUIMyLevelDownloadListing downloadLevel = null;
 					downloadLevel = new GUIMyLevelDownloadListing( p_previewListingRect, previewTexture, levelName, 
-																	int.Parse(splitString[2]), float.Parse(splitString[1]), int.Parse(splitString[3]), int.Parse(splitString[4]), int.Parse(splitString[5]), int.Parse(splitString[6]),
+																	int.Parse(splitString[2]), float.Parse(splitString[1], System.Globalization.CultureInfo.InvariantCulture), int.Parse(splitString[3]), int.Parse(splitString[4]), int.Parse(splitString[5]), int.Parse(splitString[6]),
 								delegate 
 								{ 
 									DownloadData(downloadLevel, levelName); 
