@@ -14,6 +14,10 @@ public static class GUIMyLevelPreviewTextures
         if( cachedTexture != null )
         {
             GameObject.Destroy( cachedTexture );
+        }
+
+        if( p_levelName != null )  //also the null entry of a level that was missing
+        {
             s_textures.Remove( p_levelName );
         }
     }
