@@ -365,7 +365,7 @@ public partial class GUIWindowHighscoresPopup : GUIMyWindowPopupBase
         bool isRaceLevel = ((m_parent is GUILevelBase) && (!GUILevelBase.InstanceLevelBase.IsTrickLevel));
         for (int i = 0; i < scoresDataSplit.Length; i += 2)
         {
-            if (scoresDataSplit[i].Contains("?")) // name contains "? " (question mark followed by space) in front of custom name
+            if (scoresDataSplit[i].StartsWith("? ")) // name contains "? " (question mark followed by space) in front of custom name
             {
                 scoresDataSplit[i] = scoresDataSplit[i].Substring(2);
             }
@@ -401,7 +401,7 @@ public partial class GUIWindowHighscoresPopup : GUIMyWindowPopupBase
 
             if ((m_parent is GUILevelBase) && (((GUILevelBase)m_parent).IsReplayable) && (i == 0))
             {
-                GhostData pGhost = UtilityGhost.GetGhost(pPlayerName, int.Parse(pPlayerScore));
+                GhostData pGhost = UtilityGhost.GetGhost(pPlayerName, pScoreValue);
                 if (pGhost != null)
                 {
                     replayBtn = new GUIMyButton(replayBtnRect, string.Empty, delegate()
