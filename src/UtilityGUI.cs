@@ -280,7 +280,8 @@ public class UtilityGUI
         // Input is zero-based: "0" becomes "1st", "1" becomes "2nd", "4" becomes "5th"; a
         // non-numeric string makes int.Parse throw.
         playerRank = (int.Parse(playerRank) + 1).ToString();
-        switch (playerRank)
+        // the last digit picks the suffix ("21st", "102nd"), but 11 to 13 of each hundred take "th"
+        switch (playerRank.Length > 1 && playerRank[playerRank.Length - 2] == '1' ? "th" : playerRank.Substring(playerRank.Length - 1))
         {
             case "1":
                 playerRank += "st";
