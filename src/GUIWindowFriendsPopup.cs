@@ -101,6 +101,11 @@ public class GUIWindowFriendsPopup : GUIWindowNameListPopupBase
                                     UtilityGUI.ShowErrorMessage(
                                         "Could not remove friend please try later!");
                                 }
+                                else
+                                {
+                                    // the name can be added again from this popup
+                                    friends[localI] = null;
+                                }
                             });
                     };
                 }
