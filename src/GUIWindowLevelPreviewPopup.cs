@@ -15,12 +15,15 @@ public class GUIWindowLevelPreviewPopup : GUIMyWindowPopupBase {
         }
         else if( p_serialVersion == 255 ) {
             // Maybe from server?!
+            bool isMultiplayerOnly = s_isNextPreviewMultiplayerOnly;  //reset below before the callback builds the UI
             GUIMyWindowPopupBase loadingPopup = UtilityGUI.ShowLoadingPopup( p_parent, this );
             UtilityLevelSerialization.LoadLevelMetaOnly( p_levelName, false, true, false, ( pMeta ) => {
 
                 loadingPopup.Close();
                 if( pMeta != null && pMeta.Version != 255 && LE_SaveLoad.IsSerializationVersionSupported( pMeta.Version ) ) {
+                    s_isNextPreviewMultiplayerOnly = isMultiplayerOnly;
                     ShowLevelUI( p_parent, p_levelName, p_isBuiltIn, p_serialVersion, p_onContinue );
+                    s_isNextPreviewMultiplayerOnly = false;
                 }
                 else {
                     ShowVersionMismatchUI();
