@@ -66,7 +66,7 @@ public class GhostData
 			m_isDownloading = true;
 			
 			string cachedData;
-			if(s_cachedGhosts.TryGetValue(TableName + Name + Score, out cachedData))
+			if(s_cachedGhosts.TryGetValue(TableName + "#" + Name + "#" + Score, out cachedData))
 			{
 				ReplayData = cachedData;
 				return;
@@ -91,7 +91,7 @@ public class GhostData
 				else if(pServerAnswer.Length > 5)
 				{
 					ReplayData = pServerAnswer;
-					s_cachedGhosts[TableName + Name + Score] = pServerAnswer;
+					s_cachedGhosts[TableName + "#" + Name + "#" + Score] = pServerAnswer;
 				}
 				else
 				{
