@@ -47,7 +47,7 @@ namespace UnityEngine
     /// A download or form post. Local files are read at once; a web request runs on a task, and isDone waits
     /// for its answer (at most 30 s), so that a run of the game does not depend on the network's timing.
     /// </summary>
-    public class WWW
+    public class WWW : IDisposable
     {
         private static readonly HttpClient s_http = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
 
@@ -103,6 +103,9 @@ namespace UnityEngine
         public byte[] bytes => isDone ? m_bytes : Array.Empty<byte>();
         public string text => Encoding.UTF8.GetString(bytes);
         public Texture2D texture => Texture2D.FromImage(bytes, url);
+
+        /// <summary>Frees the request; the stand-in holds nothing native, and a running web request ends by itself.</summary>
+        public void Dispose() { }
 
         private static async Task<(byte[], string)> Send(string url, WWWForm form)
         {
