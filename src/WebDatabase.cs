@@ -519,6 +519,7 @@ public static class WebDatabase {
                 if (!(String.IsNullOrEmpty(localFileWWW.error))) {
 
                     Debug.LogError("WebDatabase: WebCall: could not upload file. Open file error: " + localFileWWW.error);
+                    localFileWWW.Dispose();
                     s_lastUploadedFilesContent = null;
                     pCallback(null);
                     yield break;
@@ -526,6 +527,7 @@ public static class WebDatabase {
                 else {
                     form.AddBinaryData(pFileNames[i], localFileWWW.bytes, pFilePathes[i], "text/plain");
                     s_lastUploadedFilesContent[i] = localFileWWW.text;
+                    localFileWWW.Dispose();
                 }
             }
         }
@@ -546,6 +548,8 @@ public static class WebDatabase {
         else {
             pCallback(www.text);
         }
+
+        www.Dispose();
     }
 
     #endregion

@@ -74,6 +74,8 @@ public class WebRequestRetryHandler : MonoBehaviour, IWebRequestRetryHandler
 
         if (p_isUseLatest)
         {
+            if (m_pendingRequests[p_uri].www != null)
+                m_pendingRequests[p_uri].www.Dispose();
             m_pendingRequests[p_uri].www = null;
             m_packetsToSend -= m_pendingRequests[p_uri].DataList.Count;
             m_pendingRequests[p_uri].DataList.Clear();
@@ -94,12 +96,14 @@ public class WebRequestRetryHandler : MonoBehaviour, IWebRequestRetryHandler
                 {
                     if (!String.IsNullOrEmpty(lRequests.www.error))
                     {
+                        lRequests.www.Dispose();
                         lRequests.www = null;
                         m_nextRequestTime = Time.realtimeSinceStartup + Mathf.Min(RETRY_OFFSET_MAX, RETRY_OFFSET_MIN * m_failCount);
                         ++m_failCount;
                     }
                     else
                     {
+                        lRequests.www.Dispose();
                         lRequests.www = null;
                         --m_packetsToSend;
                         m_failCount = 0;
