@@ -13,6 +13,8 @@ public static class UtilityQuality
 
 	private static Dictionary<Material, Material> s_cachedMats = new Dictionary<Material, Material>();
 
+	private static HashSet<Camera> s_farClipExtendedCams = new HashSet<Camera>();
+
 	private static Int32 s_latestResolutionChangeFrame = -1;
 
 	/// <summary>
@@ -78,6 +80,7 @@ public static class UtilityQuality
 		}
 
 		s_cachedMats.Clear();
+		s_farClipExtendedCams.RemoveWhere(c => c == null);
 
 		//deactivate cameras for a while to make the quality handling less visible
 		Camera[] cams = MonoBehaviour.FindObjectsOfType<Camera>();
@@ -96,14 +99,15 @@ public static class UtilityQuality
 		s_currentLoadingMessage = "\n\nLOADING...\n15%\n";
 		yield return new WaitForEndOfFrame(); //let the screen update
 
+		//extend each camera's far clip once, before the low quality cap and fog are applied to it
+		for (Int32 i = 0; i < cams.Length; i++)
+		{
+			if (cams[i] != null && s_farClipExtendedCams.Add(cams[i])) cams[i].farClipPlane *= 4.0f;
+		}
+
 		if (GUIMySettings.Quality != MyConst.Quality.LEVEL_2)
 		{
 			UtilityQuality.setLowQualityCamera(cams);
-		}
-
-		for (Int32 i = 0; i < cams.Length; i++)
-		{
-			if (cams[i] != null) cams[i].farClipPlane *= 4.0f;
 		}
 
 		UtilityQuality.handleResolution();
