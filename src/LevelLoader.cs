@@ -137,8 +137,8 @@ public class LevelLoader : GUIBase
 			MovePlayersToStartPosition ();
 		}
 		
-		// Time is nearly, not fully, stopped while the files load; it is set back to 1 only in the
-		// success branch.
+		// Time is nearly, not fully, stopped while the files load; it is set back to 1 in either
+		// branch.
 		Time.timeScale = 0.00000001f;
 		UtilityLevelSerialization.LoadLevel (s_levelName, s_isBuiltIn, true, true, true, false, (LevelLogicLoadSave.LoadedData p_data) =>
 		{
@@ -164,6 +164,7 @@ public class LevelLoader : GUIBase
 			else
 			{
 				Debug.LogError ("LevelLoader: No level found with the name '" + s_levelName + "'!");
+				Time.timeScale = 1f;
 				
 				// Without a level, a single-player trick screen is still added so the scene has a
 				// GUI.
@@ -375,7 +376,7 @@ public class LevelLoader : GUIBase
 				{
 					UnparentOnStart unparent = unparents [u];
 					
-					if (unparent != null && unparent.Parent != null && unparent.Parent.root == playerController.transform)
+					if (unparent != null && unparent.Parent != null && unparent.Parent.root == player)
 					{
 						unparent.transform.position = unparent.Parent.TransformPoint (unparent.InitLocalPos);
 						unparent.transform.rotation = unparent.Parent.rotation * unparent.InitLocalRot;
