@@ -62,7 +62,7 @@ public class PictureVideoPlayer : MonoBehaviour
         {
             for (int i = 0; i < m_clipList.Length; ++i)
             {
-                if (!m_clipList[i].m_isReady)
+                if (!m_clipList[i].m_isReady && !m_clipList[i].m_isFailed)
                 {
                     m_clipList[i].UpdateLoadingState();
                     break;
@@ -203,6 +203,7 @@ public class PictureVideoPlayer : MonoBehaviour
                     {
                         m_textures[i] = m_streams[i].texture;
                         DontDestroyOnLoad(m_textures[i]);
+                        m_streams[i] = null;
                         m_lastTexLoadFrame = Time.frameCount;
                     }
                     else
