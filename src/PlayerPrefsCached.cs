@@ -14,7 +14,7 @@ public static class PlayerPrefsCached
 	/// <summary>Returns true if key exists in the preferences store.</summary>
 	public static bool HasKey(string p_key)
 	{
-		return (m_intCache.ContainsKey(p_key) || m_floatCache.ContainsKey(p_key) || m_stringCache.ContainsKey(p_key) || PlayerPrefs.HasKey(p_key));
+		return PlayerPrefs.HasKey(p_key);
 	}
 
 	/// <summary>Removes key and its corresponding value from the preferences.</summary>
@@ -44,7 +44,7 @@ public static class PlayerPrefsCached
 	/// <summary> Returns true if key exists in the preferences.</summary>
 	public static bool HasIntKey(string p_key)
 	{
-		return (m_intCache.ContainsKey(p_key) || PlayerPrefs.HasKey(p_key));
+		return PlayerPrefs.HasKey(p_key);
 	}
 
 	/// <summary> Returns the value corresponding to key in the preference file if it exists.</summary>
@@ -83,7 +83,7 @@ public static class PlayerPrefsCached
 	/// <summary> Returns true if key exists in the preferences.</summary>
 	public static bool HasFloatKey(string p_key)
 	{
-		return (m_floatCache.ContainsKey(p_key) || PlayerPrefs.HasKey(p_key));
+		return PlayerPrefs.HasKey(p_key);
 	}
 
 	/// <summary> Returns the value corresponding to key in the preference file if it exists.</summary>
@@ -122,7 +122,7 @@ public static class PlayerPrefsCached
 	/// <summary> Returns true if key exists in the preferences.</summary>
 	public static bool HasStringKey(string p_key)
 	{
-		return (m_stringCache.ContainsKey(p_key) || PlayerPrefs.HasKey(p_key));
+		return PlayerPrefs.HasKey(p_key);
 	}
 
 	/// <summary> Returns the value corresponding to key in the preference file if it exists.</summary>
