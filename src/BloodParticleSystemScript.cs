@@ -55,7 +55,7 @@ public void OnParticleCollision(GameObject other) {
 	if(currParticleCount >= particlePerSplat) {
 		currParticleCount = 0;
 		// random direction
-		Vector3 randDir = new Vector3(Random.value*amount-0.5f, -1-Random.value, Random.value*amount-0.5f);
+		Vector3 randDir = new Vector3((Random.value-0.5f)*amount, -1-Random.value, (Random.value-0.5f)*amount);
 		randDir.Normalize();
 
 		// get collision by radnom ray

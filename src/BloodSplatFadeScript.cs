@@ -24,7 +24,7 @@ public class BloodSplatFadeScript : MonoBehaviour {
 			else if(startTime + lifeTime*fadeStart < Time.time) { // fade out
 				// With the defaults lifeTime 3 and fadeStart 0.5, fading runs from 1.5s to 3s and
 				// f rises from 0 to 1.
-				float f = (Time.time - (startTime + lifeTime*fadeStart)) / (lifeTime*fadeStart);
+				float f = (Time.time - (startTime + lifeTime*fadeStart)) / (lifeTime*(1-fadeStart));
 				Color col = renderer.material.color;
 				col.a = startAlpha*(1-f);
 				renderer.material.color = col;
