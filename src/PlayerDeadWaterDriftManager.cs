@@ -17,7 +17,7 @@ public class PlayerDeadWaterDriftManager : MonoBehaviour
     
 	public AudioClip WaterSplashSounds;
     private float m_waterHight;
-    private Rigidbody[] m_bodies;
+    private Rigidbody[] m_bodies = new Rigidbody[0];
     private bool m_isSoundPlayed;
     private bool m_splashDone;
 
@@ -50,9 +50,9 @@ public class PlayerDeadWaterDriftManager : MonoBehaviour
                     GameObject splash = (GameObject)Instantiate(Resources.Load("Prefabs/WaterSplash"), body.position, Quaternion.identity);
                     splash.transform.position -= Vector3.up * 2f;
 
-                    // Vertical speed times 0.05, held between 1 and 10, scales the splash's
-                    // emission counts and particle velocity.
-                    float emitterForce = Mathf.Clamp(body.velocity.y * 0.05f, 1f, 10f);
+                    // Vertical speed (its size) times 0.05, held between 1 and 10, scales the
+                    // splash's emission counts and particle velocity.
+                    float emitterForce = Mathf.Clamp(Mathf.Abs(body.velocity.y * 0.05f), 1f, 10f);
                     splash.particleEmitter.minEmission *= emitterForce;
                     splash.particleEmitter.maxEmission *= emitterForce;
                     splash.particleEmitter.localVelocity *= emitterForce;
