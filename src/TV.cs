@@ -110,6 +110,10 @@ public class TV : MonoBehaviour
     /// </summary>
     public void HideLevelPreview()
     {
+        if (mLevelClip != null)
+        {
+            mLevelClip.Stop();
+        }
         mLevelClip = null;
         mNoise.Start();
         mRenderer.sharedMaterial = mNoise.GetCurrent();
@@ -252,7 +256,7 @@ public class TV : MonoBehaviour
 
         public override void Start() { }
 
-        public override void Stop() { }
+        public override void Stop() { Destroy(m_mat); }
 
         public override Material GetCurrent()
         {
