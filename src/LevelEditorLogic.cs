@@ -67,6 +67,10 @@ public class LevelEditorLogic : MonoBehaviour
                                         {
                                             StartCoroutine(LateLoad(loadEvent, p_data, loadingPopup));
                                         }
+                                        else
+                                        {
+                                            loadingPopup.Close();
+                                        }
                                     }
                                 );
         }
@@ -171,7 +175,6 @@ public class LevelEditorLogic : MonoBehaviour
                                                                   delegate(string p_fileNameWithoutExtension)
                                                                   {
                                                                       GUIMyWindowPopupBase loadingPopup = ShowLoadingPopup();
-                                                                      m_levelToPlay = p_fileNameWithoutExtension;
                                                                       LevelLogicLoadSave.Load(Urls.LOCAL_LEVEL_ROOT_URL + p_fileNameWithoutExtension,
                                                                                               true,
                                                                                               true,
@@ -180,7 +183,7 @@ public class LevelEditorLogic : MonoBehaviour
                                                                                               {
                                                                                                   if (p_data.Data != null && p_data.Meta != null)
                                                                                                   {
-                                                                                                      m_lastSaveFrame = Time.frameCount;
+                                                                                                      m_levelToPlay = p_fileNameWithoutExtension;
                                                                                                       StartCoroutine(LateLoad(p_args, p_data, loadingPopup));
                                                                                                   }
                                                                                                   else
