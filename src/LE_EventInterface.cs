@@ -108,7 +108,7 @@ public static class LE_EventInterface {
 		EventHandler eventHandler;
 		// A name with no handlers is silently ignored.
 		if (p_handler.TryGetValue(p_buttonName, out eventHandler) && eventHandler != null) {
-			eventHandler(p_buttonName, EventArgs.Empty);
+			eventHandler(p_object, EventArgs.Empty);
 		}
 	}
 }
