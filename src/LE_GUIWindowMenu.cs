@@ -32,6 +32,7 @@ public class LE_GUIWindowMenu : GUIMyWindowBase
 	{
 		base.Rebuild();
 		ClearElements();
+		m_menu.Clear();
 
 		Rect btnRect = new Rect(0.0f, 0.0f, m_conf.ButtonHeight, m_conf.ButtonHeight);
 		m_btn = new GUIMyButton(btnRect, string.Empty, () => {

@@ -190,7 +190,7 @@ public class LE_GUIWindowRight : GUIMyWindowBase
 				LE_Object[] allObjs = Object.FindObjectsOfType<LE_Object>();
 				for (int j = 0; j < allObjs.Length; j++)
 				{
-					Object.Destroy(allObjs[j].gameObject);
+					Object.DestroyImmediate(allObjs[j].gameObject);
 				}
 				LE_SaveLoad.LoadLevelDataFromByteArray(p_savedLevelData,
 				                                       m_textures,
@@ -280,7 +280,7 @@ public class LE_GUIWindowRight : GUIMyWindowBase
 		}
 
 		// level icon
-		if (m_isIconRendering && m_levelIcon == null)
+		if (m_isIconRendering)
 		{
 			Rect tmp = new Rect(p_tabRect);
 			tmp.xMin += m_conf.Padding;
@@ -292,14 +292,18 @@ public class LE_GUIWindowRight : GUIMyWindowBase
 			                                "Render Level Icon",
 			                                delegate { m_GUI3dObject.StartCoroutine(DrawLevelIcon(true)); }));
 
-			Texture2D iconTexture = new Texture2D(m_iconWidth, m_iconHeight, TextureFormat.RGB24, false, true);
-			Color[] iconColors = new Color[m_iconWidth * m_iconHeight];
-			for (int i = 0; i < iconColors.Length; i++)
+			// keep the icon of an earlier build
+			Texture2D iconTexture = m_levelIcon != null ? m_levelIcon.texture : new Texture2D(m_iconWidth, m_iconHeight, TextureFormat.RGB24, false, true);
+			if (m_levelIcon == null)
 			{
-				iconColors[i] = Color.black;
+				Color[] iconColors = new Color[m_iconWidth * m_iconHeight];
+				for (int i = 0; i < iconColors.Length; i++)
+				{
+					iconColors[i] = Color.black;
+				}
+				iconTexture.SetPixels(iconColors);
+				iconTexture.Apply(false);
 			}
-			iconTexture.SetPixels(iconColors);
-			iconTexture.Apply(false);
 			Rect iconRect = new Rect(p_tabRect);
 			float scalingFactor = Mathf.Min(1.0f,
 			                                (p_tabRect.width - m_conf.Padding * 4.0f)
@@ -1344,6 +1348,7 @@ public class LE_GUIWindowRight : GUIMyWindowBase
 		// hold objects tab elements here
 		m_selectedObjectButtons.Clear();
 		m_createObjectButtons.Clear();
+		m_colorProperty.Clear();
 		tabContainers[1].Add(m_selectedObjectButtons);
 		tabContainers[1].Add(m_createObjectButtons);
 		AddObjectMap(tabContainers[1], m_tabRect, m_objectMap);
@@ -1569,12 +1574,14 @@ public class LE_GUIWindowRight : GUIMyWindowBase
 			selectionRect.yMin += p_conf.Padding;
 			// icon selection area
 			List<Texture2D> icons = new List<Texture2D>();
+			List<int> iconPrefabIndices = new List<int>();
 			for (int i = 0; i < p_objectMap.ObjectPrefabs.Length; i++)
 			{
 				Texture2D iconTex = (Texture2D)Resources.Load(p_objectMap.ObjectPrefabs[i].IconPath);
 				if (iconTex != null)
 				{
 					icons.Add(iconTex);
+					iconPrefabIndices.Add(i);
 				}
 				else
 				{
@@ -1592,9 +1599,9 @@ public class LE_GUIWindowRight : GUIMyWindowBase
 				                                           {
 					                                           // update
 					                                           m_bigIcon.texture = icons[p_index];
-					                                           m_objectPrefab = p_objectMap.ObjectPrefabs[p_index];
+					                                           m_objectPrefab = p_objectMap.ObjectPrefabs[iconPrefabIndices[p_index]];
 					                                           m_objectPrefabResourcePath
-						                                           = p_objectMap.ObjectPrefabResourcePaths[p_index];
+						                                           = p_objectMap.ObjectPrefabResourcePaths[iconPrefabIndices[p_index]];
 				                                           });
 			// only setup rest if icons are available
 			if (icons.Count > 0)
@@ -1632,8 +1639,8 @@ public class LE_GUIWindowRight : GUIMyWindowBase
 				                                           string.Empty,
 				                                           p_conf.ObjectNotPlaceableTextStyle);
 				// setup default prefab
-				m_objectPrefab = p_objectMap.ObjectPrefabs[0];
-				m_objectPrefabResourcePath = p_objectMap.ObjectPrefabResourcePaths[0];
+				m_objectPrefab = p_objectMap.ObjectPrefabs[iconPrefabIndices[0]];
+				m_objectPrefabResourcePath = p_objectMap.ObjectPrefabResourcePaths[iconPrefabIndices[0]];
 				m_selection.Add(m_bigIcon);
 				m_selection.Add(new GUIMyText(bigIconRect, "drag&drop to place into level", p_conf.MenuGroupNameStyle));
 			}
