@@ -282,7 +282,7 @@ public class LE_GUILevelEditor : MonoBehaviour, GUIMyISoundHandler, LE_IInputHan
 				for (int j=0;j<Input.touchCount; ++j) 
 				{
 					Vector2 touchPos = Input.touches[j].position;
-					Vector3 touchPosV3 = new Vector3(touchPos.x, touchPos.y, 0.0f);
+					Vector3 touchPosV3 = new Vector3(touchPos.x, Screen.height-touchPos.y, 0.0f);
 					isAnyGUITouchTouches |= m_GUIWindows[i].IsOverGUI(touchPosV3);
 					if (isAnyGUITouchTouches)
 					{
