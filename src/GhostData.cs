@@ -64,6 +64,7 @@ public class GhostData
 		if(string.IsNullOrEmpty(ReplayData) && !m_isDownloading)
 		{
 			m_isDownloading = true;
+			m_isError = false;
 			
 			string cachedData;
 			if(s_cachedGhosts.TryGetValue(TableName + "#" + Name + "#" + Score, out cachedData))

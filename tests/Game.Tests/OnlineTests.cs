@@ -289,6 +289,27 @@ public class OnlineTests
 	}
 
 	[Fact]
+	public void AReplayWhoseDownloadFailedPlaysOnTheNextClick()
+	{
+		string dir = ServerDir(Accounts("rich:secret12::bob", "bob:b:"));
+		IHost server = StartServer(dir);
+		try
+		{
+			Start.Run(Player("bob", "b", false), PlayTests.TRICK.Concat(PlayTests.JUMP).Concat(new[] { "wait 2.5", PlayTests.FINISH, "wait 3" }).ToArray());
+			// the top entry's (bob's) replay button on the level end's highscores
+			string[] screens = Start.Screens(Start.Run(Player("rich", "secret12", false), PlayTests.TRICK.Concat(new[] { "wait 2.5", PlayTests.FINISH, "wait 3", "clickat 332 652", "wait 2" }).ToArray(),
+				(() => StopServer(server), new[] { "clickat 1028 662", "wait 1", "screen" }),
+				(() => server = StartServer(dir), new[] { "clickat 1028 662", "wait 2", "screen" })));
+			Assert.Contains("Box \"Could not load replay!\\nPlease check your internet connection!\"", screens[1]);
+			Assert.Contains("Button \"\" [v3_btn_pause]", screens[2]);
+		}
+		finally
+		{
+			StopServer(server);
+		}
+	}
+
+	[Fact]
 	public void FailedSubmissionsShowOutOfSyncAndAreSentAgainWhenTheServerIsBack()
 	{
 		string dir = ServerDir(Accounts("rich:secret12:"));
