@@ -199,7 +199,7 @@ public class UtilityGUI
         // space the rects are defined in.
         Vector3 vector = Input.mousePosition;
         vector.y = (float)Screen.height - vector.y;
-        vector = MyConst.GUI_MATRIX_INV * vector;
+        vector = MyConst.GUI_MATRIX_INV.MultiplyPoint3x4(vector);
         return pRect.Contains(vector);
     }
 
