@@ -118,12 +118,12 @@ public class LevelEditorLogic : MonoBehaviour
             terrainSizeX = (int)Terrain.activeTerrain.terrainData.size.x;
             terrainSizeY = (int)Terrain.activeTerrain.terrainData.size.z;
         }
-        p_args.LevelMetaData.Add("0", (isPlayable ? "1" : "0"));
-        p_args.LevelMetaData.Add("1", terrainSizeX.ToString());
-        p_args.LevelMetaData.Add("2", terrainSizeY.ToString());
-        p_args.LevelMetaData.Add("3", m_trickModeLevelTime.ToString());
-        p_args.LevelMetaData.Add("4", m_goldScore.ToString());
-        p_args.LevelMetaData.Add("5", m_goldTime.ToString());
+        p_args.LevelMetaData.Add(UtilityLevelSerialization.LEVEL_META_DATA_KEY_IS_PLAYABLE, (isPlayable ? "1" : "0"));
+        p_args.LevelMetaData.Add(UtilityLevelSerialization.LEVEL_META_DATA_KEY_WIDTH, terrainSizeX.ToString());
+        p_args.LevelMetaData.Add(UtilityLevelSerialization.LEVEL_META_DATA_KEY_LENGTH, terrainSizeY.ToString());
+        p_args.LevelMetaData.Add(UtilityLevelSerialization.LEVEL_META_DATA_KEY_TRICK_MODE_TIME, m_trickModeLevelTime.ToString());
+        p_args.LevelMetaData.Add(UtilityLevelSerialization.LEVEL_META_DATA_KEY_GOLD_SCORE, m_goldScore.ToString());
+        p_args.LevelMetaData.Add(UtilityLevelSerialization.LEVEL_META_DATA_KEY_GOLD_TIME, m_goldTime.ToString());
     }
 
     private void OnSave(object p_sender, LE_SaveEvent p_args)
@@ -241,17 +241,17 @@ public class LevelEditorLogic : MonoBehaviour
             m_goldScore = -1;
             m_goldTime = -1;
 
-            if (metaData.MetaData.ContainsKey("3"))
+            if (metaData.MetaData.ContainsKey(UtilityLevelSerialization.LEVEL_META_DATA_KEY_TRICK_MODE_TIME))
             {
-                m_trickModeLevelTime = int.Parse(metaData.MetaData["3"]);
+                m_trickModeLevelTime = int.Parse(metaData.MetaData[UtilityLevelSerialization.LEVEL_META_DATA_KEY_TRICK_MODE_TIME]);
             }
-            if (metaData.MetaData.ContainsKey("4"))
+            if (metaData.MetaData.ContainsKey(UtilityLevelSerialization.LEVEL_META_DATA_KEY_GOLD_SCORE))
             {
-                m_goldScore = int.Parse(metaData.MetaData["4"]);
+                m_goldScore = int.Parse(metaData.MetaData[UtilityLevelSerialization.LEVEL_META_DATA_KEY_GOLD_SCORE]);
             }
-            if (metaData.MetaData.ContainsKey("5"))
+            if (metaData.MetaData.ContainsKey(UtilityLevelSerialization.LEVEL_META_DATA_KEY_GOLD_TIME))
             {
-                m_goldTime = int.Parse(metaData.MetaData["5"]);
+                m_goldTime = int.Parse(metaData.MetaData[UtilityLevelSerialization.LEVEL_META_DATA_KEY_GOLD_TIME]);
             }
 
             GameObject player = GameObject.Find("Objects/GameLogic/PlayerStartPosition");
