@@ -53,8 +53,8 @@ public static class UtilityCompression
     /// <returns></returns>
     public static Stream Decompress(string p_compressedString)
     {
-        Stream s2_asStream = new MemoryStream(Convert.FromBase64String(p_compressedString));
-        ZipInputStream zipStream = new ZipInputStream(s2_asStream);
+        Stream compressedStream = new MemoryStream(Convert.FromBase64String(p_compressedString));
+        ZipInputStream zipStream = new ZipInputStream(compressedStream);
         zipStream.GetNextEntry();
 
         Stream outFileStream = new MemoryStream();

@@ -274,23 +274,23 @@ public static class UtilityLevelSerialization
 		o_goldTime = 150;
 		o_goldScore = 150000;
 
-		Int32 temp;
+		Int32 parsedLevelTime;
 
 		if (p_meta.MetaData.ContainsKey(UtilityLevelSerialization.LEVEL_META_DATA_KEY_TRICK_MODE_TIME)
-			&& Int32.TryParse(p_meta.MetaData[UtilityLevelSerialization.LEVEL_META_DATA_KEY_TRICK_MODE_TIME], out temp)
-			&& temp != -1)
+			&& Int32.TryParse(p_meta.MetaData[UtilityLevelSerialization.LEVEL_META_DATA_KEY_TRICK_MODE_TIME], out parsedLevelTime)
+			&& parsedLevelTime != -1)
 		{
-			o_levelTime = temp;
+			o_levelTime = parsedLevelTime;
 		}
 
 		if (p_meta.MetaData.ContainsKey(UtilityLevelSerialization.LEVEL_META_DATA_KEY_GOLD_TIME))
 		{
-			Int32 temp2;
+			Int32 parsedGoldTime;
 
-			if (Int32.TryParse(p_meta.MetaData[UtilityLevelSerialization.LEVEL_META_DATA_KEY_GOLD_TIME], out temp2)
-				&& temp2 != -1)
+			if (Int32.TryParse(p_meta.MetaData[UtilityLevelSerialization.LEVEL_META_DATA_KEY_GOLD_TIME], out parsedGoldTime)
+				&& parsedGoldTime != -1)
 			{
-				o_goldTime = temp2;
+				o_goldTime = parsedGoldTime;
 			}
 			//in case we have gold score but no gold time (can be from kodu converter) we should assume that the gold time is
 			//half of the normal time
@@ -304,13 +304,13 @@ public static class UtilityLevelSerialization
 			o_goldTime = o_levelTime / 2;
 		}
 
-		Int32 temp3;
+		Int32 parsedGoldScore;
 
 		if (p_meta.MetaData.ContainsKey(UtilityLevelSerialization.LEVEL_META_DATA_KEY_GOLD_SCORE)
-			&& Int32.TryParse(p_meta.MetaData[UtilityLevelSerialization.LEVEL_META_DATA_KEY_GOLD_SCORE], out temp3)
-			&& temp3 != -1)
+			&& Int32.TryParse(p_meta.MetaData[UtilityLevelSerialization.LEVEL_META_DATA_KEY_GOLD_SCORE], out parsedGoldScore)
+			&& parsedGoldScore != -1)
 		{
-			o_goldScore = temp3;
+			o_goldScore = parsedGoldScore;
 		}
 	}
 }
