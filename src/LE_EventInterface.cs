@@ -75,39 +75,39 @@ public static class LE_EventInterface {
 	/// Delegates are immutable, so += builds a new delegate that must be written back into the
 	/// dictionary; adding the same handler twice makes it run twice per click.
 	/// </summary>
-	private static void AddAdditionalButtonHandler(Dictionary<string, EventHandler> p_handler, string p_buttonName, EventHandler p_handlerToAdd) {
+	private static void AddAdditionalButtonHandler(Dictionary<string, EventHandler> p_handlers, string p_buttonName, EventHandler p_handlerToAdd) {
 		EventHandler eventHandler;
-		if (p_handler.TryGetValue(p_buttonName, out eventHandler)) {
+		if (p_handlers.TryGetValue(p_buttonName, out eventHandler)) {
 			if (eventHandler != null) {
 				eventHandler += p_handlerToAdd;
-				p_handler[p_buttonName] = eventHandler;
+				p_handlers[p_buttonName] = eventHandler;
 			} else {
-				p_handler[p_buttonName] = p_handlerToAdd;
+				p_handlers[p_buttonName] = p_handlerToAdd;
 			}
 		} else {
-			p_handler.Add(p_buttonName, p_handlerToAdd);
+			p_handlers.Add(p_buttonName, p_handlerToAdd);
 		}
 	}
 
-	private static void RemoveAdditionalButtonHandler(Dictionary<string, EventHandler> p_handler, string p_buttonName, EventHandler p_handlerToRemove) {
+	private static void RemoveAdditionalButtonHandler(Dictionary<string, EventHandler> p_handlers, string p_buttonName, EventHandler p_handlerToRemove) {
 		EventHandler eventHandler;
 		// Removing a handler that was never added leaves the delegate unchanged. Removing the last
 		// one gives null, and the key is then deleted so click lookups miss it.
-		if (p_handler.TryGetValue(p_buttonName, out eventHandler) && eventHandler != null) {
+		if (p_handlers.TryGetValue(p_buttonName, out eventHandler) && eventHandler != null) {
 			eventHandler -= p_handlerToRemove;
 
 			if (eventHandler != null) {
-				p_handler[p_buttonName] = eventHandler;
+				p_handlers[p_buttonName] = eventHandler;
 			} else {
-				p_handler.Remove(p_buttonName);
+				p_handlers.Remove(p_buttonName);
 			}
 		}
 	}
 
-	private static void OnAdditionalButtonClick(Dictionary<string, EventHandler> p_handler, string p_buttonName, object p_object) {
+	private static void OnAdditionalButtonClick(Dictionary<string, EventHandler> p_handlers, string p_buttonName, object p_object) {
 		EventHandler eventHandler;
 		// A name with no handlers is silently ignored.
-		if (p_handler.TryGetValue(p_buttonName, out eventHandler) && eventHandler != null) {
+		if (p_handlers.TryGetValue(p_buttonName, out eventHandler) && eventHandler != null) {
 			eventHandler(p_object, EventArgs.Empty);
 		}
 	}

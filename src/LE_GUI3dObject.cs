@@ -131,9 +131,9 @@ public class LE_GUI3dObject : LE_GUI3dBase
 			return p_object != null;
 		}
 		int count = 0;
-		foreach (LE_Object obj in FindObjectsOfType<LE_Object>())
+		foreach (LE_Object levelObject in FindObjectsOfType<LE_Object>())
 		{
-			if (obj.name == p_name)
+			if (levelObject.name == p_name)
 			{
 				count++;
 			}
@@ -192,20 +192,20 @@ public class LE_GUI3dObject : LE_GUI3dBase
 
 	private void AddObject(string p_resourcePath, Vector3 p_position, Quaternion p_rotation, Vector3 p_scale, Color p_color)
 	{
-		LE_Object obj = LE_SaveLoad.InstantiateObject(p_resourcePath, p_position, p_rotation, p_scale);
-		if (obj != null)
+		LE_Object newObject = LE_SaveLoad.InstantiateObject(p_resourcePath, p_position, p_rotation, p_scale);
+		if (newObject != null)
 		{
-			if (obj.IsWithColorProperty)
+			if (newObject.IsWithColorProperty)
 			{
-				obj.ApplyColor(p_color);
+				newObject.ApplyColor(p_color);
 			}
-			ProcessNewObject(obj);
-			m_selectedObject = obj;
+			ProcessNewObject(newObject);
+			m_selectedObject = newObject;
 			if (LE_EventInterface.OnObjectPlaced != null)
 			{
-				LE_EventInterface.OnObjectPlaced(this, new LE_ObjectPlacedEvent(obj));
+				LE_EventInterface.OnObjectPlaced(this, new LE_ObjectPlacedEvent(newObject));
 			}
-			LE_EventInterface.LevelDataChanged(obj);
+			LE_EventInterface.LevelDataChanged(newObject);
 		}
 	}
 }

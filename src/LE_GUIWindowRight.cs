@@ -282,13 +282,13 @@ public class LE_GUIWindowRight : GUIMyWindowBase
 		// level icon
 		if (m_isIconRendering)
 		{
-			Rect tmp = new Rect(p_tabRect);
-			tmp.xMin += m_conf.Padding;
-			tmp.xMax -= m_conf.Padding;
-			tmp.y = tmp.yMax - m_conf.Padding - m_conf.ButtonHeight;
-			tmp.height = m_conf.ButtonHeight;
+			Rect renderIconButtonRect = new Rect(p_tabRect);
+			renderIconButtonRect.xMin += m_conf.Padding;
+			renderIconButtonRect.xMax -= m_conf.Padding;
+			renderIconButtonRect.y = renderIconButtonRect.yMax - m_conf.Padding - m_conf.ButtonHeight;
+			renderIconButtonRect.height = m_conf.ButtonHeight;
 			// add button before level icon, as level icon gets bigger when resizing
-			p_container.Add(new GUIMyButton(tmp,
+			p_container.Add(new GUIMyButton(renderIconButtonRect,
 			                                "Render Level Icon",
 			                                delegate { m_GUI3dObject.StartCoroutine(DrawLevelIcon(true)); }));
 
@@ -311,7 +311,7 @@ public class LE_GUIWindowRight : GUIMyWindowBase
 			iconRect.xMin += 2.0f * m_conf.Padding;
 			iconRect.width = iconTexture.width * scalingFactor;
 			iconRect.height = iconTexture.height * scalingFactor;
-			iconRect.y = tmp.yMin - iconRect.height - m_conf.Padding;
+			iconRect.y = renderIconButtonRect.yMin - iconRect.height - m_conf.Padding;
 			// additional buttons might overlap with icon, so reduce icon size
 			if (internalTabRect.yMax + 2.0f * m_conf.Padding > iconRect.yMin)
 			{
@@ -968,17 +968,17 @@ public class LE_GUIWindowRight : GUIMyWindowBase
 		                    0,
 		                    delegate(GUIMyInputBox p_inputBox)
 			{
-				int terrainXSize = Mathf.Max(32, int.Parse(p_inputBox.mInputText));
+				int terrainWidth = Mathf.Max(32, int.Parse(p_inputBox.mInputText));
 				if (m_terrainDataToCreate != null)
 				{
-					m_terrainDataToCreate.size = new Vector3(terrainXSize,
+					m_terrainDataToCreate.size = new Vector3(terrainWidth,
 					                                         m_terrainDataToCreate.size.y,
 						                                     m_terrainDataToCreate.size.z);
 				}
 				else
 				{
 					m_GUI3dTerrain.TerrainManager.TerrainData.size
-						= new Vector3(terrainXSize,
+						= new Vector3(terrainWidth,
 						              m_GUI3dTerrain.TerrainManager.TerrainData.size.y,
 						              m_GUI3dTerrain.TerrainManager.TerrainData.size.z);
 				}
@@ -1000,19 +1000,19 @@ public class LE_GUIWindowRight : GUIMyWindowBase
 		                    1,
 		                    delegate(GUIMyInputBox p_inputBox)
 			{
-				int terrainYSize = Mathf.Max(32, int.Parse(p_inputBox.mInputText));
+				int terrainLength = Mathf.Max(32, int.Parse(p_inputBox.mInputText));
 				if (m_terrainDataToCreate != null)
 				{
 					m_terrainDataToCreate.size = new Vector3(m_terrainDataToCreate.size.x,
 					                                         m_terrainDataToCreate.size.y,
-					                                         terrainYSize);
+					                                         terrainLength);
 				}
 				else
 				{
 					m_GUI3dTerrain.TerrainManager.TerrainData.size
 						= new Vector3(m_GUI3dTerrain.TerrainManager.TerrainData.size.x,
 						              m_GUI3dTerrain.TerrainManager.TerrainData.size.y,
-						              terrainYSize);
+						              terrainLength);
 				}
 			});
 		// METER height of the terrain (think about it as altitude above sea-level)
@@ -1032,18 +1032,18 @@ public class LE_GUIWindowRight : GUIMyWindowBase
 		                           2,
 		                           delegate(GUIMyInputBox p_inputBox)
 			{
-				int terrainZSize = Mathf.Max(32, int.Parse(p_inputBox.mInputText));
+				int terrainHeight = Mathf.Max(32, int.Parse(p_inputBox.mInputText));
 				if (m_terrainDataToCreate != null)
 				{
 					m_terrainDataToCreate.size = new Vector3(m_terrainDataToCreate.size.x,
-					                                         terrainZSize,
+					                                         terrainHeight,
 					                                         m_terrainDataToCreate.size.z);
 				}
 				else
 				{
 					m_GUI3dTerrain.TerrainManager.TerrainData.size
 						= new Vector3(m_GUI3dTerrain.TerrainManager.TerrainData.size.x,
-						              terrainZSize,
+						              terrainHeight,
 						              m_GUI3dTerrain.TerrainManager.TerrainData.size.z);
 				}
 			});

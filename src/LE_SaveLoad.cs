@@ -73,18 +73,18 @@ public static class LE_SaveLoad
 	{
 		List<LE_Object> kept = new List<LE_Object>();
 		int removed = 0;
-		foreach (LE_Object obj in Object.FindObjectsOfType<LE_Object>())
+		foreach (LE_Object levelObject in Object.FindObjectsOfType<LE_Object>())
 		{
-			Transform t = obj.transform;
-			if (kept.Exists(k => k.ResourcePath == obj.ResourcePath && k.transform.position == t.position
+			Transform t = levelObject.transform;
+			if (kept.Exists(k => k.ResourcePath == levelObject.ResourcePath && k.transform.position == t.position
 			                     && k.transform.rotation == t.rotation && k.transform.localScale == t.localScale))
 			{
-				Object.DestroyImmediate(obj.gameObject);
+				Object.DestroyImmediate(levelObject.gameObject);
 				removed++;
 			}
 			else
 			{
-				kept.Add(obj);
+				kept.Add(levelObject);
 			}
 		}
 		return removed;
@@ -269,14 +269,14 @@ public static class LE_SaveLoad
 		List<LE_Object> objects = new List<LE_Object>();
 		foreach (ObjectRecord record in records)
 		{
-			LE_Object obj = InstantiateObject(record.m_resourcePath, record.m_position, record.m_rotation, record.m_scale);
-			if (obj != null)
+			LE_Object levelObject = InstantiateObject(record.m_resourcePath, record.m_position, record.m_rotation, record.m_scale);
+			if (levelObject != null)
 			{
 				if (record.m_color.HasValue)
 				{
-					obj.ApplyColor(record.m_color.Value);
+					levelObject.ApplyColor(record.m_color.Value);
 				}
-				objects.Add(obj);
+				objects.Add(levelObject);
 			}
 		}
 		return new LoadedLevel(terrainObj, objects.ToArray());
@@ -363,9 +363,9 @@ public static class LE_SaveLoad
 		}
 		instance.transform.parent = parent;
 		instance.transform.localScale = p_scale;
-		LE_Object obj = instance.GetComponent<LE_Object>();
-		obj.ResourcePath = p_resourcePath;
-		return obj;
+		LE_Object levelObject = instance.GetComponent<LE_Object>();
+		levelObject.ResourcePath = p_resourcePath;
+		return levelObject;
 	}
 
 	/// <summary>One object as read from level data.</summary>

@@ -254,15 +254,15 @@ public class LevelEditorLogic : MonoBehaviour
                 m_goldTime = int.Parse(metaData.MetaData[UtilityLevelSerialization.LEVEL_META_DATA_KEY_GOLD_TIME]);
             }
 
-            GameObject player = GameObject.Find("Objects/GameLogic/PlayerStartPosition");
-            if (player != null)
+            GameObject playerStart = GameObject.Find("Objects/GameLogic/PlayerStartPosition");
+            if (playerStart != null)
             {
                 RaycastHit hitInfo;
                 if (Physics.Raycast(new Ray(Vector3.up * 1000f, Vector3.down), out hitInfo))
                 {
                     Camera.main.transform.position = hitInfo.point + Vector3.up * 50f;
                 }
-                Camera.main.transform.LookAt(player.transform.position, Vector3.up);
+                Camera.main.transform.LookAt(playerStart.transform.position, Vector3.up);
             }
 
             StartCoroutine(UtilityQuality.HandleQuality(false));
