@@ -180,7 +180,7 @@ public class LE_GUIWindowRight : GUIMyWindowBase
 
 	public LE_LoadEvent GetLoadEvent()
 	{
-		LE_LoadEvent loadEvent = new LE_LoadEvent(delegate(byte[] p_savedLevelData)
+		return new LE_LoadEvent(delegate(byte[] p_savedLevelData)
 			{
 				Terrain[] terrains = Object.FindObjectsOfType<Terrain>();
 				for (int j = 0; j < terrains.Length; j++)
@@ -220,7 +220,6 @@ public class LE_GUIWindowRight : GUIMyWindowBase
 					CorrectLevelIconScale();
 				}
 			});
-		return loadEvent;
 	}
 
 	private void AddLevelTabMenuButtons(GUIMyContainer p_container, Rect p_tabRect)

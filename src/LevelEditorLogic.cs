@@ -448,8 +448,7 @@ public class LevelEditorLogic : MonoBehaviour
 
     private void ShowPopup(Rect p_rect, string p_header, string p_text)
     {
-        GUIMyWindowPopupBase pleaseWaitPopup = new LE_GUIWindowPopupSimple(m_editor, m_conf, p_rect, p_header, new GUIMyText(p_rect, p_text, m_conf.PopupTextStyle), new string[] { "OK" });
-        m_rightWindow.SetPopup(pleaseWaitPopup);
+        m_rightWindow.SetPopup(new LE_GUIWindowPopupSimple(m_editor, m_conf, p_rect, p_header, new GUIMyText(p_rect, p_text, m_conf.PopupTextStyle), new string[] { "OK" }));
     }
 
     private LE_GUIWindowPopupSimple ShowLoadingPopup()
