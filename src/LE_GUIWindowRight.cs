@@ -306,7 +306,7 @@ public class LE_GUIWindowRight : GUIMyWindowBase
 			Rect iconRect = new Rect(p_tabRect);
 			float scalingFactor = Mathf.Min(1.0f,
 			                                (p_tabRect.width - m_conf.Padding * 4.0f)
-			                                / (float)iconTexture.width);
+			                                / iconTexture.width);
 			iconRect.xMin += 2.0f * m_conf.Padding;
 			iconRect.width = iconTexture.width * scalingFactor;
 			iconRect.height = iconTexture.height * scalingFactor;
@@ -364,7 +364,7 @@ public class LE_GUIWindowRight : GUIMyWindowBase
 		if (m_levelIcon != null && m_levelIcon.texture != null)
 		{
 			float oldScale = m_levelIcon.rect.width / m_levelIcon.rect.height;
-			float newScale = (float)m_levelIcon.texture.width / (float)m_levelIcon.texture.height;
+			float newScale = (float)m_levelIcon.texture.width / m_levelIcon.texture.height;
 			if (Mathf.Abs(oldScale - newScale) > 0.01f)
 			{
 				m_levelIcon.rect.yMin = m_levelIcon.rect.yMax - m_levelIcon.rect.width / newScale;
