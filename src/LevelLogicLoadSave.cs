@@ -78,13 +78,13 @@ public static class LevelLogicLoadSave
 		
 		#region SAVE FILES
 				
-		string path1 = Urls.LOCAL_LEVEL_ROOT_FILEPATH + p_fileNameWithoutExtension + ".lvl1";
-		string path2 = Urls.LOCAL_LEVEL_ROOT_FILEPATH + p_fileNameWithoutExtension + ".lvl2";
+		string pathData = Urls.LOCAL_LEVEL_ROOT_FILEPATH + p_fileNameWithoutExtension + ".lvl1";
+		string pathMeta = Urls.LOCAL_LEVEL_ROOT_FILEPATH + p_fileNameWithoutExtension + ".lvl2";
 		
-		UtilityPlatformIO.SaveToFile (path1, data);
-		UtilityPlatformIO.SaveToFile (path2, meta);
+		UtilityPlatformIO.SaveToFile (pathData, data);
+		UtilityPlatformIO.SaveToFile (pathMeta, meta);
 		
-		outputText	= "Level saved to\n'" + path1 + "' and\n'" + path2 + "'.\n" +
+		outputText	= "Level saved to\n'" + pathData + "' and\n'" + pathMeta + "'.\n" +
 					  levelSize;
 		
 		#endregion
@@ -105,8 +105,8 @@ public static class LevelLogicLoadSave
 		
 		#region SAVE FILES
 				
-		string path2 = Urls.LOCAL_LEVEL_ROOT_FILEPATH + p_fileNameWithoutExtension + ".lvl2";
-		UtilityPlatformIO.SaveToFile (path2, meta);
+		string pathMeta = Urls.LOCAL_LEVEL_ROOT_FILEPATH + p_fileNameWithoutExtension + ".lvl2";
+		UtilityPlatformIO.SaveToFile (pathMeta, meta);
 		
 		#endregion
 	}
