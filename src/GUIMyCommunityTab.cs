@@ -137,9 +137,9 @@ public class GUIMyCommunityTab : GUIMyElement
 		UtilityWorkerBehaviour worker = UtilityWorkerBehaviour.GetWorker();
 		//request data from server, callback func is called also on success of one file
 		WebDatabase.GetLevelData( worker, p_levelName, 
-			(string p_serverGetMeta)=>
+			(string p_serverGetData)=>
 			{ 
-				OnFileDownloaded(p_downloadLevel, p_serverGetMeta, p_levelName, isMeta:false);
+				OnFileDownloaded(p_downloadLevel, p_serverGetData, p_levelName, isMeta:false);
 				this.m_onLevelDataDownloaded();
 				GameObject.Destroy( worker.gameObject );
 			} );

@@ -233,20 +233,20 @@ public class GUIMyLevelDownloadListing : GUIMyElement
 		else
 		{
 			string btnSkin;
-			string downloadingTextBtnSkin;
+			string btnText;
 			
 			if(m_isDownloading)
 			{
 				btnSkin = "v3_btn_toggle_empty";
-				downloadingTextBtnSkin = "<size=19>" + (int)(WebDatabase.Progress * 100) + "%</size>";
+				btnText = "<size=19>" + (int)(WebDatabase.Progress * 100) + "%</size>";
 			}
 			else
 			{
 				btnSkin = "v3_btn_download";
-				downloadingTextBtnSkin = string.Empty;
+				btnText = string.Empty;
 			}
 			
-			if(GUIMySound.GUISoundButton(m_dowloadBtnRect, downloadingTextBtnSkin, pSound, btnSkin))
+			if(GUIMySound.GUISoundButton(m_dowloadBtnRect, btnText, pSound, btnSkin))
 			{
 				if(!m_isDownloading)
 				{

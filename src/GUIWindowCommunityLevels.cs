@@ -39,12 +39,12 @@ public class GUIWindowCommunityLevels : GUIWindowWithLevelPreviewBase {
         	                                                                 "Delete?", txt, GUIWindowPopupCircleButtons.ButtonType.CLOSE,
             	                                                             GUIWindowPopupCircleButtons.ButtonType.ACCEPT );
         popup.AddOnButtonFunction( GUIWindowPopupCircleButtons.ButtonType.ACCEPT, delegate() {
-			bool p_wasEdited = p_levelToDelete.IsMetaModified;
+			bool wasEdited = p_levelToDelete.IsMetaModified;
 			
 			p_levelToDelete.Delete();
 
 			UtilityPlatformIO.Delete(UtilityLevelSerialization.GetFilePathData(p_levelToDelete.text, false, true));
-			if( p_wasEdited ) {
+			if( wasEdited ) {
 				UtilityPlatformIO.Delete(UtilityLevelSerialization.GetFilePathMeta(p_levelToDelete.text, false, true));
 				GUIMyCommunityTab.DownloadMeta( p_levelToDelete , p_levelToDelete.text);
 			}

@@ -81,10 +81,10 @@ public class GUIWindowFriendsPopup : GUIWindowNameListPopupBase
                 friends = m_friendNamesString.Split(new char[] { '#' });
                 deleteFuncs = new GUIMyButton.ButtonFunction[friends.Length];
 
-                for (int b = 0; b < friends.Length; b++)
+                for (int i = 0; i < friends.Length; i++)
                 {
-                    int localI = b;
-                    deleteFuncs[b] = delegate()
+                    int localI = i;
+                    deleteFuncs[i] = delegate()
                     {
                         // delete friend entry:
                         GUIMyButton button = m_listButtons[localI];

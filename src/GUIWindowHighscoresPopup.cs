@@ -494,8 +494,8 @@ public partial class GUIWindowHighscoresPopup : GUIMyWindowPopupBase
             pScoreTypeText = "seconds:";
         }
 
-        string x = (m_parent is GUILevelBase) ? "#cf3c00ff" : "#294766ff";
-        p_container.Add(new GUIMyText(pPreviousAchTextRect, "<size=21><color=" + x + ">" + pScoreTypeText + "</color></size>", "v3_label_middle_left"));
+        string scoreTypeColor = (m_parent is GUILevelBase) ? "#cf3c00ff" : "#294766ff";
+        p_container.Add(new GUIMyText(pPreviousAchTextRect, "<size=21><color=" + scoreTypeColor + ">" + pScoreTypeText + "</color></size>", "v3_label_middle_left"));
     }
 
     private GUIMyBoxWithHeading AddRightBoxBackground(GUIMyContainer p_container, Rect p_rightBoxRect, int p_tabIndex)

@@ -76,32 +76,32 @@ public class GUIWindowSetGhostPopup : GUIWindowNameListPopupBase
             }
 
             GhostData.Category scoreCategory = GhostData.Category.LOCAL;
-            var lbDatas = UtilityGhost.AvailableGhosts;
+            var ghosts = UtilityGhost.AvailableGhosts;
 
             List<string> buttonStrings = new List<string>();
             List<GUIMyButton.ButtonFunction> buttonFunctions = new List<GUIMyButton.ButtonFunction>();
 
-            for (int i = 0; i < lbDatas.Length; i++)
+            for (int i = 0; i < ghosts.Length; i++)
             {
                 // Build categories.
-                if (scoreCategory != lbDatas[i].ScoreCategory)
+                if (scoreCategory != ghosts[i].ScoreCategory)
                 {
-                    buttonStrings.Add(GhostData.CategoryToString(lbDatas[i].ScoreCategory));
+                    buttonStrings.Add(GhostData.CategoryToString(ghosts[i].ScoreCategory));
                     buttonFunctions.Add(null);
-                    scoreCategory = lbDatas[i].ScoreCategory;
+                    scoreCategory = ghosts[i].ScoreCategory;
                 }
 
                 // Compute score string.
-                string scoreString = lbDatas[i].Name;
-                if (lbDatas[i].Score != -1)
+                string scoreString = ghosts[i].Name;
+                if (ghosts[i].Score != -1)
                 {
-                    if (lbDatas[i].TableName.EndsWith("Race"))
+                    if (ghosts[i].TableName.EndsWith("Race"))
                     {
-                        scoreString += "\n" + (lbDatas[i].Score / 1000f).ToString("0.000").Replace(".", ",");
+                        scoreString += "\n" + (ghosts[i].Score / 1000f).ToString("0.000").Replace(".", ",");
                     }
                     else
                     {
-                        scoreString += "\n" + lbDatas[i].Score;
+                        scoreString += "\n" + ghosts[i].Score;
                     }
                 }
                 else

@@ -18,19 +18,19 @@ public static class UtilityGhost
 
 	public static string GetGhostText(string p_name, int p_score, bool p_isTrickLevel)
 	{
-		string l_served_text = p_name;
+		string l_ghostText = p_name;
 		if (p_score > 0)
 		{
 			if (p_isTrickLevel)
 			{
-				l_served_text += "\n" + UtilityGUI.FormatBigNumber(p_score);
+				l_ghostText += "\n" + UtilityGUI.FormatBigNumber(p_score);
 			}
 			else
 			{
-				l_served_text += "\n" + UtilityGUI.FormatTimeString((float)p_score * 0.001f);
+				l_ghostText += "\n" + UtilityGUI.FormatTimeString((float)p_score * 0.001f);
 			}
 		}
-		return l_served_text;
+		return l_ghostText;
 	}
 	
 	public static string SelectedGhostName

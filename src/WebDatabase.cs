@@ -49,9 +49,9 @@ public static class WebDatabase {
     /// Reads an entry of the web service configuration resource.
     /// </summary>
     /// <returns>The string.</returns>
-    /// <param name="b">The entry index.</param>
-    static string Secret(int b) {
-        return ((StringHolder)Resources.Load("Missions/MissionInfo")).content[b];
+    /// <param name="pIndex">The entry index.</param>
+    static string Secret(int pIndex) {
+        return ((StringHolder)Resources.Load("Missions/MissionInfo")).content[pIndex];
     }
     
     #region Web access service functions
@@ -426,7 +426,7 @@ public static class WebDatabase {
     /// Web the call.
     /// </summary>
     /// <returns>The call.</returns>
-    /// <param name="pA">A - Function.</param>
+    /// <param name="pFunction">The web service function: the index of its endpoint path.</param>
     /// <param name="pName">P name.</param>
     /// <param name="pSavedGame">P saved game.</param>
     /// <param name="pPassword">P password.</param>
@@ -439,7 +439,7 @@ public static class WebDatabase {
     /// <param name="pFileNames">P file names.</param>
     /// <param name="pFilePathes">P file pathes.</param>
     static IEnumerator WebCall(
-        int pA, string pName, string pSavedGame, string pPassword, string pFBAccessToken,
+        int pFunction, string pName, string pSavedGame, string pPassword, string pFBAccessToken,
         string pEmail, int pScore, string pTableName, int pAdditionalInteger1, int pAdditionalInteger2,
         string[] pFileNames, string[] pFilePathes, ResultCallback pCallback,
         bool pIsRetryOn, bool pIsUseLatest) {
@@ -532,7 +532,7 @@ public static class WebDatabase {
             }
         }
 
-        WWW www = new WWW(Secret(0) + Secret(pA), form);
+        WWW www = new WWW(Secret(0) + Secret(pFunction), form);
         s_latestActiveWWW = www;
         yield return www;
         s_latestActiveWWW = null;
