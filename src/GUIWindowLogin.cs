@@ -174,14 +174,14 @@ public class GUIWindowLogin : GUIMyWindowBase
         mLoginUI.Add(mNameLogin);
 
         //-------- input pass ------
-        Rect inputRect2 = new Rect(inputRect);
-        inputRect2.y += 10 + inputRect.height;
+        Rect passInputRect = new Rect(inputRect);
+        passInputRect.y += 10 + inputRect.height;
 
-        mPass = new GUIMyInputBox(inputRect2, "Secret:", "v3_input_box_label", 0.2857143f);
+        mPass = new GUIMyInputBox(passInputRect, "Secret:", "v3_input_box_label", 0.2857143f);
         mLoginUI.Add(mPass);
 
         //-------- help button -----
-        Rect helpRect = new Rect(inputRect2);
+        Rect helpRect = new Rect(passInputRect);
         helpRect.x = helpRect.xMax + 30;
         helpRect.yMin -= 5;
         helpRect.yMax += 5;
@@ -197,7 +197,7 @@ public class GUIWindowLogin : GUIMyWindowBase
         }, true, "v3_btn_help"));
 
         //-------- background box ------
-        bogBox.rect = GetFixedBgBogRect(new Rect(inputRect.xMin, inputRect.yMin, helpRect.xMax - inputRect.xMin, inputRect2.yMax - inputRect.yMin));
+        bogBox.rect = GetFixedBgBogRect(new Rect(inputRect.xMin, inputRect.yMin, helpRect.xMax - inputRect.xMin, passInputRect.yMax - inputRect.yMin));
 
         Rect backRect;
         Rect nextRect;
@@ -358,7 +358,7 @@ public class GUIWindowLogin : GUIMyWindowBase
 
                 if (serverAnswer == WebDatabase.ResultCodes.OK)
                 {
-                    WebDatabase.CreateAccount((MonoBehaviour)m_parent, name, pass, null, (string serverAnswer2) =>
+                    WebDatabase.CreateAccount((MonoBehaviour)m_parent, name, pass, null, (string createAnswer) =>
                     {
                         mLoginError = string.Empty;
                         waitPopup.Close();
@@ -367,7 +367,7 @@ public class GUIWindowLogin : GUIMyWindowBase
                             return;
                         }
 
-                        if (serverAnswer2 == WebDatabase.ResultCodes.OK)
+                        if (createAnswer == WebDatabase.ResultCodes.OK)
                         {
                             DB.SetString(DBVars.AccountName, name);
                             DB.SetString(DBVars.AccountPass, pass);
@@ -377,7 +377,7 @@ public class GUIWindowLogin : GUIMyWindowBase
                         }
                         else
                         {
-                            mLoginError = "Sorry,\naccount registration failed,\nplease try again!" + "\n(" + serverAnswer2 + ")";
+                            mLoginError = "Sorry,\naccount registration failed,\nplease try again!" + "\n(" + createAnswer + ")";
                             UtilityGUI.ShowErrorPopupBig(this, "Error", mLoginError);
                         }
                     });
