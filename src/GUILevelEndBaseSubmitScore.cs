@@ -173,8 +173,7 @@ public abstract class GUILevelEndBaseSubmitScore : GUILevelEndBase
         {
             // The level complete popup is closed so
             // remove this method from the OnPopupClose
-            GUIWindowLevel window = gd.LevelWindow;
-            window.OnPopupClose -= this.OnLevelEndPopupClose;
+            gd.LevelWindow.OnPopupClose -= this.OnLevelEndPopupClose;
 
             ShowHighscoreTable();
         }
@@ -184,8 +183,7 @@ public abstract class GUILevelEndBaseSubmitScore : GUILevelEndBase
     {
         // The level complete popup is closed so
         // remove this method from the OnPopupClose
-        GUIWindowLevel window = gd.LevelWindow;
-        window.OnPopupClose -= this.OnLevelEndPopupInvalidHashClose;
+        gd.LevelWindow.OnPopupClose -= this.OnLevelEndPopupInvalidHashClose;
 
         // enable the level window
         gd.LevelWindow.IsEnabled = true;

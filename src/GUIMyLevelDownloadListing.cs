@@ -123,7 +123,7 @@ public class GUIMyLevelDownloadListing : GUIMyElement
 	{
 		if(m_icon != null)
 		{
-			m_levelIconRect.width = m_levelIconRect.height * ((float)m_icon.width / (float)m_icon.height);
+			m_levelIconRect.width = m_levelIconRect.height * ((float)m_icon.width / m_icon.height);
 		}
 		else
 		{

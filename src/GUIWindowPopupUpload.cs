@@ -58,7 +58,7 @@ public class GUIWindowPopupUpload : LE_GUIWindowPopupSimple
 			containerRect.y += 10+p_conf.PopupHeadlineHeight+p_conf.PopupHeadlineSeparatorOffset+p_conf.PopupHeadlineSeparatorSize;
 			containerRect.height = 116f;
 
-			float size = (float)(UtilityPlatformIO.GetFileSize(m_pathDataWriteAccess)+UtilityPlatformIO.GetFileSize(m_pathMetaWriteAccess))/(1024f*1024f);
+			float size = (UtilityPlatformIO.GetFileSize(m_pathDataWriteAccess)+UtilityPlatformIO.GetFileSize(m_pathMetaWriteAccess))/(1024f*1024f);
 			GUIMyLevelDownloadListing levelListing = new	GUIMyLevelDownloadListing(containerRect,previewImage,p_levelName,m_levelTrickTime,size,m_levelWidth,m_levelLength,123, 456,null,null,null,null);
 			AddElement (levelListing);
 
@@ -265,7 +265,7 @@ public class GUIWindowPopupUpload : LE_GUIWindowPopupSimple
 			Rect iconContainerRect = new Rect(m_conf.PopupRectNormal);
 			iconContainerRect.yMin+=m_conf.PopupHeadlineHeight+m_conf.Padding;
 			iconContainerRect.height*=0.6f;
-			iconContainerRect.width = iconContainerRect.height*((float)previewImage.width/(float)previewImage.height);
+			iconContainerRect.width = iconContainerRect.height*((float)previewImage.width/previewImage.height);
 			iconContainerRect.x+=(m_conf.PopupRectNormal.width-iconContainerRect.width)*0.5f;
 			container.Add(new GUIMyIcon(iconContainerRect,previewImage));
 

@@ -27,7 +27,7 @@ public static class UtilityGhost
 			}
 			else
 			{
-				l_ghostText += "\n" + UtilityGUI.FormatTimeString((float)p_score * 0.001f);
+				l_ghostText += "\n" + UtilityGUI.FormatTimeString(p_score * 0.001f);
 			}
 		}
 		return l_ghostText;
@@ -140,7 +140,7 @@ public static class UtilityGhost
 			List<GhostData> l_availableGhosts = new List<GhostData>();
 			string l_tableName = GetHighscoresTableName();
 			
-			l_availableGhosts.Add(new PlayerGhostData(l_tableName) as GhostData);
+			l_availableGhosts.Add(new PlayerGhostData(l_tableName));
 
 			// request available ghosts from server
 			WebDatabase.GetReplaysList(pWorker, l_tableName, delegate(string pServerAnswer)
