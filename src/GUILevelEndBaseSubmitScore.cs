@@ -188,7 +188,7 @@ public abstract class GUILevelEndBaseSubmitScore : GUILevelEndBase
         // enable the level window
         gd.LevelWindow.IsEnabled = true;
 
-        UtilityGUI.ShowInfoPopupBig(gd.LevelWindow, "Modified Level", "<color=#f9e484ff><size=19>No score submitted\nno XP received.\nTo view and submit highscores\nupload your new level or\nredownload modified level.</size></color>");
+        UtilityGUI.ShowInfoPopupBig(gd.LevelWindow, "Modified Level", MyConst.Messages.INVALID_LEVEL_HASH_LONG);
     }
 
     private bool IsBetterLocalScore(string pHighscoresTableName, int pNewScore)

@@ -68,7 +68,7 @@ public class GUIMyCommunityTab : GUIMyElement
 		this.m_previewListingRectTemplate.xMin += 10;
 		this.m_previewListingRectTemplate.xMax -= 10;
 		this.m_previewListingRectTemplate.yMin += 10;
-		this.m_previewListingRectTemplate.height = 116;
+		this.m_previewListingRectTemplate.height = MyConst.LEVEL_DOWNLOAD_LISTING_HEIGHT;
 		
 		Rect viewParent = new Rect(previewListingParent);
 		viewParent.xMin += 10;

@@ -149,7 +149,7 @@ public class GUIMyLevelDownloadListing : GUIMyElement
 	
 	public void UpdateIsDownloadedState ()
 	{
-		string[] existingLevelNames = UtilityPlatformIO.GetFileNames(Urls.LOCAL_LEVEL_ROOT_FILEPATH, "*.lvl1", ".lvl1");
+		string[] existingLevelNames = UtilityPlatformIO.GetFileNames(Urls.LOCAL_LEVEL_ROOT_FILEPATH, "*" + Urls.LEVEL_DATA_FILE_EXTENSION, Urls.LEVEL_DATA_FILE_EXTENSION);
 		for (int i = 0; i < existingLevelNames.Length; i++)
 		{
 			if (existingLevelNames [i] == text)
@@ -188,7 +188,7 @@ public class GUIMyLevelDownloadListing : GUIMyElement
 				isDataModified &= !m_isMetaModified; 
 				if(!isDataModified)
 				{
-					m_textError = "<color=#f9e484ff><size=19>No score submitted\nno XP received.\nTo view and submit highscores\nupload your new level or\nredownload modified level.</size></color>";
+					m_textError = MyConst.Messages.INVALID_LEVEL_HASH_LONG;
 				}
 			});
 		}

@@ -136,7 +136,7 @@ public class GUIWindowFriendsPopup : GUIWindowNameListPopupBase
                                     GUIWindowPopupCircleButtons.ButtonType.ACCEPT
                             },
                             out friendInputBox);
-                    friendInputBox.mMaxLength = 22;
+                    friendInputBox.mMaxLength = MyConst.MAX_NAME_LENGTH;
 
                     popup.AddOnButtonFunction(
                         GUIWindowPopupCircleButtons.ButtonType.ACCEPT,

@@ -9,6 +9,6 @@ public class GUIWindowLevelEndPopupInvalidHash : GUIWindowLevelEndPopupBaseSingl
                p_isReplayable ? new GUIWindowPopupCircleButtons.ButtonType[] { GUIWindowPopupCircleButtons.ButtonType.REPLAY, GUIWindowPopupCircleButtons.ButtonType.RESTART, GUIWindowPopupCircleButtons.ButtonType.PLAY } :
                                 new GUIWindowPopupCircleButtons.ButtonType[] { GUIWindowPopupCircleButtons.ButtonType.RESTART, GUIWindowPopupCircleButtons.ButtonType.PLAY })
     {
-        mMissionText.text = "<color=#f9e484ff><size=19>No score submitted\nno XP received.\nTo view and submit highscores\nupload your new level or\nredownload modified level.</size></color>";
+        mMissionText.text = MyConst.Messages.INVALID_LEVEL_HASH_LONG;
     }
 }

@@ -109,7 +109,7 @@ public class GUIWindowLogin : GUIMyWindowBase
         //-------- input name ------
         Rect inputRect = NameInputRect;
         mNameSetPlayerName = new GUIMyInputBox(inputRect, string.Empty, "v3_input_box_label");
-        mNameSetPlayerName.mMaxLength = 22;
+        mNameSetPlayerName.mMaxLength = MyConst.MAX_NAME_LENGTH;
         mSetPlayerNameUI.Add(mNameSetPlayerName);
 
         //-------- help button -----
@@ -170,7 +170,7 @@ public class GUIWindowLogin : GUIMyWindowBase
         inputRect.x -= inputRect.width * 0.2f;
         inputRect.width *= 1.4f;
         mNameLogin = new GUIMyInputBox(inputRect, "Name:", "v3_input_box_label", 0.2857143f);
-        mNameLogin.mMaxLength = 22;
+        mNameLogin.mMaxLength = MyConst.MAX_NAME_LENGTH;
         mLoginUI.Add(mNameLogin);
 
         //-------- input pass ------

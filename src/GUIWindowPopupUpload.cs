@@ -56,7 +56,7 @@ public class GUIWindowPopupUpload : LE_GUIWindowPopupSimple
 			containerRect.width -= 20;
 			containerRect.x += (GetPopupRect (m_conf).width-containerRect.width)*0.5f;
 			containerRect.y += 10+p_conf.PopupHeadlineHeight+p_conf.PopupHeadlineSeparatorOffset+p_conf.PopupHeadlineSeparatorSize;
-			containerRect.height = 116f;
+			containerRect.height = MyConst.LEVEL_DOWNLOAD_LISTING_HEIGHT;
 
 			float size = (UtilityPlatformIO.GetFileSize(m_pathDataWriteAccess)+UtilityPlatformIO.GetFileSize(m_pathMetaWriteAccess))/(1024f*1024f);
 			GUIMyLevelDownloadListing levelListing = new	GUIMyLevelDownloadListing(containerRect,previewImage,p_levelName,m_levelTrickTime,size,m_levelWidth,m_levelLength,123, 456,null,null,null,null);
