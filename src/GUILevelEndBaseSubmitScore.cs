@@ -43,7 +43,7 @@ public abstract class GUILevelEndBaseSubmitScore : GUILevelEndBase
                         // show connection fail error
                         UtilityGUI.ShowErrorMessage("Could not submit highscores!\nPlease check your internet connection!");
                     }
-                    else if (p_serverAnswer == "NEW RECORD")
+                    else if (p_serverAnswer == WebDatabase.ResultCodes.NEW_RECORD)
                     {
                         // if the score was not 0
                         if (m_submitScore != 0)

@@ -477,7 +477,7 @@ public class GUIWindowLogin : GUIMyWindowBase
         {
             mLoginError = "Please check your internet connection!";
         }
-        else if (pServerAnswer == "ERROR: WRONG PASSWORD!")
+        else if (pServerAnswer == WebDatabase.ResultCodes.ERROR_WRONG_PASSWORD)
         {
             mLoginError = "Given name and password\ndo not match!";
         }

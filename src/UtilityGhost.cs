@@ -149,7 +149,7 @@ public static class UtilityGhost
 				
 				if (WebDatabase.ResultCodes.IsAnyError(pServerAnswer))
 				{
-					if(pServerAnswer == "ERROR: TABLE NOT FOUND!")
+					if(pServerAnswer == WebDatabase.ResultCodes.ERROR_TABLE_NOT_FOUND)
 					{
 						s_requestGhostDataError = "No ghost have been uploaded\nfor this level yet!";
 					}
