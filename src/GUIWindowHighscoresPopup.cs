@@ -462,11 +462,11 @@ public partial class GUIWindowHighscoresPopup : GUIMyWindowPopupBase
         string pBackgroundTexture = (m_parent is GUITrickBase || m_parent is GUIRaceBase) ? "v3_score_level_end_box" : "v3_score_level_end_box_blue";
         p_container.Add(new GUIMyText(bottomScoreRect, pScoreText, pBackgroundTexture));
 
-        Rect pCounterSkullIconRect = new Rect(bottomScoreRect);
-        pCounterSkullIconRect.yMin = bottomScoreRect.center.y - 0.5f * pButtonHeight;
-        pCounterSkullIconRect.xMin -= 0.5f * pButtonHeight;
-        pCounterSkullIconRect.width = pButtonHeight;
-        pCounterSkullIconRect.height = pButtonHeight;
+        Rect pScoreIconRect = new Rect(bottomScoreRect);
+        pScoreIconRect.yMin = bottomScoreRect.center.y - 0.5f * pButtonHeight;
+        pScoreIconRect.xMin -= 0.5f * pButtonHeight;
+        pScoreIconRect.width = pButtonHeight;
+        pScoreIconRect.height = pButtonHeight;
 
         string pIconTexture = "v3_btn_xp"; // casual
         if (m_parent is GUITrickBase)
@@ -477,12 +477,12 @@ public partial class GUIWindowHighscoresPopup : GUIMyWindowPopupBase
         {
             pIconTexture = "v3_btn_clock";
         }
-        p_container.Add(new GUIMyText(pCounterSkullIconRect, string.Empty, pIconTexture));
+        p_container.Add(new GUIMyText(pScoreIconRect, string.Empty, pIconTexture));
 
-        Rect pPreviousAchTextRect = new Rect(bottomScoreRect);
-        pPreviousAchTextRect.xMin = pCounterSkullIconRect.xMax;
-        pPreviousAchTextRect.height *= 0.55f;
-        pPreviousAchTextRect.y += 1; // manual alignment from above
+        Rect pScoreTypeTextRect = new Rect(bottomScoreRect);
+        pScoreTypeTextRect.xMin = pScoreIconRect.xMax;
+        pScoreTypeTextRect.height *= 0.55f;
+        pScoreTypeTextRect.y += 1; // manual alignment from above
 
         string pScoreTypeText = "experience:";
         if (m_parent is GUITrickBase)
@@ -495,7 +495,7 @@ public partial class GUIWindowHighscoresPopup : GUIMyWindowPopupBase
         }
 
         string scoreTypeColor = (m_parent is GUILevelBase) ? "#cf3c00ff" : "#294766ff";
-        p_container.Add(new GUIMyText(pPreviousAchTextRect, "<size=21><color=" + scoreTypeColor + ">" + pScoreTypeText + "</color></size>", "v3_label_middle_left"));
+        p_container.Add(new GUIMyText(pScoreTypeTextRect, "<size=21><color=" + scoreTypeColor + ">" + pScoreTypeText + "</color></size>", "v3_label_middle_left"));
     }
 
     private GUIMyBoxWithHeading AddRightBoxBackground(GUIMyContainer p_container, Rect p_rightBoxRect, int p_tabIndex)

@@ -103,8 +103,8 @@ public class GUIWindowLogin : GUIMyWindowBase
         mSetPlayerNameUI.isDrawn = true;
 
         //-------- heading box -----
-        GUIMyBoxWithHeading bogBox = new GUIMyBoxWithHeading(new Rect(), "Player Name", GUIMyBoxWithHeading.Size.BIG);
-        mSetPlayerNameUI.Add(bogBox);
+        GUIMyBoxWithHeading bgBox = new GUIMyBoxWithHeading(new Rect(), "Player Name", GUIMyBoxWithHeading.Size.BIG);
+        mSetPlayerNameUI.Add(bgBox);
 
         //-------- input name ------
         Rect inputRect = NameInputRect;
@@ -129,11 +129,11 @@ public class GUIWindowLogin : GUIMyWindowBase
         }, true, "v3_btn_help"));
 
         //-------- background box ------
-        bogBox.rect = GetFixedBgBogRect(new Rect(inputRect.xMin, inputRect.yMin, helpRect.xMax - inputRect.xMin, inputRect.height));
+        bgBox.rect = GetFixedBgBoxRect(new Rect(inputRect.xMin, inputRect.yMin, helpRect.xMax - inputRect.xMin, inputRect.height));
 
         Rect backRect;
         Rect nextRect;
-        GetBackAndAcceptButtonRects(bogBox.rect, out backRect, out nextRect);
+        GetBackAndAcceptButtonRects(bgBox.rect, out backRect, out nextRect);
 
         //-------- back button ------
         mSetPlayerNameUI.Add(new GUIMyButton(backRect, string.Empty, () =>
@@ -162,8 +162,8 @@ public class GUIWindowLogin : GUIMyWindowBase
         mLoginUI.isDrawn = false;
 
         //-------- heading box -----
-        GUIMyBoxWithHeading bogBox = new GUIMyBoxWithHeading(new Rect(), "Existing Name", GUIMyBoxWithHeading.Size.BIG);
-        mLoginUI.Add(bogBox);
+        GUIMyBoxWithHeading bgBox = new GUIMyBoxWithHeading(new Rect(), "Existing Name", GUIMyBoxWithHeading.Size.BIG);
+        mLoginUI.Add(bgBox);
 
         //-------- input name ------
         Rect inputRect = NameInputRect;
@@ -197,11 +197,11 @@ public class GUIWindowLogin : GUIMyWindowBase
         }, true, "v3_btn_help"));
 
         //-------- background box ------
-        bogBox.rect = GetFixedBgBogRect(new Rect(inputRect.xMin, inputRect.yMin, helpRect.xMax - inputRect.xMin, passInputRect.yMax - inputRect.yMin));
+        bgBox.rect = GetFixedBgBoxRect(new Rect(inputRect.xMin, inputRect.yMin, helpRect.xMax - inputRect.xMin, passInputRect.yMax - inputRect.yMin));
 
         Rect backRect;
         Rect nextRect;
-        GetBackAndAcceptButtonRects(bogBox.rect, out backRect, out nextRect);
+        GetBackAndAcceptButtonRects(bgBox.rect, out backRect, out nextRect);
 
         //-------- close button ------
         mLoginUI.Add(new GUIMyButton(backRect, string.Empty, () =>
@@ -220,8 +220,8 @@ public class GUIWindowLogin : GUIMyWindowBase
     private void RebuildPlayerAccount()
     {
         string headerText = WebDatabase.IsFacebookLogin || WebDatabase.IsNamePassLogin ? "Online" : "<color=#d03c01ff>Offline</color>";
-        GUIMyBoxWithHeading bogBox = new GUIMyBoxWithHeading(new Rect(), headerText, GUIMyBoxWithHeading.Size.BIG);
-        AddElement(bogBox);
+        GUIMyBoxWithHeading bgBox = new GUIMyBoxWithHeading(new Rect(), headerText, GUIMyBoxWithHeading.Size.BIG);
+        AddElement(bgBox);
 
         string name = "Name: " + DB.GetString(DBVars.AccountName);
         string secret = "Secret: " + DB.GetString(DBVars.AccountPass);
@@ -254,9 +254,9 @@ public class GUIWindowLogin : GUIMyWindowBase
         }, true, "v3_btn_help"));
 
         //-------- background box ------
-        bogBox.rect = GetFixedBgBogRect(new Rect(nameRect.xMin - 30, nameRect.yMin, Mathf.Max(nameRect.xMax + 10, helpRect.xMax) - Mathf.Min(nameRect.xMin, passRect.xMin), passRect.yMax - nameRect.yMin));
+        bgBox.rect = GetFixedBgBoxRect(new Rect(nameRect.xMin - 30, nameRect.yMin, Mathf.Max(nameRect.xMax + 10, helpRect.xMax) - Mathf.Min(nameRect.xMin, passRect.xMin), passRect.yMax - nameRect.yMin));
 
-        Rect backRect = new Rect(bogBox.rect.center.x - MyConst.BTN_SIZE_CIRCLE * 0.5f, bogBox.rect.yMax - MyConst.BTN_SIZE_CIRCLE * 0.5f, MyConst.BTN_SIZE_CIRCLE, MyConst.BTN_SIZE_CIRCLE);
+        Rect backRect = new Rect(bgBox.rect.center.x - MyConst.BTN_SIZE_CIRCLE * 0.5f, bgBox.rect.yMax - MyConst.BTN_SIZE_CIRCLE * 0.5f, MyConst.BTN_SIZE_CIRCLE, MyConst.BTN_SIZE_CIRCLE);
 
         if (!WebDatabase.IsFacebookLogin && !WebDatabase.IsNamePassLogin)
         {
@@ -294,7 +294,7 @@ public class GUIWindowLogin : GUIMyWindowBase
         }, true, "v3_btn_home"));
     }
 
-    private Rect GetFixedBgBogRect(Rect p_content)
+    private Rect GetFixedBgBoxRect(Rect p_content)
     {
         p_content.xMin -= 30;
         p_content.yMin = p_content.yMin - 39 - 5;

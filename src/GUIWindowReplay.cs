@@ -4,7 +4,7 @@ public class GUIWindowReplay : GUIMyWindowBase
 {
     private GUIMyButton m_pauseContinueBtn;
     private string m_replayName;
-    private GUIMyText m_replayData;
+    private GUIMyText m_replayText;
 
     public GUIWindowReplay(GUILevelBase parent)
         : base(parent)
@@ -37,8 +37,8 @@ public class GUIWindowReplay : GUIMyWindowBase
             true, "v3_btn_pause");
         AddElement(m_pauseContinueBtn);
 
-        m_replayData = new GUIMyText(new Rect(0f, MyConst.SCREEN_HEIGHT - 60f, 380f, 60f), string.Empty, "v3_label_middle_left");
-        AddElement(m_replayData);
+        m_replayText = new GUIMyText(new Rect(0f, MyConst.SCREEN_HEIGHT - 60f, 380f, 60f), string.Empty, "v3_label_middle_left");
+        AddElement(m_replayText);
     }
 
     public override void Draw()
@@ -48,7 +48,7 @@ public class GUIWindowReplay : GUIMyWindowBase
         if (m_replayName != PlayerReplay.GetGhostName)
         {
             m_replayName = PlayerReplay.GetGhostName;
-            m_replayData.text = UtilityGhost.GetGhostText(PlayerReplay.GetGhostName, PlayerReplay.GetGhostScore, GUILevelBase.InstanceLevelBase.IsTrickLevel);
+            m_replayText.text = UtilityGhost.GetGhostText(PlayerReplay.GetGhostName, PlayerReplay.GetGhostScore, GUILevelBase.InstanceLevelBase.IsTrickLevel);
         }
     }
 }
