@@ -43,7 +43,7 @@ public abstract class GUILevelEndBaseSubmitScore : GUILevelEndBase
                         // show connection fail error
                         UtilityGUI.ShowErrorMessage("Could not submit highscores!\nPlease check your internet connection!");
                     }
-                    else if (p_serverAnswer == "NEW RECORD")
+                    else if (p_serverAnswer == WebDatabase.ResultCodes.NEW_RECORD)
                     {
                         // if the score was not 0
                         if (m_submitScore != 0)
@@ -173,8 +173,7 @@ public abstract class GUILevelEndBaseSubmitScore : GUILevelEndBase
         {
             // The level complete popup is closed so
             // remove this method from the OnPopupClose
-            GUIWindowLevel window = gd.LevelWindow;
-            window.OnPopupClose -= this.OnLevelEndPopupClose;
+            gd.LevelWindow.OnPopupClose -= this.OnLevelEndPopupClose;
 
             ShowHighscoreTable();
         }
@@ -184,13 +183,12 @@ public abstract class GUILevelEndBaseSubmitScore : GUILevelEndBase
     {
         // The level complete popup is closed so
         // remove this method from the OnPopupClose
-        GUIWindowLevel window = gd.LevelWindow;
-        window.OnPopupClose -= this.OnLevelEndPopupInvalidHashClose;
+        gd.LevelWindow.OnPopupClose -= this.OnLevelEndPopupInvalidHashClose;
 
         // enable the level window
         gd.LevelWindow.IsEnabled = true;
 
-        UtilityGUI.ShowInfoPopupBig(gd.LevelWindow, "Modified Level", "<color=#f9e484ff><size=19>No score submitted\nno XP received.\nTo view and submit highscores\nupload your new level or\nredownload modified level.</size></color>");
+        UtilityGUI.ShowInfoPopupBig(gd.LevelWindow, "Modified Level", MyConst.Messages.INVALID_LEVEL_HASH_LONG);
     }
 
     private bool IsBetterLocalScore(string pHighscoresTableName, int pNewScore)

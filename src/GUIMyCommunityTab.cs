@@ -68,7 +68,7 @@ public class GUIMyCommunityTab : GUIMyElement
 		this.m_previewListingRectTemplate.xMin += 10;
 		this.m_previewListingRectTemplate.xMax -= 10;
 		this.m_previewListingRectTemplate.yMin += 10;
-		this.m_previewListingRectTemplate.height = 116;
+		this.m_previewListingRectTemplate.height = MyConst.LEVEL_DOWNLOAD_LISTING_HEIGHT;
 		
 		Rect viewParent = new Rect(previewListingParent);
 		viewParent.xMin += 10;
@@ -137,9 +137,9 @@ public class GUIMyCommunityTab : GUIMyElement
 		UtilityWorkerBehaviour worker = UtilityWorkerBehaviour.GetWorker();
 		//request data from server, callback func is called also on success of one file
 		WebDatabase.GetLevelData( worker, p_levelName, 
-			(string p_serverGetMeta)=>
+			(string p_serverGetData)=>
 			{ 
-				OnFileDownloaded(p_downloadLevel, p_serverGetMeta, p_levelName, isMeta:false);
+				OnFileDownloaded(p_downloadLevel, p_serverGetData, p_levelName, isMeta:false);
 				this.m_onLevelDataDownloaded();
 				GameObject.Destroy( worker.gameObject );
 			} );

@@ -123,7 +123,7 @@ public class GUIMyLevelDownloadListing : GUIMyElement
 	{
 		if(m_icon != null)
 		{
-			m_levelIconRect.width = m_levelIconRect.height * ((float)m_icon.width / (float)m_icon.height);
+			m_levelIconRect.width = m_levelIconRect.height * ((float)m_icon.width / m_icon.height);
 		}
 		else
 		{
@@ -149,7 +149,7 @@ public class GUIMyLevelDownloadListing : GUIMyElement
 	
 	public void UpdateIsDownloadedState ()
 	{
-		string[] existingLevelNames = UtilityPlatformIO.GetFileNames(Urls.LOCAL_LEVEL_ROOT_FILEPATH, "*.lvl1", ".lvl1");
+		string[] existingLevelNames = UtilityPlatformIO.GetFileNames(Urls.LOCAL_LEVEL_ROOT_FILEPATH, "*" + Urls.LEVEL_DATA_FILE_EXTENSION, Urls.LEVEL_DATA_FILE_EXTENSION);
 		for (int i = 0; i < existingLevelNames.Length; i++)
 		{
 			if (existingLevelNames [i] == text)
@@ -188,7 +188,7 @@ public class GUIMyLevelDownloadListing : GUIMyElement
 				isDataModified &= !m_isMetaModified; 
 				if(!isDataModified)
 				{
-					m_textError = "<color=#f9e484ff><size=19>No score submitted\nno XP received.\nTo view and submit highscores\nupload your new level or\nredownload modified level.</size></color>";
+					m_textError = MyConst.Messages.INVALID_LEVEL_HASH_LONG;
 				}
 			});
 		}
@@ -233,20 +233,20 @@ public class GUIMyLevelDownloadListing : GUIMyElement
 		else
 		{
 			string btnSkin;
-			string downloadingTextBtnSkin;
+			string btnText;
 			
 			if(m_isDownloading)
 			{
 				btnSkin = "v3_btn_toggle_empty";
-				downloadingTextBtnSkin = "<size=19>" + (int)(WebDatabase.Progress * 100) + "%</size>";
+				btnText = "<size=19>" + (int)(WebDatabase.Progress * 100) + "%</size>";
 			}
 			else
 			{
 				btnSkin = "v3_btn_download";
-				downloadingTextBtnSkin = string.Empty;
+				btnText = string.Empty;
 			}
 			
-			if(GUIMySound.GUISoundButton(m_dowloadBtnRect, downloadingTextBtnSkin, pSound, btnSkin))
+			if(GUIMySound.GUISoundButton(m_dowloadBtnRect, btnText, pSound, btnSkin))
 			{
 				if(!m_isDownloading)
 				{

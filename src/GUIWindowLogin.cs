@@ -103,13 +103,13 @@ public class GUIWindowLogin : GUIMyWindowBase
         mSetPlayerNameUI.isDrawn = true;
 
         //-------- heading box -----
-        GUIMyBoxWithHeading bogBox = new GUIMyBoxWithHeading(new Rect(), "Player Name", GUIMyBoxWithHeading.Size.BIG);
-        mSetPlayerNameUI.Add(bogBox);
+        GUIMyBoxWithHeading bgBox = new GUIMyBoxWithHeading(new Rect(), "Player Name", GUIMyBoxWithHeading.Size.BIG);
+        mSetPlayerNameUI.Add(bgBox);
 
         //-------- input name ------
         Rect inputRect = NameInputRect;
         mNameSetPlayerName = new GUIMyInputBox(inputRect, string.Empty, "v3_input_box_label");
-        mNameSetPlayerName.mMaxLength = 22;
+        mNameSetPlayerName.mMaxLength = MyConst.MAX_NAME_LENGTH;
         mSetPlayerNameUI.Add(mNameSetPlayerName);
 
         //-------- help button -----
@@ -129,11 +129,11 @@ public class GUIWindowLogin : GUIMyWindowBase
         }, true, "v3_btn_help"));
 
         //-------- background box ------
-        bogBox.rect = GetFixedBgBogRect(new Rect(inputRect.xMin, inputRect.yMin, helpRect.xMax - inputRect.xMin, inputRect.height));
+        bgBox.rect = GetFixedBgBoxRect(new Rect(inputRect.xMin, inputRect.yMin, helpRect.xMax - inputRect.xMin, inputRect.height));
 
         Rect backRect;
         Rect nextRect;
-        GetBackAndAcceptButtonRects(bogBox.rect, out backRect, out nextRect);
+        GetBackAndAcceptButtonRects(bgBox.rect, out backRect, out nextRect);
 
         //-------- back button ------
         mSetPlayerNameUI.Add(new GUIMyButton(backRect, string.Empty, () =>
@@ -162,26 +162,26 @@ public class GUIWindowLogin : GUIMyWindowBase
         mLoginUI.isDrawn = false;
 
         //-------- heading box -----
-        GUIMyBoxWithHeading bogBox = new GUIMyBoxWithHeading(new Rect(), "Existing Name", GUIMyBoxWithHeading.Size.BIG);
-        mLoginUI.Add(bogBox);
+        GUIMyBoxWithHeading bgBox = new GUIMyBoxWithHeading(new Rect(), "Existing Name", GUIMyBoxWithHeading.Size.BIG);
+        mLoginUI.Add(bgBox);
 
         //-------- input name ------
         Rect inputRect = NameInputRect;
         inputRect.x -= inputRect.width * 0.2f;
         inputRect.width *= 1.4f;
         mNameLogin = new GUIMyInputBox(inputRect, "Name:", "v3_input_box_label", 0.2857143f);
-        mNameLogin.mMaxLength = 22;
+        mNameLogin.mMaxLength = MyConst.MAX_NAME_LENGTH;
         mLoginUI.Add(mNameLogin);
 
         //-------- input pass ------
-        Rect inputRect2 = new Rect(inputRect);
-        inputRect2.y += 10 + inputRect.height;
+        Rect passInputRect = new Rect(inputRect);
+        passInputRect.y += 10 + inputRect.height;
 
-        mPass = new GUIMyInputBox(inputRect2, "Secret:", "v3_input_box_label", 0.2857143f);
+        mPass = new GUIMyInputBox(passInputRect, "Secret:", "v3_input_box_label", 0.2857143f);
         mLoginUI.Add(mPass);
 
         //-------- help button -----
-        Rect helpRect = new Rect(inputRect2);
+        Rect helpRect = new Rect(passInputRect);
         helpRect.x = helpRect.xMax + 30;
         helpRect.yMin -= 5;
         helpRect.yMax += 5;
@@ -197,11 +197,11 @@ public class GUIWindowLogin : GUIMyWindowBase
         }, true, "v3_btn_help"));
 
         //-------- background box ------
-        bogBox.rect = GetFixedBgBogRect(new Rect(inputRect.xMin, inputRect.yMin, helpRect.xMax - inputRect.xMin, inputRect2.yMax - inputRect.yMin));
+        bgBox.rect = GetFixedBgBoxRect(new Rect(inputRect.xMin, inputRect.yMin, helpRect.xMax - inputRect.xMin, passInputRect.yMax - inputRect.yMin));
 
         Rect backRect;
         Rect nextRect;
-        GetBackAndAcceptButtonRects(bogBox.rect, out backRect, out nextRect);
+        GetBackAndAcceptButtonRects(bgBox.rect, out backRect, out nextRect);
 
         //-------- close button ------
         mLoginUI.Add(new GUIMyButton(backRect, string.Empty, () =>
@@ -220,8 +220,8 @@ public class GUIWindowLogin : GUIMyWindowBase
     private void RebuildPlayerAccount()
     {
         string headerText = WebDatabase.IsFacebookLogin || WebDatabase.IsNamePassLogin ? "Online" : "<color=#d03c01ff>Offline</color>";
-        GUIMyBoxWithHeading bogBox = new GUIMyBoxWithHeading(new Rect(), headerText, GUIMyBoxWithHeading.Size.BIG);
-        AddElement(bogBox);
+        GUIMyBoxWithHeading bgBox = new GUIMyBoxWithHeading(new Rect(), headerText, GUIMyBoxWithHeading.Size.BIG);
+        AddElement(bgBox);
 
         string name = "Name: " + DB.GetString(DBVars.AccountName);
         string secret = "Secret: " + DB.GetString(DBVars.AccountPass);
@@ -254,9 +254,9 @@ public class GUIWindowLogin : GUIMyWindowBase
         }, true, "v3_btn_help"));
 
         //-------- background box ------
-        bogBox.rect = GetFixedBgBogRect(new Rect(nameRect.xMin - 30, nameRect.yMin, Mathf.Max(nameRect.xMax + 10, helpRect.xMax) - Mathf.Min(nameRect.xMin, passRect.xMin), passRect.yMax - nameRect.yMin));
+        bgBox.rect = GetFixedBgBoxRect(new Rect(nameRect.xMin - 30, nameRect.yMin, Mathf.Max(nameRect.xMax + 10, helpRect.xMax) - Mathf.Min(nameRect.xMin, passRect.xMin), passRect.yMax - nameRect.yMin));
 
-        Rect backRect = new Rect(bogBox.rect.center.x - MyConst.BTN_SIZE_CIRCLE * 0.5f, bogBox.rect.yMax - MyConst.BTN_SIZE_CIRCLE * 0.5f, MyConst.BTN_SIZE_CIRCLE, MyConst.BTN_SIZE_CIRCLE);
+        Rect backRect = new Rect(bgBox.rect.center.x - MyConst.BTN_SIZE_CIRCLE * 0.5f, bgBox.rect.yMax - MyConst.BTN_SIZE_CIRCLE * 0.5f, MyConst.BTN_SIZE_CIRCLE, MyConst.BTN_SIZE_CIRCLE);
 
         if (!WebDatabase.IsFacebookLogin && !WebDatabase.IsNamePassLogin)
         {
@@ -294,7 +294,7 @@ public class GUIWindowLogin : GUIMyWindowBase
         }, true, "v3_btn_home"));
     }
 
-    private Rect GetFixedBgBogRect(Rect p_content)
+    private Rect GetFixedBgBoxRect(Rect p_content)
     {
         p_content.xMin -= 30;
         p_content.yMin = p_content.yMin - 39 - 5;
@@ -358,7 +358,7 @@ public class GUIWindowLogin : GUIMyWindowBase
 
                 if (serverAnswer == WebDatabase.ResultCodes.OK)
                 {
-                    WebDatabase.CreateAccount((MonoBehaviour)m_parent, name, pass, null, (string serverAnswer2) =>
+                    WebDatabase.CreateAccount((MonoBehaviour)m_parent, name, pass, null, (string createAnswer) =>
                     {
                         mLoginError = string.Empty;
                         waitPopup.Close();
@@ -367,7 +367,7 @@ public class GUIWindowLogin : GUIMyWindowBase
                             return;
                         }
 
-                        if (serverAnswer2 == WebDatabase.ResultCodes.OK)
+                        if (createAnswer == WebDatabase.ResultCodes.OK)
                         {
                             DB.SetString(DBVars.AccountName, name);
                             DB.SetString(DBVars.AccountPass, pass);
@@ -377,7 +377,7 @@ public class GUIWindowLogin : GUIMyWindowBase
                         }
                         else
                         {
-                            mLoginError = "Sorry,\naccount registration failed,\nplease try again!" + "\n(" + serverAnswer2 + ")";
+                            mLoginError = "Sorry,\naccount registration failed,\nplease try again!" + "\n(" + createAnswer + ")";
                             UtilityGUI.ShowErrorPopupBig(this, "Error", mLoginError);
                         }
                     });
@@ -477,7 +477,7 @@ public class GUIWindowLogin : GUIMyWindowBase
         {
             mLoginError = "Please check your internet connection!";
         }
-        else if (pServerAnswer == "ERROR: WRONG PASSWORD!")
+        else if (pServerAnswer == WebDatabase.ResultCodes.ERROR_WRONG_PASSWORD)
         {
             mLoginError = "Given name and password\ndo not match!";
         }

@@ -18,19 +18,19 @@ public static class UtilityGhost
 
 	public static string GetGhostText(string p_name, int p_score, bool p_isTrickLevel)
 	{
-		string l_served_text = p_name;
+		string l_ghostText = p_name;
 		if (p_score > 0)
 		{
 			if (p_isTrickLevel)
 			{
-				l_served_text += "\n" + UtilityGUI.FormatBigNumber(p_score);
+				l_ghostText += "\n" + UtilityGUI.FormatBigNumber(p_score);
 			}
 			else
 			{
-				l_served_text += "\n" + UtilityGUI.FormatTimeString((float)p_score * 0.001f);
+				l_ghostText += "\n" + UtilityGUI.FormatTimeString(p_score * 0.001f);
 			}
 		}
-		return l_served_text;
+		return l_ghostText;
 	}
 	
 	public static string SelectedGhostName
@@ -140,7 +140,7 @@ public static class UtilityGhost
 			List<GhostData> l_availableGhosts = new List<GhostData>();
 			string l_tableName = GetHighscoresTableName();
 			
-			l_availableGhosts.Add(new PlayerGhostData(l_tableName) as GhostData);
+			l_availableGhosts.Add(new PlayerGhostData(l_tableName));
 
 			// request available ghosts from server
 			WebDatabase.GetReplaysList(pWorker, l_tableName, delegate(string pServerAnswer)
@@ -149,7 +149,7 @@ public static class UtilityGhost
 				
 				if (WebDatabase.ResultCodes.IsAnyError(pServerAnswer))
 				{
-					if(pServerAnswer == "ERROR: TABLE NOT FOUND!")
+					if(pServerAnswer == WebDatabase.ResultCodes.ERROR_TABLE_NOT_FOUND)
 					{
 						s_requestGhostDataError = "No ghost have been uploaded\nfor this level yet!";
 					}
