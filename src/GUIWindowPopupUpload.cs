@@ -30,21 +30,21 @@ public class GUIWindowPopupUpload : LE_GUIWindowPopupSimple
 
 		UtilityLevelSerialization.LoadLevelMetaOnly (p_levelName,false,false,true,(LE_SaveLoad.LevelMetaData p_metaData)=>{
 
-			if(p_metaData != null && p_metaData.MetaData.ContainsKey("1")&& p_metaData.MetaData.ContainsKey("2"))
+			if(p_metaData != null && p_metaData.MetaData.ContainsKey(UtilityLevelSerialization.LEVEL_META_DATA_KEY_WIDTH)&& p_metaData.MetaData.ContainsKey(UtilityLevelSerialization.LEVEL_META_DATA_KEY_LENGTH))
 			{	
-				m_levelWidth = int.Parse(p_metaData.MetaData ["1"]);
-				m_levelLength = int.Parse(p_metaData.MetaData ["2"]);
-				if(p_metaData.MetaData.ContainsKey("3"))//old levels do not have this value
+				m_levelWidth = int.Parse(p_metaData.MetaData [UtilityLevelSerialization.LEVEL_META_DATA_KEY_WIDTH]);
+				m_levelLength = int.Parse(p_metaData.MetaData [UtilityLevelSerialization.LEVEL_META_DATA_KEY_LENGTH]);
+				if(p_metaData.MetaData.ContainsKey(UtilityLevelSerialization.LEVEL_META_DATA_KEY_TRICK_MODE_TIME))//old levels do not have this value
 				{
-					m_levelTrickTime = int.Parse(p_metaData.MetaData ["3"]);
+					m_levelTrickTime = int.Parse(p_metaData.MetaData [UtilityLevelSerialization.LEVEL_META_DATA_KEY_TRICK_MODE_TIME]);
 				}
-				if(p_metaData.MetaData.ContainsKey("5"))//old levels do not have this value
+				if(p_metaData.MetaData.ContainsKey(UtilityLevelSerialization.LEVEL_META_DATA_KEY_GOLD_TIME))//old levels do not have this value
 				{
-					m_goldTime = int.Parse(p_metaData.MetaData ["5"]);
+					m_goldTime = int.Parse(p_metaData.MetaData [UtilityLevelSerialization.LEVEL_META_DATA_KEY_GOLD_TIME]);
 				}
-				if(p_metaData.MetaData.ContainsKey("4"))//old levels do not have this value
+				if(p_metaData.MetaData.ContainsKey(UtilityLevelSerialization.LEVEL_META_DATA_KEY_GOLD_SCORE))//old levels do not have this value
 				{
-					m_goldScore = int.Parse(p_metaData.MetaData ["4"]);
+					m_goldScore = int.Parse(p_metaData.MetaData [UtilityLevelSerialization.LEVEL_META_DATA_KEY_GOLD_SCORE]);
 				}
 				m_isMetaDataLoaded = true;
 			}
@@ -209,15 +209,15 @@ public class GUIWindowPopupUpload : LE_GUIWindowPopupSimple
 				
 				if(p_levelTime != 0)
 				{
-					p_metaData.MetaData ["3"] = p_levelTime+"";
+					p_metaData.MetaData [UtilityLevelSerialization.LEVEL_META_DATA_KEY_TRICK_MODE_TIME] = p_levelTime+"";
 				}
 				if(p_goldTime > 0)
 				{
-					p_metaData.MetaData ["5"] = p_goldTime+"";
+					p_metaData.MetaData [UtilityLevelSerialization.LEVEL_META_DATA_KEY_GOLD_TIME] = p_goldTime+"";
 				}
 				if(p_goldScore > 0)
 				{
-					p_metaData.MetaData ["4"] = p_goldScore+"";
+					p_metaData.MetaData [UtilityLevelSerialization.LEVEL_META_DATA_KEY_GOLD_SCORE] = p_goldScore+"";
 				}
 
 				byte[] serializedData =  LE_SaveLoad.SaveCurrentLevelMetaToByteArray(p_metaData.Icon,p_metaData.GetMetaDataArray());
