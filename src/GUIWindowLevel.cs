@@ -17,29 +17,29 @@ public class GUIWindowLevel : GUIMyWindowBase
         {
             PlayerInput.Create(EPlayers.SINGLE);
         }
-        Rect p_timerRect = (Application.loadedLevelName == "GameSplitScreen2Player" && GUIMySettings.SplitScreenPlayerCount > 2) ? MyConst.Rects.TIMER_SMALL : MyConst.Rects.TIMER;
+        Rect timerRect = (Application.loadedLevelName == "GameSplitScreen2Player" && GUIMySettings.SplitScreenPlayerCount > 2) ? MyConst.Rects.TIMER_SMALL : MyConst.Rects.TIMER;
 
-        bool pIsLevelEditor = LevelLoader.LevelLoadedFromScene == "LevelEditor";
-        bool pIsSetGhostVisible = parent.IsReplayable && !pIsSetGhostHidden && !pIsLevelEditor;
+        bool isLevelEditor = LevelLoader.LevelLoadedFromScene == "LevelEditor";
+        bool isSetGhostVisible = parent.IsReplayable && !pIsSetGhostHidden && !isLevelEditor;
 
-        Rect pSmallBtnRect = new Rect(p_timerRect);
-        pSmallBtnRect.height = (pSmallBtnRect.width - 20f - 10f) / 3f;
-        pSmallBtnRect.width = pSmallBtnRect.height;
-        pSmallBtnRect.x += 10f;
-        pSmallBtnRect.y = (p_timerRect.yMax + 5f);
+        Rect smallBtnRect = new Rect(timerRect);
+        smallBtnRect.height = (smallBtnRect.width - 20f - 10f) / 3f;
+        smallBtnRect.width = smallBtnRect.height;
+        smallBtnRect.x += 10f;
+        smallBtnRect.y = (timerRect.yMax + 5f);
 
-        GUIMyButton btnMenu = new GUIMyButton(pSmallBtnRect, string.Empty, delegate()
+        GUIMyButton btnMenu = new GUIMyButton(smallBtnRect, string.Empty, delegate()
         {
             parent.LoadMainMenuOrEditor();
         }, true, "v3_btn_home");
         m_buttons.Add(btnMenu);
         AddElement(btnMenu);
 
-        pSmallBtnRect.x += 5f + pSmallBtnRect.width;
-        pSmallBtnRect.y -= 10f;
-        if (pIsSetGhostVisible)
+        smallBtnRect.x += 5f + smallBtnRect.width;
+        smallBtnRect.y -= 10f;
+        if (isSetGhostVisible)
         {
-            GUIMyButton btnMultiplayer = new GUIMyButton(pSmallBtnRect, string.Empty, delegate()
+            GUIMyButton btnMultiplayer = new GUIMyButton(smallBtnRect, string.Empty, delegate()
             {
                 new GUIWindowSetGhostPopup(parent, this);
             }, true, "v3_btn_multiplayer");
@@ -47,8 +47,8 @@ public class GUIWindowLevel : GUIMyWindowBase
             AddElement(btnMultiplayer);
         }
 
-        pSmallBtnRect.x += 5f + pSmallBtnRect.width;
-        GUIMyButton btnRetry = new GUIMyButton(pSmallBtnRect, string.Empty, delegate()
+        smallBtnRect.x += 5f + smallBtnRect.width;
+        GUIMyButton btnRetry = new GUIMyButton(smallBtnRect, string.Empty, delegate()
         {
             parent.RestartLevel();
         }, true, "v3_btn_restart");
