@@ -61,7 +61,7 @@ public class UtilityGUI
     /// </summary>
     public static GUIMyWindowPopupBase ShowCharacterUnlockedPopup(GUIBase p_parent, GUIMyWindowBase p_window, Texture2D p_characterImage, int p_characterID)
     {
-        GUIMyContainer gUIMyContainer = new GUIMyContainer();
+        GUIMyContainer container = new GUIMyContainer();
         Rect rect = MyConst.MF_POPUP_BIG_RECT;
         // The whole popup is shifted up 38 here, and its bottom is pushed back down 38 further on,
         // so the final popup is 38 taller than the standard big rect with the extra space at the
@@ -74,27 +74,27 @@ public class UtilityGUI
         // bottom insets, then re-centres it horizontally on the popup.
         r.width = r.height;
         r.center = new Vector2(rect.center.x, r.center.y);
-        gUIMyContainer.Add(new GUIMyIcon(r, p_characterImage));
+        container.Add(new GUIMyIcon(r, p_characterImage));
         // Grows the icon rect by 8 on every side so the overlay box frames the image.
         r.xMin -= 8f;
         r.yMin -= 8f;
         r.xMax += 8f;
         r.yMax += 8f;
-        gUIMyContainer.Add(new GUIMyBox(r, string.Empty, "v3_image_overlay"));
+        container.Add(new GUIMyBox(r, string.Empty, "v3_image_overlay"));
         rect.yMax += 38f;
         Rect r2 = new Rect(rect);
         // Caption row starts 15 below the overlay frame and is 38 high.
         r2.yMin = r.yMax + 15f;
         r2.height = 38f;
-        gUIMyContainer.Add(new GUIMyText(r2, "<color=#cf3c00ff> close     select</color>", "label"));
-        GUIWindowPopupCircleButtons gUIWindowPopupCircleButtons = new GUIWindowPopupCircleButtons(p_parent, rect, "Character Unlocked!", gUIMyContainer, new GUIWindowPopupCircleButtons.ButtonType[]
+        container.Add(new GUIMyText(r2, "<color=#cf3c00ff> close     select</color>", "label"));
+        GUIWindowPopupCircleButtons popup = new GUIWindowPopupCircleButtons(p_parent, rect, "Character Unlocked!", container, new GUIWindowPopupCircleButtons.ButtonType[]
         {
             GUIWindowPopupCircleButtons.ButtonType.CLOSE,
             GUIWindowPopupCircleButtons.ButtonType.ACCEPT
         });
         // The ACCEPT handler rebuilds the PLAY window only when a main menu instance exists, so
         // the new choice is shown there.
-        gUIWindowPopupCircleButtons.AddOnButtonFunction(GUIWindowPopupCircleButtons.ButtonType.ACCEPT, delegate
+        popup.AddOnButtonFunction(GUIWindowPopupCircleButtons.ButtonType.ACCEPT, delegate
         {
             DB.SetInt(DBVars.CharacterID(EPlayers.SINGLE), p_characterID);
             DB.SetInt(DBVars.CharacterID(EPlayers.A), p_characterID);
@@ -106,10 +106,10 @@ public class UtilityGUI
                 GUIMainMenu.Instance.RebuildWindow(GUIWindowType.PLAY);
             }
         });
-        gUIWindowPopupCircleButtons.SetCloseWithContinueButtonFunction(GUIWindowPopupCircleButtons.ButtonType.ACCEPT);
-        gUIWindowPopupCircleButtons.SetCloseWithRestartButtonFunction(GUIWindowPopupCircleButtons.ButtonType.CLOSE);
-        p_window.SetPopup(gUIWindowPopupCircleButtons);
-        return gUIWindowPopupCircleButtons;
+        popup.SetCloseWithContinueButtonFunction(GUIWindowPopupCircleButtons.ButtonType.ACCEPT);
+        popup.SetCloseWithRestartButtonFunction(GUIWindowPopupCircleButtons.ButtonType.CLOSE);
+        p_window.SetPopup(popup);
+        return popup;
     }
 
     /// <summary>
@@ -132,7 +132,7 @@ public class UtilityGUI
     /// </summary>
     public static GUIWindowPopupCircleButtons ShowInputPopup(GUIBase parent, GUIMyWindowBase parentWindow, string inputLabel, string headText, string bottomText, GUIWindowPopupCircleButtons.ButtonType[] buttons, out GUIMyInputBox inputBox)
     {
-        GUIMyContainer gUIMyContainer = new GUIMyContainer();
+        GUIMyContainer container = new GUIMyContainer();
         Rect r = new Rect(MyConst.MF_POPUP_BIG_RECT);
         // Input row sits below the 49-unit heading, is 60 high and is inset 10 on both sides.
         r.yMin += 49f;
@@ -140,34 +140,34 @@ public class UtilityGUI
         r.x += 10f;
         r.width -= 20f;
         inputBox = new GUIMyInputBox(r, inputLabel, "v3_input_box_label");
-        gUIMyContainer.Add(inputBox);
+        container.Add(inputBox);
         Rect r2 = new Rect(r);
         r2.y = r2.yMax;
         // The bottom text fills the space from the input row down to 47.5 above the popup's bottom
         // edge.
         r2.yMax = MyConst.MF_POPUP_BIG_RECT.yMax - 47.5f;
-        gUIMyContainer.Add(new GUIMyText(r2, bottomText, "label"));
-        GUIWindowPopupCircleButtons gUIWindowPopupCircleButtons = new GUIWindowPopupCircleButtons(parent, MyConst.MF_POPUP_BIG_RECT, headText, gUIMyContainer, buttons, GUIMyBoxWithHeading.Size.BIG);
-        parentWindow.SetPopup(gUIWindowPopupCircleButtons);
-        return gUIWindowPopupCircleButtons;
+        container.Add(new GUIMyText(r2, bottomText, "label"));
+        GUIWindowPopupCircleButtons popup = new GUIWindowPopupCircleButtons(parent, MyConst.MF_POPUP_BIG_RECT, headText, container, buttons, GUIMyBoxWithHeading.Size.BIG);
+        parentWindow.SetPopup(popup);
+        return popup;
     }
 
     public static GUIWindowPopupLoading ShowLoadingPopup(GUIMyISoundHandler sound, GUIMyWindowBase parentWindow)
     {
-        GUIWindowPopupLoading gUIWindowPopupLoading = new GUIWindowPopupLoading(sound);
-        parentWindow.SetPopup(gUIWindowPopupLoading);
-        return gUIWindowPopupLoading;
+        GUIWindowPopupLoading loadingPopup = new GUIWindowPopupLoading(sound);
+        parentWindow.SetPopup(loadingPopup);
+        return loadingPopup;
     }
 
     public static GUIWindowPopupCircleButtons ShowInfoPopupBig(GUIMyWindowBase p_parentWindow, string p_head, string p_text)
     {
-        GUIMyText gUIMyText = new GUIMyText(MyConst.MF_POPUP_BIG_RECT, p_text, "v3_popup_text_big");
-        GUIWindowPopupCircleButtons gUIWindowPopupCircleButtons = new GUIWindowPopupCircleButtons(p_parentWindow.SoundHandler, MyConst.MF_POPUP_BIG_RECT, p_head, gUIMyText, new GUIWindowPopupCircleButtons.ButtonType[]
+        GUIMyText content = new GUIMyText(MyConst.MF_POPUP_BIG_RECT, p_text, "v3_popup_text_big");
+        GUIWindowPopupCircleButtons popup = new GUIWindowPopupCircleButtons(p_parentWindow.SoundHandler, MyConst.MF_POPUP_BIG_RECT, p_head, content, new GUIWindowPopupCircleButtons.ButtonType[]
         {
             GetInfoAndErrorButtonType()
         });
-        p_parentWindow.SetPopup(gUIWindowPopupCircleButtons);
-        return gUIWindowPopupCircleButtons;
+        p_parentWindow.SetPopup(popup);
+        return popup;
     }
 
     public static GUIWindowPopupCircleButtons ShowErrorPopupBig(GUIMyWindowBase p_parentWindow, string p_head, string p_text)
@@ -175,13 +175,13 @@ public class UtilityGUI
         // The heading is wrapped in a rich-text colour tag; the body uses a separate failure
         // style.
         p_head = "<color=#d03c01ff>" + p_head + "</color>";
-        GUIMyText gUIMyText = new GUIMyText(MyConst.MF_POPUP_BIG_RECT, p_text, "v3_popup_text_big_fail");
-        GUIWindowPopupCircleButtons gUIWindowPopupCircleButtons = new GUIWindowPopupCircleButtons(p_parentWindow.SoundHandler, MyConst.MF_POPUP_BIG_RECT, p_head, gUIMyText, new GUIWindowPopupCircleButtons.ButtonType[]
+        GUIMyText content = new GUIMyText(MyConst.MF_POPUP_BIG_RECT, p_text, "v3_popup_text_big_fail");
+        GUIWindowPopupCircleButtons popup = new GUIWindowPopupCircleButtons(p_parentWindow.SoundHandler, MyConst.MF_POPUP_BIG_RECT, p_head, content, new GUIWindowPopupCircleButtons.ButtonType[]
         {
             GetInfoAndErrorButtonType()
         });
-        p_parentWindow.SetPopup(gUIWindowPopupCircleButtons);
-        return gUIWindowPopupCircleButtons;
+        p_parentWindow.SetPopup(popup);
+        return popup;
     }
 
     /// <summary>
@@ -197,10 +197,10 @@ public class UtilityGUI
         // Input.mousePosition has its origin at the bottom left, while GUI rects use the top left,
         // so y is flipped before the inverse GUI matrix maps screen pixels back into the layout
         // space the rects are defined in.
-        Vector3 vector = Input.mousePosition;
-        vector.y = (float)Screen.height - vector.y;
-        vector = MyConst.GUI_MATRIX_INV.MultiplyPoint3x4(vector);
-        return pRect.Contains(vector);
+        Vector3 mousePos = Input.mousePosition;
+        mousePos.y = (float)Screen.height - mousePos.y;
+        mousePos = MyConst.GUI_MATRIX_INV.MultiplyPoint3x4(mousePos);
+        return pRect.Contains(mousePos);
     }
 
     /// <summary>
@@ -252,17 +252,17 @@ public class UtilityGUI
         // Removes every character that is not a word character or one of . @ _ * + $ < > - and
         // space (for example "a#b!c" becomes "abc"), then truncates to max_length; the length
         // check lets shorter strings through unchanged.
-        string value = Regex.Replace(str, "[^\\w\\.@_*+$<>\\- ]", string.Empty);
-        return value.Substring(0, Mathf.Min(max_length, value.Length));
+        string cleaned = Regex.Replace(str, "[^\\w\\.@_*+$<>\\- ]", string.Empty);
+        return cleaned.Substring(0, Mathf.Min(max_length, cleaned.Length));
     }
 
     public static GUIMessage ShowMessage(string p_text)
     {
         // Each call creates a new GameObject carrying the message component; the text is assigned
         // after AddComponent.
-        GUIMessage gUIMessage = new GameObject("MsgGO").AddComponent<GUIMessage>();
-        gUIMessage.mText = p_text;
-        return gUIMessage;
+        GUIMessage message = new GameObject("MsgGO").AddComponent<GUIMessage>();
+        message.mText = p_text;
+        return message;
     }
 
     public static GUIMessage ShowErrorMessage(string p_error)
@@ -270,9 +270,9 @@ public class UtilityGUI
         // Also logs the text to the Unity console as an error before showing it in the error
         // style.
         Debug.LogError("ShowErrorMessage: " + p_error);
-        GUIMessage gUIMessage = ShowMessage(p_error);
-        gUIMessage.mStyle = "v3_error_message_box";
-        return gUIMessage;
+        GUIMessage message = ShowMessage(p_error);
+        message.mStyle = "v3_error_message_box";
+        return message;
     }
 
     public static string FormatRank(string playerRank)
@@ -318,31 +318,31 @@ public class UtilityGUI
     {
         // Minutes are not capped at two digits; the seconds come from the integer part modulo 60,
         // e.g. 125.5 gives "02:05".
-        int num = (int)(pTime / 60f);
-        int num2 = (int)pTime % 60;
-        string text = num.ToString();
-        if (text.Length == 1)
+        int minutes = (int)(pTime / 60f);
+        int seconds = (int)pTime % 60;
+        string minutesText = minutes.ToString();
+        if (minutesText.Length == 1)
         {
-            text = "0" + text;
+            minutesText = "0" + minutesText;
         }
-        string text2 = num2.ToString();
-        if (text2.Length == 1)
+        string secondsText = seconds.ToString();
+        if (secondsText.Length == 1)
         {
-            text2 = "0" + text2;
+            secondsText = "0" + secondsText;
         }
         if (pIsMillisIncluded)
         {
             // Hundredths are the fractional remainder times 100, truncated: 125.5 gives 50 and the
             // result "02:05:50".
-            int value = (int)((pTime - (float)num * 60f - (float)num2) * 100f);
-            string text3 = value.ToString();
-            if (text3.Length == 1)
+            int hundredths = (int)((pTime - (float)minutes * 60f - (float)seconds) * 100f);
+            string hundredthsText = hundredths.ToString();
+            if (hundredthsText.Length == 1)
             {
-                text3 = "0" + text3;
+                hundredthsText = "0" + hundredthsText;
             }
-            return text + ":" + text2 + ":" + text3;
+            return minutesText + ":" + secondsText + ":" + hundredthsText;
         }
-        return text + ":" + text2;
+        return minutesText + ":" + secondsText;
     }
 
     public static string FormatTimeStringPrecise(float p_score)
