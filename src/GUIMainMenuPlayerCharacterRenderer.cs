@@ -35,13 +35,13 @@ public class GUIMainMenuPlayerCharacterRenderer : MonoBehaviour
 
         m_charCam.transform.Rotate(Vector3.right * CAM_X_ROT);
         m_charCam.rect = new Rect(
-            (MyConst.Rects.CHARACTER_IMAGE_RECT.xMin + 4) / (float)MyConst.SCREEN_WIDTH,
-            (MyConst.SCREEN_HEIGHT - MyConst.Rects.CHARACTER_IMAGE_RECT.yMax + 4) / (float)MyConst.SCREEN_HEIGHT,
-            (MyConst.Rects.CHARACTER_IMAGE_RECT.width - 8) / (float)MyConst.SCREEN_WIDTH,
-            (MyConst.Rects.CHARACTER_IMAGE_RECT.height - 8) / (float)MyConst.SCREEN_HEIGHT);
+            (MyConst.Rects.CHARACTER_IMAGE_RECT.xMin + 4) / MyConst.SCREEN_WIDTH,
+            (MyConst.SCREEN_HEIGHT - MyConst.Rects.CHARACTER_IMAGE_RECT.yMax + 4) / MyConst.SCREEN_HEIGHT,
+            (MyConst.Rects.CHARACTER_IMAGE_RECT.width - 8) / MyConst.SCREEN_WIDTH,
+            (MyConst.Rects.CHARACTER_IMAGE_RECT.height - 8) / MyConst.SCREEN_HEIGHT);
 
         m_nextRandomAnimTime = Time.realtimeSinceStartup + MIN_RANDOM_ANIM_TIME +
-            RANDOM_ANIM_TIME * (float)UnityEngine.Random.value;
+            RANDOM_ANIM_TIME * UnityEngine.Random.value;
     }
 
     private void Update()
@@ -72,7 +72,7 @@ public class GUIMainMenuPlayerCharacterRenderer : MonoBehaviour
                     m_currAnim = EAnim.ride;
 
                     m_nextRandomAnimTime = Time.realtimeSinceStartup + MIN_RANDOM_ANIM_TIME +
-                        RANDOM_ANIM_TIME * (float)UnityEngine.Random.value;
+                        RANDOM_ANIM_TIME * UnityEngine.Random.value;
                 }
             }
         }

@@ -90,8 +90,8 @@ public class GUIMyScreenFrameFX : GUIMyElementBase {
 			//transl -> rot -> scale
 		m_GUImatrixBot *= Matrix4x4.TRS(
 			new Vector3(
-				(float)Screen.width,		//per pivot
-				(float)Screen.height,		//per pivot
+				Screen.width,		//per pivot
+				Screen.height,		//per pivot
 				0.0f),						//i.e. is 2d context
 			Quaternion.identity,			//no rot
 			Vector3.one);
@@ -106,8 +106,8 @@ public class GUIMyScreenFrameFX : GUIMyElementBase {
 			
 		m_GUImatrixBot *= Matrix4x4.TRS(
 			new Vector3(
-				(float)-Screen.width,		//per pivot
-				(float)-Screen.height,		//per pivot
+				-Screen.width,		//per pivot
+				-Screen.height,		//per pivot
 				0.0f),						//i.e. is 2d context
 			Quaternion.identity,			//no rot
 			Vector3.one);

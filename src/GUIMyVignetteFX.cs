@@ -21,7 +21,7 @@ public class GUIMyVignetteFX : GUIMyElementBase, CameraSpeedHandlers.IHandler {
 		
 		m_parent = p_parent;
 		 
-		m_rect = new Rect(0.0f, 0.0f, (float)Screen.width, (float)Screen.height);
+		m_rect = new Rect(0.0f, 0.0f, Screen.width, Screen.height);
 		m_texture = (Texture2D)Resources.Load("Textures/GUIv3/Vignette");
 		
 		m_GUImatrix = Matrix4x4.identity;

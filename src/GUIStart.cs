@@ -28,7 +28,7 @@ public class GUIStart : GUIBase
 			UnityEngine.Random.seed = new System.Random ().Next ();
 
 			// game specific
-			Screen.sleepTimeout = (int)SleepTimeout.NeverSleep;
+			Screen.sleepTimeout = SleepTimeout.NeverSleep;
 
 			A_Analytics.SetInstance(new A_UnityAnalyticsImplementation("YOUR_UNITY_ANALYTICS_APP_ID"));
 

@@ -198,7 +198,7 @@ public class UtilityGUI
         // so y is flipped before the inverse GUI matrix maps screen pixels back into the layout
         // space the rects are defined in.
         Vector3 mousePos = Input.mousePosition;
-        mousePos.y = (float)Screen.height - mousePos.y;
+        mousePos.y = Screen.height - mousePos.y;
         mousePos = MyConst.GUI_MATRIX_INV.MultiplyPoint3x4(mousePos);
         return pRect.Contains(mousePos);
     }
@@ -239,7 +239,7 @@ public class UtilityGUI
     /// </summary>
     public static Rect GetButtonRect(int buttonIndex, float left, float top)
     {
-        return new Rect(left, top + (float)buttonIndex * 65f, 190f, 60f);
+        return new Rect(left, top + buttonIndex * 65f, 190f, 60f);
     }
 
     public static string CleanUpString(string str)
@@ -334,7 +334,7 @@ public class UtilityGUI
         {
             // Hundredths are the fractional remainder times 100, truncated: 125.5 gives 50 and the
             // result "02:05:50".
-            int hundredths = (int)((pTime - (float)minutes * 60f - (float)seconds) * 100f);
+            int hundredths = (int)((pTime - minutes * 60f - seconds) * 100f);
             string hundredthsText = hundredths.ToString();
             if (hundredthsText.Length == 1)
             {
