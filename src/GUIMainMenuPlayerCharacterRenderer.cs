@@ -80,7 +80,7 @@ public class GUIMainMenuPlayerCharacterRenderer : MonoBehaviour
         {
             if (m_nextRandomAnimTime < Time.realtimeSinceStartup)
             {
-                EAnim anim = (EAnim)UnityEngine.Random.Range(1, 14);
+                EAnim anim = (EAnim)UnityEngine.Random.Range(1, (int)EAnim.MAX);
 
                 // Skip some animations.
                 if (anim != EAnim.jump_goofy && anim != EAnim.jump_regular &&
