@@ -91,14 +91,14 @@ public abstract class GUIMyWindowPopupBtnActionBase : GUIMyWindowPopupBase
         base.Update();
         if (m_isClosableWithEnterKey && m_btnActions.Count == 1 && IsEnabled)
         {
-            bool tempGetButton = false;
-            bool tempIsTouch = false;
+            bool tempIsContinue = false;
+            bool tempIsRestart = false;
             if (s_keyPressedFrameNum != Time.frameCount)
             {
-                PlayerInputRewired.GetMenuButtons(out tempGetButton, out tempIsTouch);
+                PlayerInputRewired.GetMenuButtons(out tempIsContinue, out tempIsRestart);
             }
 
-            if (tempGetButton)
+            if (tempIsContinue)
             {
                 s_keyPressedFrameNum = Time.frameCount;
                 var tempEnumerator = m_btnActions.Values.GetEnumerator();

@@ -79,18 +79,18 @@ public abstract class GUIWindowLevelEndPopupBase : GUIWindowPopupCircleButtons
     {
         base.Update();
 
-        bool backBtnPressed = false;
-        bool okBtnPressed = false;
+        bool continueBtnPressed = false;
+        bool restartBtnPressed = false;
         if (GUIMyWindowPopupBtnActionBase.s_keyPressedFrameNum != Time.frameCount)
         {
-            PlayerInputRewired.GetMenuButtons(out backBtnPressed, out okBtnPressed);
+            PlayerInputRewired.GetMenuButtons(out continueBtnPressed, out restartBtnPressed);
         }
 
-        if (backBtnPressed || okBtnPressed)
+        if (continueBtnPressed || restartBtnPressed)
         {
             GUIMyWindowPopupBtnActionBase.s_keyPressedFrameNum = Time.frameCount;
 
-            if (backBtnPressed)
+            if (continueBtnPressed)
             {
                 Close();
             }
@@ -139,10 +139,10 @@ public abstract class GUIWindowLevelEndPopupBase : GUIWindowPopupCircleButtons
             AddElement(new GUIMyButton(showPopupButtonRect, string.Empty, showPopupFuntion, true, "v3_invisible"));
         }
 
-        Rect text2Rect = new Rect(p_scoreBoxRect);
-        text2Rect.xMin = scoreIconRect.xMax;
-        text2Rect.height = Mathf.Max(text2Rect.height * 0.56f, 44f);
-        AddElement(new GUIMyText(text2Rect, "<size=21><color=#cf3c00ff>" + p_scoreSmallText + "</color></size>", "v3_label_middle_left"));
+        Rect scoreSmallTextRect = new Rect(p_scoreBoxRect);
+        scoreSmallTextRect.xMin = scoreIconRect.xMax;
+        scoreSmallTextRect.height = Mathf.Max(scoreSmallTextRect.height * 0.56f, 44f);
+        AddElement(new GUIMyText(scoreSmallTextRect, "<size=21><color=#cf3c00ff>" + p_scoreSmallText + "</color></size>", "v3_label_middle_left"));
 
         return scoreIconRect;
     }

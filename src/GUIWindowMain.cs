@@ -21,7 +21,7 @@ public class GUIWindowMain : GUIMyWindowBase
 
         ClearElements();
 
-        float buttonSize = 10f;
+        float creditsPosX = 10f;
 
         float buttonPosY = MyConst.SCREEN_HEIGHT - 60 - 5;
 
@@ -36,13 +36,13 @@ public class GUIWindowMain : GUIMyWindowBase
             AddElement(new GUIMyButton(smallBtnRect, "How To", OnControlsButtonClick, true, "v3_btn_help"));
         }
 
-        Rect creditsRect = UtilityGUI.GetButtonRect(0, buttonSize, buttonPosY);
+        Rect creditsRect = UtilityGUI.GetButtonRect(0, creditsPosX, buttonPosY);
         AddElement(new GUIMyButton(creditsRect, "Credits", OnCreditsButtonClick));
 
-        float playPosX = MyConst.SCREEN_WIDTH - MyConst.BTN_WIDTH - 10;
-        AddElement(new GUIMyButton(UtilityGUI.GetButtonRect(0, playPosX, buttonPosY), "More Games", UtilityPlatform.MoreGamesBtn, true, "v3_btn_highlighted_small_text"));
+        float moreGamesPosX = MyConst.SCREEN_WIDTH - MyConst.BTN_WIDTH - 10;
+        AddElement(new GUIMyButton(UtilityGUI.GetButtonRect(0, moreGamesPosX, buttonPosY), "More Games", UtilityPlatform.MoreGamesBtn, true, "v3_btn_highlighted_small_text"));
 
-        Rect logoRect = new Rect(playPosX - MyConst.BTN_WIDTH, 1, 1, 1);
+        Rect logoRect = new Rect(moreGamesPosX - MyConst.BTN_WIDTH, 1, 1, 1);
         logoRect.width = MyConst.SCREEN_WIDTH - logoRect.xMax;
         logoRect.height = logoRect.width * 0.5f;
         logoRect.y = MyConst.SCREEN_HEIGHT - logoRect.height;

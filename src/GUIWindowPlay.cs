@@ -117,14 +117,14 @@ public class GUIWindowPlay : GUIWindowWithLevelPreviewBase
 
         if (m_uiContainer != null)
         {
-            bool p_isHide = (IsPopupDrawn && Popup is GUIWindowLevelPreviewPopup) || m_parent.IsLoadingScene;
+            bool isHide = (IsPopupDrawn && Popup is GUIWindowLevelPreviewPopup) || m_parent.IsLoadingScene;
 
-            if (m_uiContainer.isDrawn || p_isHide || m_lvlPreviewTimer != 0) //NOTE: m_lvlPreviewTimer required to keep non-flashing while preview when opened with timer after leaving game over popup.
+            if (m_uiContainer.isDrawn || isHide || m_lvlPreviewTimer != 0) //NOTE: m_lvlPreviewTimer required to keep non-flashing while preview when opened with timer after leaving game over popup.
             {
-                GUIMainMenuPlayerCharacterRenderer.s_isDrawing = !p_isHide;
+                GUIMainMenuPlayerCharacterRenderer.s_isDrawing = !isHide;
             }
 
-            if (!p_isHide)
+            if (!isHide)
             {
                 m_uiContainer.isDrawn = true;
             }
@@ -146,7 +146,7 @@ public class GUIWindowPlay : GUIWindowWithLevelPreviewBase
         GUILevelAchievements[] levelInfoList = GUILevelDatabase.Instance.GetLevels();
         bool[] levelIsFinishedInfo = GUILevelDatabase.Instance.GetLevelIsFinishedStates();
 
-        int finishedLevelCount = 0;
+        int unfinishedLevelCount = 0;
 
         for (int l = 0; l < levelInfoList.Length; l++)
         {
@@ -154,11 +154,11 @@ public class GUIWindowPlay : GUIWindowWithLevelPreviewBase
             {
                 if (l <= 2)
                 {
-                    finishedLevelCount += 3;
+                    unfinishedLevelCount += 3;
                 }
                 else
                 {
-                    finishedLevelCount++;
+                    unfinishedLevelCount++;
                 }
             }
 
@@ -168,7 +168,7 @@ public class GUIWindowPlay : GUIWindowWithLevelPreviewBase
             levelNames.Add(levelCopy.LevelName);
             isBuiltIn.Add(true);
             isFinished.Add(isFinishedCopy);
-            isUnlocked.Add(finishedLevelCount <= 3);
+            isUnlocked.Add(unfinishedLevelCount <= 3);
             functions.Add(() =>
             {
                 OnLevelButtonClick(levelCopy, isFinishedCopy, 1);

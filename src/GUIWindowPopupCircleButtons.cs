@@ -126,9 +126,9 @@ public class GUIWindowPopupCircleButtons : GUIMyWindowPopupBase
             if (IsEnabled)
             {
                 bool lIsEnter = false;
-                bool lIsESC = false;
+                bool lIsRestart = false;
                 if (GUIMyWindowPopupBtnActionBase.s_keyPressedFrameNum != Time.frameCount)
-                    PlayerInputRewired.GetMenuButtons(out lIsEnter, out lIsESC);
+                    PlayerInputRewired.GetMenuButtons(out lIsEnter, out lIsRestart);
 
                 if (lIsEnter && m_closeWithContinueButtonFunction != null)
                 {
@@ -136,7 +136,7 @@ public class GUIWindowPopupCircleButtons : GUIMyWindowPopupBase
                     m_btnActions.TryGetValue(m_closeWithContinueButtonFunction.Value, out lFunc);
                     CloseByKeyOrButton(lFunc);
                 }
-                else if (lIsESC && m_closeWithRestartButtonFunction != null)
+                else if (lIsRestart && m_closeWithRestartButtonFunction != null)
                 {
                     Action lFunc;
                     m_btnActions.TryGetValue(m_closeWithRestartButtonFunction.Value, out lFunc);

@@ -17,14 +17,14 @@ public class GUIWindowPopupControls : GUIMyWindowPopupBase
         base.Update();
         if (IsEnabled)
         {
-            bool backBtnPressed = false;
-            bool okBtnPressed = false;
+            bool continueBtnPressed = false;
+            bool restartBtnPressed = false;
             if (GUIMyWindowPopupBtnActionBase.s_keyPressedFrameNum != Time.frameCount)
             {
-                PlayerInputRewired.GetMenuButtons(out backBtnPressed, out okBtnPressed);
+                PlayerInputRewired.GetMenuButtons(out continueBtnPressed, out restartBtnPressed);
             }
 
-            if (backBtnPressed)
+            if (continueBtnPressed)
             {
                 GUIMyWindowPopupBtnActionBase.s_keyPressedFrameNum = Time.frameCount;
                 Close();

@@ -91,8 +91,8 @@ public class GUIWindowSettings : GUIMyWindowBase
 
         AddElement(new GUIMyControlSettings(inputRect, true));
 
-        var btnSize = new Rect(volumeRect.xMin + 20f, MyConst.SCREEN_HEIGHT - 95 - 10, 95f, 95f);
-        AddElement(new GUIMyButton(btnSize, string.Empty, () => { GUIMainMenu.Instance.SetNextWindow(GUIWindowType.MAIN); }, true, "v3_btn_home"));
+        var backButtonRect = new Rect(volumeRect.xMin + 20f, MyConst.SCREEN_HEIGHT - 95 - 10, 95f, 95f);
+        AddElement(new GUIMyButton(backButtonRect, string.Empty, () => { GUIMainMenu.Instance.SetNextWindow(GUIWindowType.MAIN); }, true, "v3_btn_home"));
 
         AudioListener.volume = GUIMySettings.Volume;
     }
