@@ -348,12 +348,12 @@ public abstract class GUIBase : MonoBehaviour, GUIMyISoundHandler
       {
         if (Application.loadedLevelName == "Menu")
         {
-          if (m_screenFrameFX.Intensity > 0.34f)
+          if (m_screenFrameFX.Intensity > GUIMyScreenFrameFX.DEFAULT_INTENSITY)
           {
             m_screenFrameFX.Intensity -= Mathf.Min(Time.unscaledDeltaTime, 0.045f);
-            if (m_screenFrameFX.Intensity < 0.34f)
+            if (m_screenFrameFX.Intensity < GUIMyScreenFrameFX.DEFAULT_INTENSITY)
             {
-              m_screenFrameFX.Intensity = 0.34f;
+              m_screenFrameFX.Intensity = GUIMyScreenFrameFX.DEFAULT_INTENSITY;
             }
           }
         }
