@@ -205,16 +205,16 @@ public class GUIMainMenu : GUIBase
 
     private void initWindows()
     {
-        m_windows.Add(GUIWindowType.MAIN, (new GUIWindowMain(this)) as GUIMyWindowBase);
-        m_windows.Add(GUIWindowType.PLAY, (new GUIWindowPlay(this)) as GUIMyWindowBase);
-        m_windows.Add(GUIWindowType.LOGIN, (new GUIWindowLogin(this, () =>
+        m_windows.Add(GUIWindowType.MAIN, new GUIWindowMain(this));
+        m_windows.Add(GUIWindowType.PLAY, new GUIWindowPlay(this));
+        m_windows.Add(GUIWindowType.LOGIN, new GUIWindowLogin(this, () =>
         {
             SetNextWindow(GUIWindowType.PLAY);
-        }, OnLoggedIn)) as GUIMyWindowBase);
-        m_windows.Add(GUIWindowType.SETTINGS, (new GUIWindowSettings(this)) as GUIMyWindowBase);
-        m_windows.Add(GUIWindowType.CONTROLS, (new GUIWindowControls(this)) as GUIMyWindowBase);
-        m_windows.Add(GUIWindowType.CREDITS, (new GUIWindowCredits(this)) as GUIMyWindowBase);
-        m_windows.Add(GUIWindowType.COMMUNITY_LEVELS, (new GUIWindowCommunityLevels(this)) as GUIMyWindowBase);
+        }, OnLoggedIn));
+        m_windows.Add(GUIWindowType.SETTINGS, new GUIWindowSettings(this));
+        m_windows.Add(GUIWindowType.CONTROLS, new GUIWindowControls(this));
+        m_windows.Add(GUIWindowType.CREDITS, new GUIWindowCredits(this));
+        m_windows.Add(GUIWindowType.COMMUNITY_LEVELS, new GUIWindowCommunityLevels(this));
     }
 
     private void removeWindows()
