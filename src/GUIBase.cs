@@ -162,7 +162,7 @@ public abstract class GUIBase : MonoBehaviour, GUIMyISoundHandler
     m_loadingBar          = new GUIMyLoadingBar();
     m_screenFrameFX     = new GUIMyScreenFrameFX();
     m_screenFrameFX.Intensity = s_isRestartingAScene ? 0.0f : 1.0f;
-    if (GUIMySettings.Quality != 0 &&
+    if (GUIMySettings.Quality != MyConst.Quality.LEVEL_0 &&
         Application.loadedLevelName != "GameSplitScreen2Player")
       m_vignetteFX    = new GUIMyVignetteFX(this);
 

@@ -252,7 +252,7 @@ public class GUIMainMenu : GUIBase
             m_menuReplay.Play(model);
 
             // Save trail after menu replay.
-            if (GUIMySettings.Quality != 0)
+            if (GUIMySettings.Quality != MyConst.Quality.LEVEL_0)
             {
                 m_menuReplay.OnFinish += OnReplayFinish_SaveTrail;
             }
@@ -345,7 +345,7 @@ public class GUIMainMenu : GUIBase
             m_isMainMenuCameraSettingsApplied = true;
 
             // Improve performance by disabling skybox and fog effects.
-            if (GUIMySettings.Quality != 2)
+            if (GUIMySettings.Quality != MyConst.Quality.LEVEL_2)
             {
                 Camera.main.clearFlags = CameraClearFlags.Depth;
                 Camera.main.farClipPlane = 675;

@@ -48,19 +48,19 @@ public class GUIWindowSettings : GUIMyWindowBase
         graphicsBox.rect = rect;
 
         var graphicsQualityLayout = new GUIMyRadioButtonContainer();
-        graphicsQualityLayout.Add(new GUIMyCheckButton(buttonRect, "low", () => QualityCheckButtonClick(0), GUIMySettings.Quality == 0));
+        graphicsQualityLayout.Add(new GUIMyCheckButton(buttonRect, "low", () => QualityCheckButtonClick(MyConst.Quality.LEVEL_0), GUIMySettings.Quality == MyConst.Quality.LEVEL_0));
         buttonRect.y += 53f;
-        graphicsQualityLayout.Add(new GUIMyCheckButton(buttonRect, "medium", () => QualityCheckButtonClick(1), GUIMySettings.Quality == 1));
+        graphicsQualityLayout.Add(new GUIMyCheckButton(buttonRect, "medium", () => QualityCheckButtonClick(MyConst.Quality.LEVEL_1), GUIMySettings.Quality == MyConst.Quality.LEVEL_1));
         buttonRect.y += 53f;
         buttonRect.width *= 0.45f;
-        graphicsQualityLayout.Add(new GUIMyCheckButton(buttonRect, "high", () => QualityCheckButtonClick(2), GUIMySettings.Quality == 2));
+        graphicsQualityLayout.Add(new GUIMyCheckButton(buttonRect, "high", () => QualityCheckButtonClick(MyConst.Quality.LEVEL_2), GUIMySettings.Quality == MyConst.Quality.LEVEL_2));
 
         AddElement(graphicsQualityLayout);
 
         buttonRect.x += buttonRect.width;
         buttonRect.width *= 1.3333334f;
         m_shadowsCheck = new GUIMyCheckButton(buttonRect, "shadow", ShadowsCheckButtonClick, GUIMySettings.IsShadowsEnabled);
-        m_shadowsCheck.isActive = (GUIMySettings.Quality == 2);
+        m_shadowsCheck.isActive = (GUIMySettings.Quality == MyConst.Quality.LEVEL_2);
 
         AddElement(m_shadowsCheck);
 
