@@ -33,11 +33,11 @@ public class GUIWindowLevelEndPopupSingle : GUIWindowLevelEndPopupBaseSingle
             medalRect1.center = medalRect.center + new Vector2(-o.x, o.y);
 
             AddElement(new GUIMyMedal(medalRect1, -15f, p_levelAchievements.GuiType, p_levelAchievements.IsBronzeMedal, 0f));
-            if (p_levelAchievements.IsNewBronzeMedal) AddElement(new GUIMyText(medalRect1, "+" + 100 + "XP", "v3_medal_xp"));
+            if (p_levelAchievements.IsNewBronzeMedal) AddElement(new GUIMyText(medalRect1, "+" + UtilityRPG.XPforBronze + "XP", "v3_medal_xp"));
             AddElement(new GUIMyMedal(medalRect2, +15f, p_levelAchievements.GuiType, p_levelAchievements.IsSilverMedal, 0.50f));
-            if (p_levelAchievements.IsNewSilverMedal) AddElement(new GUIMyText(medalRect2, "+" + 200 + "XP", "v3_medal_xp"));
+            if (p_levelAchievements.IsNewSilverMedal) AddElement(new GUIMyText(medalRect2, "+" + UtilityRPG.XPforSilver + "XP", "v3_medal_xp"));
             AddElement(new GUIMyMedal(medalRect, 0f, p_levelAchievements.GuiType, p_levelAchievements.IsGoldMedal, 1.35f, p_levelAchievements.IsGoldMedal));
-            if (p_levelAchievements.IsNewGoldMedal) AddElement(new GUIMyText(medalRect, "+" + 500 + "XP", "v3_medal_xp"));
+            if (p_levelAchievements.IsNewGoldMedal) AddElement(new GUIMyText(medalRect, "+" + UtilityRPG.XPforGold + "XP", "v3_medal_xp"));
         }
         else
         {
