@@ -385,7 +385,7 @@ public partial class GUIWindowSettingsInputPopup : GUIWindowPopupCircleButtons
   {
     SetPopup(new GUIWindowSettingsInputPollInputPopup(m_sound, p_isAxis ? GUIWindowSettingsInputPollInputPopup.EInputType.JOYSTICK_AXIS : GUIWindowSettingsInputPollInputPopup.EInputType.JOYSTICK_BUTTON, (ControllerPollingInfo? p_joystickInfo) =>
     {
-      ControllerMap keyboardMap = ReInput.players.GetPlayer(p_playerIndex).controllers.maps.GetFirstMapInCategory(ControllerType.Joystick, p_joystickID, p_playerIndex);
+      ControllerMap joystickMap = ReInput.players.GetPlayer(p_playerIndex).controllers.maps.GetFirstMapInCategory(ControllerType.Joystick, p_joystickID, p_playerIndex);
 
       if (p_joystickInfo != null) {
         Pole pole = p_joystickInfo.Value.axisPole;
@@ -394,14 +394,14 @@ public partial class GUIWindowSettingsInputPopup : GUIWindowPopupCircleButtons
         }
 
         if (p_joystickMapElement != null) {
-          keyboardMap.ReplaceOrCreateElementMap(new ElementAssignment(ControllerType.Joystick, p_joystickInfo.Value.elementType, p_joystickInfo.Value.elementIdentifierId, AxisRange.Full, KeyCode.None, ModifierKeyFlags.None, p_action.id, pole, p_joystickInfo.Value.axisPole != Pole.Positive, p_joystickMapElement.id));
+          joystickMap.ReplaceOrCreateElementMap(new ElementAssignment(ControllerType.Joystick, p_joystickInfo.Value.elementType, p_joystickInfo.Value.elementIdentifierId, AxisRange.Full, KeyCode.None, ModifierKeyFlags.None, p_action.id, pole, p_joystickInfo.Value.axisPole != Pole.Positive, p_joystickMapElement.id));
         }
         else {
-          keyboardMap.ReplaceOrCreateElementMap(new ElementAssignment(ControllerType.Joystick, p_joystickInfo.Value.elementType, p_joystickInfo.Value.elementIdentifierId, AxisRange.Full, KeyCode.None, ModifierKeyFlags.None, p_action.id, pole, p_joystickInfo.Value.axisPole != Pole.Positive));
+          joystickMap.ReplaceOrCreateElementMap(new ElementAssignment(ControllerType.Joystick, p_joystickInfo.Value.elementType, p_joystickInfo.Value.elementIdentifierId, AxisRange.Full, KeyCode.None, ModifierKeyFlags.None, p_action.id, pole, p_joystickInfo.Value.axisPole != Pole.Positive));
         }
       } 
       else if (p_joystickMapElement != null) {
-        keyboardMap.DeleteElementMap(p_joystickMapElement.id);
+        joystickMap.DeleteElementMap(p_joystickMapElement.id);
       }
       m_isRebuildNeeded = 1;
       UtilityRewired.SaveAllMaps();
@@ -447,10 +447,10 @@ public partial class GUIWindowSettingsInputPopup : GUIWindowPopupCircleButtons
   }
 
 
-  private ActionElementMap[,] GetAssignedJoystickNames(EPlayers p_player, int p_controlledID)
+  private ActionElementMap[,] GetAssignedJoystickNames(EPlayers p_player, int p_controllerID)
   {
     ActionElementMap[,] mapElements = new ActionElementMap[2, 6];
-    GetAssignedNames(ref mapElements, ControllerType.Joystick, (int)p_player, p_controlledID);
+    GetAssignedNames(ref mapElements, ControllerType.Joystick, (int)p_player, p_controllerID);
     return mapElements;
   }
 
@@ -478,10 +478,10 @@ public partial class GUIWindowSettingsInputPopup : GUIWindowPopupCircleButtons
   }
 
 
-  private void GetAssignedNames(ref ActionElementMap[,] r_mapElements, ControllerType p_controllerType, int p_playerID, int p_controlledID)
+  private void GetAssignedNames(ref ActionElementMap[,] r_mapElements, ControllerType p_controllerType, int p_playerID, int p_controllerID)
   {
     // get existent maps for player and category
-    ControllerMap map = ReInput.players.GetPlayer(p_playerID).controllers.maps.GetFirstMapInCategory(p_controllerType, p_controlledID, p_playerID);
+    ControllerMap map = ReInput.players.GetPlayer(p_playerID).controllers.maps.GetFirstMapInCategory(p_controllerType, p_controllerID, p_playerID);
     InputMapCategory category = ReInput.mapping.GetMapCategory(p_playerID);
 
     if (map == null || category == null) {
@@ -505,15 +505,15 @@ public partial class GUIWindowSettingsInputPopup : GUIWindowPopupCircleButtons
       int keyBtnIndexNow = 0;
       int axisPosAmount = 0;
       int axisNegAmount = 0;
-      foreach (ActionElementMap map2 in map.AllMaps)
+      foreach (ActionElementMap elementMap in map.AllMaps)
       {
         // is this element map associated with the action
-        if (map2.actionId == action.id)
+        if (elementMap.actionId == action.id)
         {
           // key binding found, save it and check if current slot is already filled
           if (action.type == InputActionType.Button)
           {
-            r_mapElements[keyBtnIndexNow, actionArrayIndex] = map2;
+            r_mapElements[keyBtnIndexNow, actionArrayIndex] = elementMap;
             if (++keyBtnIndexNow > 1) {
               break;
             }
@@ -523,31 +523,31 @@ public partial class GUIWindowSettingsInputPopup : GUIWindowPopupCircleButtons
           if (action.type == InputActionType.Axis)
           {
             // find which name of the action (axis+/axis-) this element map is for
-            bool isAxisPos = map2.axisContribution == Pole.Positive;
+            bool isAxisPos = elementMap.axisContribution == Pole.Positive;
             actionArrayIndex = GetActionArrayIndex(isAxisPos ? action.positiveDescriptiveName : action.negativeDescriptiveName, p_controllerType == ControllerType.Joystick);
             int keyIndexNow = isAxisPos ? axisPosAmount : axisNegAmount;
 
             // check if current key slot is already filled
             if (keyIndexNow > 1) {
-              Debug.LogError("GUIWindowSettingsInputPopup: GetAssignedNames: too many actions for '" + action.name + "'! Ignoring '" + map2.elementIdentifierName + "'!");
+              Debug.LogError("GUIWindowSettingsInputPopup: GetAssignedNames: too many actions for '" + action.name + "'! Ignoring '" + elementMap.elementIdentifierName + "'!");
               continue;
             }
 
             // key binding found, save it
             bool isKeyAdded = false;
-            if (map2.keyboardKeyCode == KeyboardKeyCode.None) {
-              if (map2.elementType == ControllerElementType.Button) {
-                r_mapElements[keyIndexNow, actionArrayIndex] = map2;
+            if (elementMap.keyboardKeyCode == KeyboardKeyCode.None) {
+              if (elementMap.elementType == ControllerElementType.Button) {
+                r_mapElements[keyIndexNow, actionArrayIndex] = elementMap;
                 isKeyAdded = true;
               }
             }
             else {
-              r_mapElements[keyIndexNow, actionArrayIndex] = map2;
+              r_mapElements[keyIndexNow, actionArrayIndex] = elementMap;
               isKeyAdded = true;
             }
                         
             if (isKeyAdded) {
-              if (map2.axisContribution == Pole.Positive) { // positive means right/up
+              if (elementMap.axisContribution == Pole.Positive) { // positive means right/up
                 ++axisPosAmount;
               }
               else { // negative
