@@ -396,13 +396,13 @@ public static class MyConst {
 		public static int DEF_X { get { saveDefRes(); return s_defResW; } }
 		public static int DEF_Y { get { saveDefRes(); return s_defResH; } }
 		
-		private static float LOW_RES_FACTOR { get { return Mathf.Max(720f / (float)DEF_X, 480f / (float)DEF_Y); } }
+		private static float LOW_RES_FACTOR { get { return Mathf.Max(720f / DEF_X, 480f / DEF_Y); } }
 		private static float MED_RES_FACTOR { get { return Mathf.Lerp(LOW_RES_FACTOR, 1f, 0.5f); } }
 		
-		public static int LOW_W { get { return (int)((float)DEF_X * LOW_RES_FACTOR + 0.5f); } }
-		public static int LOW_H { get { return (int)((float)DEF_Y * LOW_RES_FACTOR + 0.5f); } }
-		public static int MED_W { get { return (int)((float)DEF_X * MED_RES_FACTOR + 0.5f); } }
-		public static int MED_H { get { return (int)((float)DEF_Y * MED_RES_FACTOR + 0.5f); } }
+		public static int LOW_W { get { return (int)(DEF_X * LOW_RES_FACTOR + 0.5f); } }
+		public static int LOW_H { get { return (int)(DEF_Y * LOW_RES_FACTOR + 0.5f); } }
+		public static int MED_W { get { return (int)(DEF_X * MED_RES_FACTOR + 0.5f); } }
+		public static int MED_H { get { return (int)(DEF_Y * MED_RES_FACTOR + 0.5f); } }
 		
 		public static string LOW_STRING { get { return LOW_W+"x"+LOW_H; } }
 		public static string MED_STRING { get { return MED_W+"x"+MED_H; } }
