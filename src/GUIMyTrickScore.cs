@@ -36,7 +36,7 @@ public class GUIMyTrickScore : GUIMyElement
 	private AudioSource m_soundSource;	
 	private float m_lastScoreCountSoundTime;
 
-	// added for slomo
+	// for slow motion: the shown score counts up in real time
 	private int m_showScore;
 	private float m_lastRealTime;
 	private float m_realDeltaTime;
