@@ -26,7 +26,7 @@ public class GUIMainMenu : GUIBase
     [SerializeField]
     private LE_TerrainTextureConfig TERRAIN_TEXTURE_CONFIG;
 
-    private static GUIMainMenu m_instance = null;
+    private static GUIMainMenu s_instance = null;
 
     private static GUILevelAchievements s_lastLevel;
 
@@ -58,7 +58,7 @@ public class GUIMainMenu : GUIBase
     /// </summary>
     public static GUIMainMenu Instance
     {
-        get { return m_instance; }
+        get { return s_instance; }
     }
 
     public GUILevelAchievements LastLevelAchievements
@@ -141,12 +141,12 @@ public class GUIMainMenu : GUIBase
 
         Time.timeScale = 1;
 
-        if (m_instance != null)
+        if (s_instance != null)
         {
             Debug.LogError("GUIMainMenu: Instance already set!");
         }
 
-        m_instance = this;
+        s_instance = this;
 
         initWindows();
 
