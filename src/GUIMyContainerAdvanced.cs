@@ -16,12 +16,12 @@ public class GUIMyContainerAdvanced : GUIMyContainer
 			bool isEn = GUI.enabled;
 			GUI.enabled = isEn && isActive;
 
-			Color cc = GUI.color;
-			GUI.color = color * cc;
+			Color prevColor = GUI.color;
+			GUI.color = color * prevColor;
 
 			base.Draw(pSound);
 
-			GUI.color = cc;
+			GUI.color = prevColor;
 			GUI.enabled = isEn;
 		}
 	}

@@ -22,12 +22,12 @@ public abstract class GUIMyElement : GUIMyElementBase
 		bool isEn = GUI.enabled;
 		GUI.enabled = isEn && isActive;
 		
-		Color cc = GUI.color;
-		GUI.color = color * cc;
+		Color prevColor = GUI.color;
+		GUI.color = color * prevColor;
 
 		DrawActive(pSound);
 
-		GUI.color = cc;
+		GUI.color = prevColor;
 		
 		if(tooltip != null && GUI.enabled){
 			GUI.Label(rect, new GUIContent(string.Empty, tooltip));
