@@ -17,7 +17,7 @@ public class GUIWindowLevelEndPopupCoop : GUIWindowLevelEndPopupBaseSplitScreen
         r.yMin += 49f;
         r.height = coopScoreBoxIconSize * 0.6976744f;
         r.xMin += coopScoreBoxIconSize * 0.5f;
-        Rect scoreIconRect = AddScoreElement(r, coopScoreBoxIconSize, p_combinedScoreString, "coop score:", "Coop score is the sum of all player scores.", "v3_score_level_end_box", scoreIconStyle);
+        AddScoreElement(r, coopScoreBoxIconSize, p_combinedScoreString, "coop score:", "Coop score is the sum of all player scores.", "v3_score_level_end_box", scoreIconStyle);
 
         AddCommonUI(MyConst.Rects.LEVEL_END_COOP, scoreBoxIconSize, scoreIconStyle, r.yMax + 40f, p_levelAchievements, p_levelXPs, p_scores, p_scoreSmallTexts, p_levelSummaries);
     }
