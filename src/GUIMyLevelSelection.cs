@@ -28,8 +28,8 @@ public class GUIMyLevelSelection : GUIMySelectionBase
 
         m_buttons = new GUIMyLevelButtonBase[ p_levelNames.Length + 2 ];
 
-        m_buttons[0] = new GUIMyLevelButtonSimple( m_rects[2], "Level\nEditor", () => p_onLevelEditorButton() );
-        m_buttons[m_buttons.Length - 1] = new GUIMyLevelButtonSimple( m_rects[2], "Community\nLevels", () => p_onCommunityLevelsButton() );
+        m_buttons[0] = new GUIMyLevelButtonSimple( m_rects[RECT_MIDDLE_INDEX], "Level\nEditor", () => p_onLevelEditorButton() );
+        m_buttons[m_buttons.Length - 1] = new GUIMyLevelButtonSimple( m_rects[RECT_MIDDLE_INDEX], "Community\nLevels", () => p_onCommunityLevelsButton() );
 
         // init level buttons
         InitLevelButtons( p_levelNames, p_isBuiltIn, p_isFinished, p_isUnlocked, p_functions );
@@ -153,7 +153,7 @@ public class GUIMyLevelSelection : GUIMySelectionBase
         {
             int indexOffset = i + 1;
 
-            m_buttons[indexOffset] = new GUIMyLevelButton( m_rects[2], p_levelNames[i], p_isBuiltIn[i], p_isFinished[i], p_isUnlocked[i], p_functions[i] );
+            m_buttons[indexOffset] = new GUIMyLevelButton( m_rects[RECT_MIDDLE_INDEX], p_levelNames[i], p_isBuiltIn[i], p_isFinished[i], p_isUnlocked[i], p_functions[i] );
 
             if( firstUnfinishedIndex == -1 && !p_isFinished[i] )
             {
