@@ -162,7 +162,7 @@ public abstract class GUIBase : MonoBehaviour, GUIMyISoundHandler
     m_loadingBar          = new GUIMyLoadingBar();
     m_screenFrameFX     = new GUIMyScreenFrameFX();
     m_screenFrameFX.Intensity = s_isRestartingAScene ? 0.0f : 1.0f;
-    if (GUIMySettings.Quality != 0 &&
+    if (GUIMySettings.Quality != MyConst.Quality.LEVEL_0 &&
         Application.loadedLevelName != "GameSplitScreen2Player")
       m_vignetteFX    = new GUIMyVignetteFX(this);
 
@@ -348,12 +348,12 @@ public abstract class GUIBase : MonoBehaviour, GUIMyISoundHandler
       {
         if (Application.loadedLevelName == "Menu")
         {
-          if (m_screenFrameFX.Intensity > 0.34f)
+          if (m_screenFrameFX.Intensity > GUIMyScreenFrameFX.DEFAULT_INTENSITY)
           {
             m_screenFrameFX.Intensity -= Mathf.Min(Time.unscaledDeltaTime, 0.045f);
-            if (m_screenFrameFX.Intensity < 0.34f)
+            if (m_screenFrameFX.Intensity < GUIMyScreenFrameFX.DEFAULT_INTENSITY)
             {
-              m_screenFrameFX.Intensity = 0.34f;
+              m_screenFrameFX.Intensity = GUIMyScreenFrameFX.DEFAULT_INTENSITY;
             }
           }
         }

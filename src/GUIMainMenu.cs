@@ -26,7 +26,7 @@ public class GUIMainMenu : GUIBase
     [SerializeField]
     private LE_TerrainTextureConfig TERRAIN_TEXTURE_CONFIG;
 
-    private static GUIMainMenu m_instance = null;
+    private static GUIMainMenu s_instance = null;
 
     private static GUILevelAchievements s_lastLevel;
 
@@ -58,7 +58,7 @@ public class GUIMainMenu : GUIBase
     /// </summary>
     public static GUIMainMenu Instance
     {
-        get { return m_instance; }
+        get { return s_instance; }
     }
 
     public GUILevelAchievements LastLevelAchievements
@@ -141,12 +141,12 @@ public class GUIMainMenu : GUIBase
 
         Time.timeScale = 1;
 
-        if (m_instance != null)
+        if (s_instance != null)
         {
             Debug.LogError("GUIMainMenu: Instance already set!");
         }
 
-        m_instance = this;
+        s_instance = this;
 
         initWindows();
 
@@ -205,16 +205,16 @@ public class GUIMainMenu : GUIBase
 
     private void initWindows()
     {
-        m_windows.Add(GUIWindowType.MAIN, (new GUIWindowMain(this)) as GUIMyWindowBase);
-        m_windows.Add(GUIWindowType.PLAY, (new GUIWindowPlay(this)) as GUIMyWindowBase);
-        m_windows.Add(GUIWindowType.LOGIN, (new GUIWindowLogin(this, () =>
+        m_windows.Add(GUIWindowType.MAIN, new GUIWindowMain(this));
+        m_windows.Add(GUIWindowType.PLAY, new GUIWindowPlay(this));
+        m_windows.Add(GUIWindowType.LOGIN, new GUIWindowLogin(this, () =>
         {
             SetNextWindow(GUIWindowType.PLAY);
-        }, OnLoggedIn)) as GUIMyWindowBase);
-        m_windows.Add(GUIWindowType.SETTINGS, (new GUIWindowSettings(this)) as GUIMyWindowBase);
-        m_windows.Add(GUIWindowType.CONTROLS, (new GUIWindowControls(this)) as GUIMyWindowBase);
-        m_windows.Add(GUIWindowType.CREDITS, (new GUIWindowCredits(this)) as GUIMyWindowBase);
-        m_windows.Add(GUIWindowType.COMMUNITY_LEVELS, (new GUIWindowCommunityLevels(this)) as GUIMyWindowBase);
+        }, OnLoggedIn));
+        m_windows.Add(GUIWindowType.SETTINGS, new GUIWindowSettings(this));
+        m_windows.Add(GUIWindowType.CONTROLS, new GUIWindowControls(this));
+        m_windows.Add(GUIWindowType.CREDITS, new GUIWindowCredits(this));
+        m_windows.Add(GUIWindowType.COMMUNITY_LEVELS, new GUIWindowCommunityLevels(this));
     }
 
     private void removeWindows()
@@ -252,7 +252,7 @@ public class GUIMainMenu : GUIBase
             m_menuReplay.Play(model);
 
             // Save trail after menu replay.
-            if (GUIMySettings.Quality != 0)
+            if (GUIMySettings.Quality != MyConst.Quality.LEVEL_0)
             {
                 m_menuReplay.OnFinish += OnReplayFinish_SaveTrail;
             }
@@ -345,7 +345,7 @@ public class GUIMainMenu : GUIBase
             m_isMainMenuCameraSettingsApplied = true;
 
             // Improve performance by disabling skybox and fog effects.
-            if (GUIMySettings.Quality != 2)
+            if (GUIMySettings.Quality != MyConst.Quality.LEVEL_2)
             {
                 Camera.main.clearFlags = CameraClearFlags.Depth;
                 Camera.main.farClipPlane = 675;
