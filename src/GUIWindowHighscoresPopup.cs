@@ -187,22 +187,22 @@ public partial class GUIWindowHighscoresPopup : GUIMyWindowPopupBase
     {
         base.Update();
 
-        bool btn0, btn1;
+        bool continueBtnPressed, restartBtnPressed;
         if (GUIMyWindowPopupBtnActionBase.s_keyPressedFrameNum != Time.frameCount)
         {
-            PlayerInputRewired.GetMenuButtons(out btn0, out btn1);
+            PlayerInputRewired.GetMenuButtons(out continueBtnPressed, out restartBtnPressed);
         }
         else
         {
-            btn0 = false;
-            btn1 = false;
+            continueBtnPressed = false;
+            restartBtnPressed = false;
         }
-        if (btn0 || btn1)
+        if (continueBtnPressed || restartBtnPressed)
         {
             GUIMyWindowPopupBtnActionBase.s_keyPressedFrameNum = Time.frameCount;
 
 
-            if (btn0)
+            if (continueBtnPressed)
             {
                 if (Application.loadedLevelName != "Game" && Application.loadedLevelName != "GameSplitScreen2Player")
                 {
