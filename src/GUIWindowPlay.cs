@@ -183,7 +183,7 @@ public class GUIWindowPlay : GUIWindowWithLevelPreviewBase
             {
                 string downloadedLevelName = downloadedLevelNames[i];
                 string game;
-                if (p_metaDataAllLevel[i] != null && p_metaDataAllLevel[i].MetaData.TryGetValue("0", out game) && (game == "1"))
+                if (p_metaDataAllLevel[i] != null && p_metaDataAllLevel[i].MetaData.TryGetValue(UtilityLevelSerialization.LEVEL_META_DATA_KEY_IS_PLAYABLE, out game) && (game == "1"))
                 {
                     GUILevelAchievements level = GUILevelDatabase.Instance.GetCustomLevel(downloadedLevelName);
                     bool isFinishedCopy = GUILevelDatabase.Instance.GetCustomLevelIsFinishedState(downloadedLevelName);
