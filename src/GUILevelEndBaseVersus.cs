@@ -30,13 +30,11 @@ public abstract class GUILevelEndBaseVersus : GUILevelEndBaseSubmitScore
         // wait for the character unlock popup to be closed (if any)
         if (gd.IsLevelFileHashValid)
         {
-            GUIWindowLevel window = gd.LevelWindow;
-            window.OnPopupClose += this.OnLevelEndPopupClose;
+            gd.LevelWindow.OnPopupClose += this.OnLevelEndPopupClose;
         }
         else
         {
-            GUIWindowLevel window = gd.LevelWindow;
-            window.OnPopupClose += this.OnLevelEndPopupInvalidHashClose;
+            gd.LevelWindow.OnPopupClose += this.OnLevelEndPopupInvalidHashClose;
         }
     }
 }
