@@ -133,7 +133,7 @@ public bool DoDraw = false;
 		}
 
 		GameObject blooddrop = (GameObject)Instantiate(m_bloodSplatPrefab, pContactMiddle + pNormalMiddle *0.05f, Quaternion.FromToRotation(Vector3.up, pNormalMiddle));
-		float rotRand = (float)Random.Range(0,20);
+		float rotRand = Random.Range(0,20);
 		blooddrop.transform.RotateAround(pContactMiddle, pNormalMiddle, rotRand);
 
 		float scaleMax = MAX_SKID_SCALE;
