@@ -88,33 +88,33 @@ public abstract class GUITrickBase : GUILevelBase
         // count down timer:
         if (!isLevelEnded)
         {
-            float startTime = Time.timeSinceLevelLoad;
+            float elapsedTime = Time.timeSinceLevelLoad;
 
             // fail player
-            if (startTime > LevelTime)
+            if (elapsedTime > LevelTime)
             {
                 m_timer.TimerState = GUIMyTimer.State.TIME_OUT;
-                startTime = LevelTime + 0.015f;  // one frame
+                elapsedTime = LevelTime + 0.015f;  // one frame
 
                 m_isTimeOut = true;
 
                 m_gameOverMessage = "Time Out!";
                 m_forcePause = true;
             }
-            else if (startTime > 0.75 * LevelTime)
+            else if (elapsedTime > 0.75 * LevelTime)
             {
                 m_timer.TimerState = GUIMyTimer.State.RED;
             }
-            else if (startTime > 0.5 * LevelTime)
+            else if (elapsedTime > 0.5 * LevelTime)
             {
                 m_timer.TimerState = GUIMyTimer.State.YELLOW;
             }
 
-            if (LevelTime >= startTime)
-                m_timer.SetTime(LevelTime - startTime);
+            if (LevelTime >= elapsedTime)
+                m_timer.SetTime(LevelTime - elapsedTime);
             else
             {
-                m_timer.SetTime(startTime - LevelTime);
+                m_timer.SetTime(elapsedTime - LevelTime);
                 m_timer.text = "-" + m_timer.text;
             }
         }

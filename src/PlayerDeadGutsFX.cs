@@ -72,9 +72,9 @@ public class PlayerDeadGutsFX : MonoBehaviour {
             }
 
             // spawn guts effect
-            GameObject Prop2 = (GameObject)GameObject.Instantiate(Resources.Load("Effects/GutsFX"), transform.position, Quaternion.identity);
-            Prop2.transform.parent = transform.parent;
-            Object.Destroy(Prop2, 12.0f);
+            GameObject gutsFX = (GameObject)GameObject.Instantiate(Resources.Load("Effects/GutsFX"), transform.position, Quaternion.identity);
+            gutsFX.transform.parent = transform.parent;
+            Object.Destroy(gutsFX, 12.0f);
 
             Destroy(this);
         }

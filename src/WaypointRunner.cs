@@ -16,7 +16,7 @@ public class WaypointRunner : MonoBehaviour
     public float Velocity = 10.0f;
 
     private int m_currentIndex;
-    private Quaternion m_localRotation;
+    private Quaternion m_startRotation;
 
     void Start()
     {
@@ -28,7 +28,7 @@ public class WaypointRunner : MonoBehaviour
 
         // The starting rotation is kept as an offset and is multiplied onto every later waypoint
         // blend.
-        m_localRotation = transform.rotation;
+        m_startRotation = transform.rotation;
         transform.position = Waypoints[StartIndex].position;
         transform.rotation = Waypoints[StartIndex].rotation;
         m_currentIndex = StartIndex;
@@ -80,7 +80,7 @@ public class WaypointRunner : MonoBehaviour
         float percentage = delta.magnitude / (target - Waypoints[m_currentIndex].position).magnitude;
         // Inverted so 0 means just left the current waypoint and 1 means at the next one.
         percentage = 1.0f - Mathf.Clamp(percentage, 0.0f, 1.0f);
-        transform.rotation = Quaternion.Lerp(Waypoints[m_currentIndex].rotation, Waypoints[nextIndex].rotation, percentage) * m_localRotation;
+        transform.rotation = Quaternion.Lerp(Waypoints[m_currentIndex].rotation, Waypoints[nextIndex].rotation, percentage) * m_startRotation;
     }
 
     void OnDrawGizmosSelected()
