@@ -159,9 +159,9 @@ public static class UtilitySplitScreen
                     // players which have not finished with value -1f
                     if ((float) p_finishTimes[i] != -1f)
                     {
-                        int tPlayerTimeBonus = GUITrickBase.GetScoreWithTimeBonus(p_finishTimes[i], p_GUILevel.LevelTime, p_scores[i]);
+                        int scoreWithTimeBonus = GUITrickBase.GetScoreWithTimeBonus(p_finishTimes[i], p_GUILevel.LevelTime, p_scores[i]);
 
-                        r_levelXPs[i] = 50 + UtilityRPG.ScoreToXP(tPlayerTimeBonus);
+                        r_levelXPs[i] = 50 + UtilityRPG.ScoreToXP(scoreWithTimeBonus);
 
                         PlayerLevel.RewardXP(r_levelXPs[i]);
                     }
