@@ -38,13 +38,13 @@ public static class UtilityQuality
 	{
 		if (GUIMySettings.Quality != MyConst.Quality.LEVEL_2 || !GUIMySettings.IsShadowsEnabled)
 		{
-			GameObject placeholder = (GameObject)Resources.Load("Prefabs/PlayerBlobShadow");
-			GameObject blobShadow = (GameObject)GameObject.Instantiate(placeholder);
+			GameObject blobShadowPrefab = (GameObject)Resources.Load("Prefabs/PlayerBlobShadow");
+			GameObject blobShadow = (GameObject)GameObject.Instantiate(blobShadowPrefab);
 
 			blobShadow.transform.parent = pObjectTransform;
-			blobShadow.transform.localPosition = placeholder.transform.localPosition;
-			blobShadow.transform.localRotation = placeholder.transform.localRotation;
-			blobShadow.transform.localScale = placeholder.transform.localScale;
+			blobShadow.transform.localPosition = blobShadowPrefab.transform.localPosition;
+			blobShadow.transform.localRotation = blobShadowPrefab.transform.localRotation;
+			blobShadow.transform.localScale = blobShadowPrefab.transform.localScale;
 
 			PlayerModelData playerModelData = pObjectTransform.GetComponentInChildren<PlayerModelData>();
 
