@@ -69,7 +69,7 @@ public void OnParticleCollision(GameObject other) {
 				// thickness.
 				float scaleRand = Random.value * amount;
 				go.transform.localScale = new Vector3(go.transform.localScale.x * scaleRand, go.transform.localScale.y, go.transform.localScale.z * scaleRand);
-				float rotRand = (float)Random.Range(0,359);
+				float rotRand = Random.Range(0,359);
 				go.transform.RotateAround(collisionInfo.point, collisionInfo.normal, rotRand);
 				go.GetComponent<BloodSplatFadeScript>().lifeTime = spLifeTime +  spRandomLifeTime * Random.value;
 			}

@@ -50,8 +50,8 @@ public bool DoDraw = false;
 					middle += cpoint.point;
 					middleNormal += cpoint.normal;
 				}
-				middle /= (float)collisionInfo.contacts.Length;
-				middleNormal /= (float)collisionInfo.contacts.Length;
+				middle /= collisionInfo.contacts.Length;
+				middleNormal /= collisionInfo.contacts.Length;
 
 				// Both the time and the position are updated only here, so a skipped contact does
 				// not restart the 25ms wait.
@@ -75,8 +75,8 @@ public bool DoDraw = false;
 					middle += cpoint.point;
 					middleNormal += cpoint.normal;
 				}
-				middle /= (float)collisionInfo.contacts.Length;
-				middleNormal /= (float)collisionInfo.contacts.Length;
+				middle /= collisionInfo.contacts.Length;
+				middleNormal /= collisionInfo.contacts.Length;
 
 
 				// The extra scale is added to the random scale: a hit of 0.6 adds 0.15. This splat
@@ -133,7 +133,7 @@ public bool DoDraw = false;
 		}
 
 		GameObject blooddrop = (GameObject)Instantiate(m_bloodSplatPrefab, pContactMiddle + pNormalMiddle *0.05f, Quaternion.FromToRotation(Vector3.up, pNormalMiddle));
-		float rotRand = (float)Random.Range(0,20);
+		float rotRand = Random.Range(0,20);
 		blooddrop.transform.RotateAround(pContactMiddle, pNormalMiddle, rotRand);
 
 		float scaleMax = MAX_SKID_SCALE;

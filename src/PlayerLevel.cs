@@ -121,6 +121,6 @@ public class PlayerLevel {
     /// <returns>The amount of needed xp.</returns>
     private static int GetXPNeeded(int p_level) {
         // formula: sqrt(5 * level) * 600 - 1000
-        return (int)(Mathf.Sqrt((float)(p_level * 5)) * 600f - 1000f);
+        return (int)(Mathf.Sqrt(p_level * 5) * 600f - 1000f);
     }
 }
