@@ -41,8 +41,8 @@ public class BloodFlowScript : MonoBehaviour {
 		for(int i=0;i<m_BloodPlanes.Length;i++)
 		{
 			RaycastHit hit;
-			Vector3 D= new Vector3( UnityEngine.Random.Range(-1.25f, 1.25f)*m_BloodSpread.x, 0, UnityEngine.Random.Range(-1.25f, 1.25f)*m_BloodSpread.y);
-			if(Physics.Raycast(transform.position,Vector3.down + D,out hit,100,1))
+			Vector3 spreadOffset= new Vector3( UnityEngine.Random.Range(-1.25f, 1.25f)*m_BloodSpread.x, 0, UnityEngine.Random.Range(-1.25f, 1.25f)*m_BloodSpread.y);
+			if(Physics.Raycast(transform.position,Vector3.down + spreadOffset,out hit,100,1))
 			{
 				Quaternion rot = Quaternion.FromToRotation(Vector3.up, hit.normal);
 

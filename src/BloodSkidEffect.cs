@@ -85,30 +85,30 @@ public bool DoDraw = false;
 
 				// Medium contact force: Blow off the player's blood from the inside - a lil
 				if(hit >= 0.8f) {
-					PlayerDeadGutsFX pdgfx = GetComponent<PlayerDeadGutsFX>();
-					if(pdgfx != null) {
-						pdgfx.Break();
+					PlayerDeadGutsFX gutsFX = GetComponent<PlayerDeadGutsFX>();
+					if(gutsFX != null) {
+						gutsFX.Break();
 					}
 				}
 			}
 
-			GameObject deathStarAplode = (GameObject)Instantiate(m_deathStarExplosionPrefab, transform.position, Quaternion.identity);
-			deathStarAplode.particleEmitter.worldVelocity = rigidbody.velocity;
-			Vector3 rvel  = deathStarAplode.particleEmitter.rndVelocity * hit;
+			GameObject deathStarExplosion = (GameObject)Instantiate(m_deathStarExplosionPrefab, transform.position, Quaternion.identity);
+			deathStarExplosion.particleEmitter.worldVelocity = rigidbody.velocity;
+			Vector3 rvel  = deathStarExplosion.particleEmitter.rndVelocity * hit;
 			// Only x is tested, and the whole vector is replaced with (1,0,1), which drops any y
 			// spread.
 			if(rvel.x < 1.0f) {
 				rvel = new Vector3(1,0,1);
 			}
-			deathStarAplode.particleEmitter.rndVelocity =  rvel;
+			deathStarExplosion.particleEmitter.rndVelocity =  rvel;
 			// A hit of 0.25 halves the prefab's maxSize, but it never goes below minSize.
-			float maxSize = deathStarAplode.particleEmitter.maxSize * hit*2.0f;
-			if(maxSize < deathStarAplode.particleEmitter.minSize) {
-				maxSize = deathStarAplode.particleEmitter.minSize;
+			float maxSize = deathStarExplosion.particleEmitter.maxSize * hit*2.0f;
+			if(maxSize < deathStarExplosion.particleEmitter.minSize) {
+				maxSize = deathStarExplosion.particleEmitter.minSize;
 			}
-			deathStarAplode.particleEmitter.maxSize = maxSize ;
+			deathStarExplosion.particleEmitter.maxSize = maxSize ;
 
-			float emission = deathStarAplode.particleEmitter.maxEmission * hit;
+			float emission = deathStarExplosion.particleEmitter.maxEmission * hit;
 
 			// Min and max are set to the same value, so the emitted count is fixed and never falls
 			// below 15.
@@ -116,8 +116,8 @@ public bool DoDraw = false;
 				emission = 15;
 			}
 
-			deathStarAplode.particleEmitter.minEmission = emission;
-			deathStarAplode.particleEmitter.maxEmission = emission;
+			deathStarExplosion.particleEmitter.minEmission = emission;
+			deathStarExplosion.particleEmitter.maxEmission = emission;
 		}
 		return hit;
 	}

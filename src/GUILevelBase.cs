@@ -289,16 +289,16 @@ public abstract class GUILevelBase : GUIBase
 		}
         if(m_levelWindow.IsEnabled)
         {
-            bool unusedA, keyboardRestart;
-            PlayerInputRewired.GetMenuButtons(out unusedA, out keyboardRestart);
-            if (keyboardRestart)
+            bool continueBtnPressed, restartBtnPressed;
+            PlayerInputRewired.GetMenuButtons(out continueBtnPressed, out restartBtnPressed);
+            if (restartBtnPressed)
                 RestartLevel();
         }
 
         // dead player
 		if (IsLevelFailed && !m_levelWindow.IsPopupDrawn && !IsLoadingScene)
 		{
-			GUIMyText gdfText = null;
+			GUIMyText gameOverText = null;
 			if (m_gameOverMessage != null)
 			{
 				string msg = m_gameOverMessage;
@@ -308,9 +308,9 @@ public abstract class GUILevelBase : GUIBase
 					msg += "\n(hit 'R' to restart)";
 				}
 
-				gdfText = new GUIMyText(MyConst.MF_POPUP_BIG_RECT, msg, "v3_popup_text_big_fail");
+				gameOverText = new GUIMyText(MyConst.MF_POPUP_BIG_RECT, msg, "v3_popup_text_big_fail");
 			}
-            GUIWindowPopupCircleButtons popup = new GUIWindowPopupCircleButtons(this, MyConst.MF_POPUP_BIG_RECT, "Game Over", gdfText,
+            GUIWindowPopupCircleButtons popup = new GUIWindowPopupCircleButtons(this, MyConst.MF_POPUP_BIG_RECT, "Game Over", gameOverText,
 				GUIWindowPopupCircleButtons.ButtonType.HOME, GUIWindowPopupCircleButtons.ButtonType.RESTART);
 				
 			popup.AddOnButtonFunction(GUIWindowPopupCircleButtons.ButtonType.HOME, this.LoadMainMenuOrEditor);

@@ -62,19 +62,19 @@ public class PlayerDeadGutsFX : MonoBehaviour {
             Break(transform, m_relaxedStartLocalPos);
 
             // enable all blood flow and blood decals
-            var flobj = transform.root.GetComponentsInChildren<BloodFlowScript>(false);
-            foreach (var f in flobj) {
-                f.enabled = true;
+            var bloodFlows = transform.root.GetComponentsInChildren<BloodFlowScript>(false);
+            foreach (var bloodFlow in bloodFlows) {
+                bloodFlow.enabled = true;
             }
-            var decalObj = transform.root.GetComponentsInChildren<BloodSkidEffect>(false);
-            foreach (var decal in decalObj) {
+            var decals = transform.root.GetComponentsInChildren<BloodSkidEffect>(false);
+            foreach (var decal in decals) {
                 decal.DoDraw = true;
             }
 
             // spawn guts effect
-            GameObject Prop2 = (GameObject)GameObject.Instantiate(Resources.Load("Effects/GutsFX"), transform.position, Quaternion.identity);
-            Prop2.transform.parent = transform.parent;
-            Object.Destroy(Prop2, 12.0f);
+            GameObject gutsFX = (GameObject)GameObject.Instantiate(Resources.Load("Effects/GutsFX"), transform.position, Quaternion.identity);
+            gutsFX.transform.parent = transform.parent;
+            Object.Destroy(gutsFX, 12.0f);
 
             Destroy(this);
         }

@@ -127,9 +127,9 @@ public static class UtilitySplitScreen
                     // players which have not finished with value -1f
                     if (p_finishTimes[i] != -1f)
                     {
-                        float tPlayerTimeBonus = Mathf.Max(0, p_GUILevel.LevelTime - p_finishTimes[i]);
+                        float tRestTime = Mathf.Max(0, p_GUILevel.LevelTime - p_finishTimes[i]);
 
-                        r_levelXPs[i] = 100 + Mathf.FloorToInt(tPlayerTimeBonus * 5);
+                        r_levelXPs[i] = 100 + Mathf.FloorToInt(tRestTime * 5);
 
                         PlayerLevel.RewardXP(r_levelXPs[i]);
                     }
@@ -159,9 +159,9 @@ public static class UtilitySplitScreen
                     // players which have not finished with value -1f
                     if ((float) p_finishTimes[i] != -1f)
                     {
-                        int tPlayerTimeBonus = GUITrickBase.GetScoreWithTimeBonus(p_finishTimes[i], p_GUILevel.LevelTime, p_scores[i]);
+                        int tScoreWithTimeBonus = GUITrickBase.GetScoreWithTimeBonus(p_finishTimes[i], p_GUILevel.LevelTime, p_scores[i]);
 
-                        r_levelXPs[i] = 50 + UtilityRPG.ScoreToXP(tPlayerTimeBonus);
+                        r_levelXPs[i] = 50 + UtilityRPG.ScoreToXP(tScoreWithTimeBonus);
 
                         PlayerLevel.RewardXP(r_levelXPs[i]);
                     }
