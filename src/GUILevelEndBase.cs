@@ -30,8 +30,7 @@ public abstract class GUILevelEndBase
 			overallPlaytime += GUILevelBase.LevelAchievements.Time;
 			DB.SetFloat(DBVars.OverallPlaytime, overallPlaytime);
 			
-			float val1 = UnityEngine.Random.value;
-			if (val1 < 0.3333f)
+			if (UnityEngine.Random.value < 0.3333f)
 			{
                 A_Analytics.Instance.LogEvent("playtime", "mins", (int)(overallPlaytime / 60));
 			}

@@ -32,8 +32,7 @@ public abstract class GUIRaceBase : GUILevelBase
 
         if (!IsLevelFinished)
         {
-            float time = Time.timeSinceLevelLoad;
-            m_timer.SetTime(time);
+            m_timer.SetTime(Time.timeSinceLevelLoad);
         }
     }
 }

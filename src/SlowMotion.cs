@@ -50,8 +50,7 @@ public class SlowMotion : MonoBehaviour
 			// calc fade
 			if(m_timePassed > duration * (1-m_fadeFactor)) {
 				// With duration 2, fading starts at 1.5s. At 1.75s the fade is 0.25/0.5 = 0.5.
-				float pFade = (duration - m_timePassed) / (duration*m_fadeFactor);
-				m_currentFade = pFade;
+				m_currentFade = (duration - m_timePassed) / (duration*m_fadeFactor);
 			}else {
 				m_currentFade = 1;
 			}
