@@ -3,11 +3,11 @@ using System;
 
 public abstract class GUILevelEndBase
 {
-	protected GUILevelBase gd;
+	protected GUILevelBase m_GUILevelBase;
 
 	public GUILevelEndBase(GUILevelBase p_GUILevel)
 	{
-		gd = p_GUILevel;
+		m_GUILevelBase = p_GUILevel;
 	}
 
 	public abstract void ShowLevelEndPopup();

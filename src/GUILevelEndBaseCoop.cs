@@ -22,13 +22,13 @@ public abstract class GUILevelEndBaseCoop : GUILevelEndBaseSubmitScore
 	private void ShowLevelEndPopup(int[] p_levelXPs, string[] p_scoreStrings,
 		string[] p_scoreSmallTexts, string[] p_levelSummaries, string p_combinedScoreString)
 	{
-		gd.LevelWindow.IsEnabled = false;
-		gd.LevelWindow.SetPopup(new GUIWindowLevelEndPopupCoop(gd, p_levelXPs, m_achievements,
+		m_GUILevelBase.LevelWindow.IsEnabled = false;
+		m_GUILevelBase.LevelWindow.SetPopup(new GUIWindowLevelEndPopupCoop(m_GUILevelBase, p_levelXPs, m_achievements,
 			p_combinedScoreString, p_scoreStrings, p_scoreSmallTexts, p_levelSummaries));
 
-		if (gd.IsLevelFileHashValid)
-			gd.LevelWindow.OnPopupClose += OnLevelEndPopupClose;
-		else gd.LevelWindow.OnPopupClose += OnLevelEndPopupInvalidHashClose;
+		if (m_GUILevelBase.IsLevelFileHashValid)
+			m_GUILevelBase.LevelWindow.OnPopupClose += OnLevelEndPopupClose;
+		else m_GUILevelBase.LevelWindow.OnPopupClose += OnLevelEndPopupInvalidHashClose;
 	}
 	
 } // End of class GUILevelEndBaseCoop

@@ -16,7 +16,7 @@ public abstract class GUILevelEndBaseSingle : GUILevelEndBaseSubmitScore
 	public virtual void EndLevel()
 	{
 		m_finishTime = Time.timeSinceLevelLoad;
-		gd.ForcePause = true;
+		m_GUILevelBase.ForcePause = true;
 		m_timer.TimerState = GUIMyTimer.State.FINISHED;
 	}
 
@@ -32,18 +32,18 @@ public abstract class GUILevelEndBaseSingle : GUILevelEndBaseSubmitScore
 
 	private void ShowLevelEndPopup(int p_levelXP, string p_score, string p_scoreSmallText, string p_levelSummary)
 	{
-		if (gd.IsLevelFileHashValid)
+		if (m_GUILevelBase.IsLevelFileHashValid)
 		{
-			gd.LevelWindow.IsEnabled = false;
-			gd.LevelWindow.SetPopup(new GUIWindowLevelEndPopupSingle(gd, p_levelXP,
-				GUILevelBase.LevelAchievements, p_score, p_scoreSmallText, p_levelSummary, m_isNewRecord, gd.IsReplayable));
+			m_GUILevelBase.LevelWindow.IsEnabled = false;
+			m_GUILevelBase.LevelWindow.SetPopup(new GUIWindowLevelEndPopupSingle(m_GUILevelBase, p_levelXP,
+				GUILevelBase.LevelAchievements, p_score, p_scoreSmallText, p_levelSummary, m_isNewRecord, m_GUILevelBase.IsReplayable));
 			
-			gd.LevelWindow.OnPopupClose += OnLevelEndPopupClose;
+			m_GUILevelBase.LevelWindow.OnPopupClose += OnLevelEndPopupClose;
 		}
 		else
 		{
-			gd.LevelWindow.SetPopup(new GUIWindowLevelEndPopupInvalidHash(gd, p_levelXP,
-				GUILevelBase.LevelAchievements, p_score, p_scoreSmallText, p_levelSummary, m_isNewRecord, gd.IsReplayable));
+			m_GUILevelBase.LevelWindow.SetPopup(new GUIWindowLevelEndPopupInvalidHash(m_GUILevelBase, p_levelXP,
+				GUILevelBase.LevelAchievements, p_score, p_scoreSmallText, p_levelSummary, m_isNewRecord, m_GUILevelBase.IsReplayable));
 		}
 	}
 

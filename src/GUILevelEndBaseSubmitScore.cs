@@ -14,26 +14,26 @@ public abstract class GUILevelEndBaseSubmitScore : GUILevelEndBase
 
     protected virtual void ShowHighscoreTable()
     {
-        gd.LevelWindow.SetPopup(new GUIWindowHighscoresPopup(gd, gd.LevelWindow, gd.GetHighscoresTableName(), m_isNewRecord, m_submitScore));
+        m_GUILevelBase.LevelWindow.SetPopup(new GUIWindowHighscoresPopup(m_GUILevelBase, m_GUILevelBase.LevelWindow, m_GUILevelBase.GetHighscoresTableName(), m_isNewRecord, m_submitScore));
     }
 
     protected virtual void SubmitScore(int p_submitScore, Action p_onScoreSubmitted)
     {
         m_submitScore = p_submitScore;
 
-        string highscoresTableName = gd.GetHighscoresTableName();
+        string highscoresTableName = m_GUILevelBase.GetHighscoresTableName();
 
         bool isSubmittingOnline = false;
 
-        if (gd.IsLevelFileHashValid)
+        if (m_GUILevelBase.IsLevelFileHashValid)
         {
             // if we are logged in submit the score and the replay
             if (WebDatabase.IsNamePassLogin || WebDatabase.IsFacebookLogin)
             {
                 isSubmittingOnline = true;
 
-                GUIMyWindowPopupBase waitPopup = UtilityGUI.ShowLoadingPopup(gd, gd.LevelWindow);
-                WebDatabase.SubmitScore(gd, m_submitScore, highscoresTableName, delegate(string p_serverAnswer)
+                GUIMyWindowPopupBase waitPopup = UtilityGUI.ShowLoadingPopup(m_GUILevelBase, m_GUILevelBase.LevelWindow);
+                WebDatabase.SubmitScore(m_GUILevelBase, m_submitScore, highscoresTableName, delegate(string p_serverAnswer)
                 {
                     waitPopup.Close();
 
@@ -60,7 +60,7 @@ public abstract class GUILevelEndBaseSubmitScore : GUILevelEndBase
                     if (showError == false)
                     {
                         // if we can save the replay
-                        if (gd.IsReplayable)
+                        if (m_GUILevelBase.IsReplayable)
                         {
                             // submit the replay
                             UtilityWorkerBehaviour worker = UtilityWorkerBehaviour.GetWorker();
@@ -102,7 +102,7 @@ public abstract class GUILevelEndBaseSubmitScore : GUILevelEndBase
             }
             else // if we are offline report that the player is not logged in
             {
-                WebDatabase.ReportPlayOffline(gd, highscoresTableName, delegate(string p_serverAnswer)
+                WebDatabase.ReportPlayOffline(m_GUILevelBase, highscoresTableName, delegate(string p_serverAnswer)
                 {
                     if (p_serverAnswer != null && p_serverAnswer != "OK")
                     {
@@ -128,7 +128,7 @@ public abstract class GUILevelEndBaseSubmitScore : GUILevelEndBase
         }
 
         // save the highscores locally no matter if we are offline
-        if (gd.IsLevelFileHashValid)
+        if (m_GUILevelBase.IsLevelFileHashValid)
         {
             if (IsBetterLocalScore(highscoresTableName, m_submitScore))
             {
@@ -136,7 +136,7 @@ public abstract class GUILevelEndBaseSubmitScore : GUILevelEndBase
                 InsertLocalScore(highscoresTableName, m_submitScore, 0);
 
                 // also save the highscore replay
-                if (gd.IsReplayable)
+                if (m_GUILevelBase.IsReplayable)
                 {
                     DB.SetString(DBVars.LocalReplay(highscoresTableName), PlayerReplay.SaveToString());
                 }
@@ -152,7 +152,7 @@ public abstract class GUILevelEndBaseSubmitScore : GUILevelEndBase
                     {
                         break;
                     }
-                    else if (gd.IsBetterScore(localScore, m_submitScore))
+                    else if (m_GUILevelBase.IsBetterScore(localScore, m_submitScore))
                     {
                         InsertLocalScore(highscoresTableName, m_submitScore, i);
                         break;
@@ -168,12 +168,12 @@ public abstract class GUILevelEndBaseSubmitScore : GUILevelEndBase
     protected void OnLevelEndPopupClose()
     {
         // first check for the character unlock and show the pop-up if any
-        GUIMyWindowPopupBase popup = UtilityGUI.CheckForCharacterUnlocksAndShowPopup(gd, gd.LevelWindow);
+        GUIMyWindowPopupBase popup = UtilityGUI.CheckForCharacterUnlocksAndShowPopup(m_GUILevelBase, m_GUILevelBase.LevelWindow);
         if (popup == null)
         {
             // The level complete popup is closed so
             // remove this method from the OnPopupClose
-            gd.LevelWindow.OnPopupClose -= this.OnLevelEndPopupClose;
+            m_GUILevelBase.LevelWindow.OnPopupClose -= this.OnLevelEndPopupClose;
 
             ShowHighscoreTable();
         }
@@ -183,19 +183,19 @@ public abstract class GUILevelEndBaseSubmitScore : GUILevelEndBase
     {
         // The level complete popup is closed so
         // remove this method from the OnPopupClose
-        gd.LevelWindow.OnPopupClose -= this.OnLevelEndPopupInvalidHashClose;
+        m_GUILevelBase.LevelWindow.OnPopupClose -= this.OnLevelEndPopupInvalidHashClose;
 
         // enable the level window
-        gd.LevelWindow.IsEnabled = true;
+        m_GUILevelBase.LevelWindow.IsEnabled = true;
 
-        UtilityGUI.ShowInfoPopupBig(gd.LevelWindow, "Modified Level", MyConst.Messages.INVALID_LEVEL_HASH_LONG);
+        UtilityGUI.ShowInfoPopupBig(m_GUILevelBase.LevelWindow, "Modified Level", MyConst.Messages.INVALID_LEVEL_HASH_LONG);
     }
 
     private bool IsBetterLocalScore(string pHighscoresTableName, int pNewScore)
     {
         // insert if the highscore is not set or we are better
         int topLocalScore = DB.GetInt(DBVars.LocalScore(pHighscoresTableName, 0));
-        if (gd.IsBetterScore(topLocalScore, pNewScore))
+        if (m_GUILevelBase.IsBetterScore(topLocalScore, pNewScore))
         {
             return true;
         }

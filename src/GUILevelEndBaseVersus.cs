@@ -24,18 +24,18 @@ public abstract class GUILevelEndBaseVersus : GUILevelEndBaseSubmitScore
 
     private void ShowLevelEndPopup(int[] p_levelXPs, string[] p_scoreStrings, string[] p_scoreSmallTexts, string[] p_levelSummaries)
     {
-        gd.LevelWindow.IsEnabled = false;
-        gd.LevelWindow.SetPopup(new GUIWindowLevelEndPopupVersus(gd, p_levelXPs, m_achievements, p_scoreStrings, p_scoreSmallTexts, p_levelSummaries));
+        m_GUILevelBase.LevelWindow.IsEnabled = false;
+        m_GUILevelBase.LevelWindow.SetPopup(new GUIWindowLevelEndPopupVersus(m_GUILevelBase, p_levelXPs, m_achievements, p_scoreStrings, p_scoreSmallTexts, p_levelSummaries));
 
         // wait for the character unlock popup to be closed (if any)
-        if (gd.IsLevelFileHashValid)
+        if (m_GUILevelBase.IsLevelFileHashValid)
         {
-            GUIWindowLevel window = gd.LevelWindow;
+            GUIWindowLevel window = m_GUILevelBase.LevelWindow;
             window.OnPopupClose += this.OnLevelEndPopupClose;
         }
         else
         {
-            GUIWindowLevel window = gd.LevelWindow;
+            GUIWindowLevel window = m_GUILevelBase.LevelWindow;
             window.OnPopupClose += this.OnLevelEndPopupInvalidHashClose;
         }
     }
