@@ -517,7 +517,7 @@ public abstract class GUILevelBase : GUIBase
 			DB.SetFloat(DBVars.OverallPlaytime, overallPlaytime);
 		}
 
-		bool loadLevelEditor = LevelLoader.LevelLoadedFromScene == "LevelEditor";
+		bool loadLevelEditor = LevelLoader.LevelLoadedFromScene == MyConst.Scenes.LEVEL_EDITOR;
 		if (loadLevelEditor)
 		{
 			LevelEditorLogic.s_isComingBackFromGame = true;
@@ -532,13 +532,13 @@ public abstract class GUILevelBase : GUIBase
 	private void LoadMainMenu()
 	{
 		GUIMainMenu.Instance.LastLevelAchievements = s_levelAchievements;
-		PrepareAndLoadScene("Menu");
+		PrepareAndLoadScene(MyConst.Scenes.MENU);
 	}
 
 	private void LoadLevelEditor()
 	{
 		LevelEditorLogic.s_lastLevel = s_levelAchievements;
-		PrepareAndLoadScene("LevelEditor");
+		PrepareAndLoadScene(MyConst.Scenes.LEVEL_EDITOR);
 	}
 
 	public void ShowLoginWindow()

@@ -40,7 +40,7 @@ public class PictureVideoPlayer : MonoBehaviour
     {
         get
         {
-            return (Application.loadedLevelName == "Menu") ? REFRESH_TIME_MENU : REFRESH_TIME_GAME;
+            return (Application.loadedLevelName == MyConst.Scenes.MENU) ? REFRESH_TIME_MENU : REFRESH_TIME_GAME;
         }
     }
 
@@ -155,14 +155,14 @@ public class PictureVideoPlayer : MonoBehaviour
 
         private int MAX_STREAMS
         {
-            get { return (Application.loadedLevelName == "Menu") ? MAX_STREAMS_MENU : MAX_STREAMS_GAME; }
+            get { return (Application.loadedLevelName == MyConst.Scenes.MENU) ? MAX_STREAMS_MENU : MAX_STREAMS_GAME; }
         }
 
         private int TEX_IDLE_FRAMES
         {
             get
             {
-                return (Application.loadedLevelName == "Menu") ? TEX_IDLE_FRAMES_MENU : TEX_IDLE_FRAMES_GAME;
+                return (Application.loadedLevelName == MyConst.Scenes.MENU) ? TEX_IDLE_FRAMES_MENU : TEX_IDLE_FRAMES_GAME;
             }
         }
 
@@ -199,7 +199,7 @@ public class PictureVideoPlayer : MonoBehaviour
                         m_isFailed = true;
                         Debug.Log("PictureVideoPlayer: Clip: " + m_streams[i].error);
                     }
-                    else if (Application.loadedLevelName == "Menu" && m_lastTexLoadFrame + TEX_IDLE_FRAMES < Time.frameCount)
+                    else if (Application.loadedLevelName == MyConst.Scenes.MENU && m_lastTexLoadFrame + TEX_IDLE_FRAMES < Time.frameCount)
                     {
                         m_textures[i] = m_streams[i].texture;
                         DontDestroyOnLoad(m_textures[i]);

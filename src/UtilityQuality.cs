@@ -196,7 +196,7 @@ public static class UtilityQuality
 				//keep the cam far clip at a maximum of 250 so that the game is playable on lower settings
 				//do not limit the value however when the Level Editor is loaded since GUIMyLevelEditorCamera sets the value dynamically
 				//and we should not fight against its settings
-				if (Application.loadedLevelName != "LevelEditor")
+				if (Application.loadedLevelName != MyConst.Scenes.LEVEL_EDITOR)
 				{
 					p_cams[i].farClipPlane = Mathf.Min(250, p_cams[i].farClipPlane);
 				}
