@@ -359,7 +359,7 @@ public abstract class GUILevelBase : GUIBase
 		if (IsLoadingScene || IsStarting)
 			return;
 		
-		if (GUIMySettings.Quality != 0 || GUIMySettings.ScreenResolution > 1)
+		if (GUIMySettings.Quality != MyConst.Quality.LEVEL_0 || GUIMySettings.ScreenResolution > 1)
 		{
 			if (m_minFPSTime >= MIN_FPS_TIME_BEFORE_MESSAGE)
 			{

@@ -24,7 +24,7 @@ public class QualityController : MonoBehaviour
 	void Awake ()
     {
         // destroy?
-        if (DESTROY_ON_LOW_QUALITY && GUIMySettings.Quality == 0)
+        if (DESTROY_ON_LOW_QUALITY && GUIMySettings.Quality == MyConst.Quality.LEVEL_0)
         {
             DestroyImmediate(gameObject);
             return;

@@ -14,7 +14,7 @@ public class SnowParticleSystem : MonoBehaviour
             Debug.LogError("Player is not set!");
             Destroy(gameObject);
         }
-        else if (GUIMySettings.Quality == 0)
+        else if (GUIMySettings.Quality == MyConst.Quality.LEVEL_0)
         {
             Destroy(gameObject);
         }
