@@ -448,7 +448,7 @@ public abstract class GUILevelBase : GUIBase
 	public void OnHighscoresContinueRndCommunityLevelBtn()
 	{
 		// select random community level
-    	string[] rndLevelNames = UtilityPlatformIO.GetFileNames(Urls.LOCAL_LEVEL_ROOT_FILEPATH, "*.lvl1", ".lvl1");
+    	string[] rndLevelNames = UtilityPlatformIO.GetFileNames(Urls.LOCAL_LEVEL_ROOT_FILEPATH, "*" + Urls.LEVEL_DATA_FILE_EXTENSION, Urls.LEVEL_DATA_FILE_EXTENSION);
 		if (s_rndLvlShuffle.Count == 0)
 			s_rndLvlShuffle.AddRange(rndLevelNames);
 		int randomIndex = UnityEngine.Random.Range(0, s_rndLvlShuffle.Count);
