@@ -593,13 +593,13 @@ public abstract class GUILevelBase : GUIBase
                 playerModel.transform.parent = m_ghost.transform;
                 m_ghost.Play(playerModel);
                 
-                string name = UtilityGhost.GetGhostText(UtilityGhost.SelectedGhostName, UtilityGhost.SelectedGhostScore, IsTrickLevel);
+                string ghostText = UtilityGhost.GetGhostText(UtilityGhost.SelectedGhostName, UtilityGhost.SelectedGhostScore, IsTrickLevel);
                 
                 Camera[] cameras = Object.FindObjectsOfType<Camera>();
                 this.m_ghostTexts = new GUIMyElementBase[cameras.Length];
                 for (int i = 0; i < cameras.Length; i++)
                 {
-                    this.m_ghostTexts[i] = new GUIMy3DText(cameras[i], name, "v3_ghost_text", playerModel.transform);
+                    this.m_ghostTexts[i] = new GUIMy3DText(cameras[i], ghostText, "v3_ghost_text", playerModel.transform);
                     this.m_levelWindow.AddElement(m_ghostTexts[i]);
                 }
                 if (m_ghost != null) m_ghost.SetTime(m_timeSinceLevelStart);
