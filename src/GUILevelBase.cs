@@ -161,10 +161,10 @@ public abstract class GUILevelBase : GUIBase
 			buttonContainer.Add(s_levelAchievements.ControlsToShow);
 
 			Rect buttonRect = new Rect(s_levelAchievements.ControlsToShow.rect);
-			buttonRect.yMin = MyConst.SCREEN_HEIGHT - 95 - 10;
+			buttonRect.yMin = MyConst.SCREEN_HEIGHT - MyConst.BTN_SIZE_CIRCLE - 10;
 			buttonRect.xMin = buttonRect.width - 47.5f - 10;
-			buttonRect.width = 95;
-			buttonRect.height = 95;
+			buttonRect.width = MyConst.BTN_SIZE_CIRCLE;
+			buttonRect.height = MyConst.BTN_SIZE_CIRCLE;
 
 			GUIWindowPopupControls howToPopup = new GUIWindowPopupControls(this, buttonContainer);
 			
