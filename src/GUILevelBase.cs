@@ -161,10 +161,10 @@ public abstract class GUILevelBase : GUIBase
 			buttonContainer.Add(s_levelAchievements.ControlsToShow);
 
 			Rect buttonRect = new Rect(s_levelAchievements.ControlsToShow.rect);
-			buttonRect.yMin = MyConst.SCREEN_HEIGHT - 95 - 10;
+			buttonRect.yMin = MyConst.SCREEN_HEIGHT - MyConst.BTN_SIZE_CIRCLE - 10;
 			buttonRect.xMin = buttonRect.width - 47.5f - 10;
-			buttonRect.width = 95;
-			buttonRect.height = 95;
+			buttonRect.width = MyConst.BTN_SIZE_CIRCLE;
+			buttonRect.height = MyConst.BTN_SIZE_CIRCLE;
 
 			GUIWindowPopupControls howToPopup = new GUIWindowPopupControls(this, buttonContainer);
 			
@@ -289,9 +289,9 @@ public abstract class GUILevelBase : GUIBase
 		}
         if(m_levelWindow.IsEnabled)
         {
-            bool unusedA, keyboardRestart;
-            PlayerInputRewired.GetMenuButtons(out unusedA, out keyboardRestart);
-            if (keyboardRestart)
+            bool continueBtnPressed, restartBtnPressed;
+            PlayerInputRewired.GetMenuButtons(out continueBtnPressed, out restartBtnPressed);
+            if (restartBtnPressed)
                 RestartLevel();
         }
 
@@ -359,7 +359,7 @@ public abstract class GUILevelBase : GUIBase
 		if (IsLoadingScene || IsStarting)
 			return;
 		
-		if (GUIMySettings.Quality != 0 || GUIMySettings.ScreenResolution > 1)
+		if (GUIMySettings.Quality != MyConst.Quality.LEVEL_0 || GUIMySettings.ScreenResolution > 1)
 		{
 			if (m_minFPSTime >= MIN_FPS_TIME_BEFORE_MESSAGE)
 			{
@@ -448,7 +448,7 @@ public abstract class GUILevelBase : GUIBase
 	public void OnHighscoresContinueRndCommunityLevelBtn()
 	{
 		// select random community level
-    	string[] rndLevelNames = UtilityPlatformIO.GetFileNames(Urls.LOCAL_LEVEL_ROOT_FILEPATH, "*.lvl1", ".lvl1");
+    	string[] rndLevelNames = UtilityPlatformIO.GetFileNames(Urls.LOCAL_LEVEL_ROOT_FILEPATH, "*" + Urls.LEVEL_DATA_FILE_EXTENSION, Urls.LEVEL_DATA_FILE_EXTENSION);
 		if (s_rndLvlShuffle.Count == 0)
 			s_rndLvlShuffle.AddRange(rndLevelNames);
 		int randomIndex = UnityEngine.Random.Range(0, s_rndLvlShuffle.Count);
@@ -517,7 +517,7 @@ public abstract class GUILevelBase : GUIBase
 			DB.SetFloat(DBVars.OverallPlaytime, overallPlaytime);
 		}
 
-		bool loadLevelEditor = LevelLoader.LevelLoadedFromScene == "LevelEditor";
+		bool loadLevelEditor = LevelLoader.LevelLoadedFromScene == MyConst.Scenes.LEVEL_EDITOR;
 		if (loadLevelEditor)
 		{
 			LevelEditorLogic.s_isComingBackFromGame = true;
@@ -532,13 +532,13 @@ public abstract class GUILevelBase : GUIBase
 	private void LoadMainMenu()
 	{
 		GUIMainMenu.Instance.LastLevelAchievements = s_levelAchievements;
-		PrepareAndLoadScene("Menu");
+		PrepareAndLoadScene(MyConst.Scenes.MENU);
 	}
 
 	private void LoadLevelEditor()
 	{
 		LevelEditorLogic.s_lastLevel = s_levelAchievements;
-		PrepareAndLoadScene("LevelEditor");
+		PrepareAndLoadScene(MyConst.Scenes.LEVEL_EDITOR);
 	}
 
 	public void ShowLoginWindow()
@@ -593,13 +593,13 @@ public abstract class GUILevelBase : GUIBase
                 playerModel.transform.parent = m_ghost.transform;
                 m_ghost.Play(playerModel);
                 
-                string name = UtilityGhost.GetGhostText(UtilityGhost.SelectedGhostName, UtilityGhost.SelectedGhostScore, IsTrickLevel);
+                string ghostText = UtilityGhost.GetGhostText(UtilityGhost.SelectedGhostName, UtilityGhost.SelectedGhostScore, IsTrickLevel);
                 
                 Camera[] cameras = Object.FindObjectsOfType<Camera>();
                 this.m_ghostTexts = new GUIMyElementBase[cameras.Length];
                 for (int i = 0; i < cameras.Length; i++)
                 {
-                    this.m_ghostTexts[i] = new GUIMy3DText(cameras[i], name, "v3_ghost_text", playerModel.transform);
+                    this.m_ghostTexts[i] = new GUIMy3DText(cameras[i], ghostText, "v3_ghost_text", playerModel.transform);
                     this.m_levelWindow.AddElement(m_ghostTexts[i]);
                 }
                 if (m_ghost != null) m_ghost.SetTime(m_timeSinceLevelStart);

@@ -62,12 +62,12 @@ public class PlayerDeadGutsFX : MonoBehaviour {
             Break(transform, m_relaxedStartLocalPos);
 
             // enable all blood flow and blood decals
-            var flobj = transform.root.GetComponentsInChildren<BloodFlowScript>(false);
-            foreach (var f in flobj) {
-                f.enabled = true;
+            var bloodFlows = transform.root.GetComponentsInChildren<BloodFlowScript>(false);
+            foreach (var bloodFlow in bloodFlows) {
+                bloodFlow.enabled = true;
             }
-            var decalObj = transform.root.GetComponentsInChildren<BloodSkidEffect>(false);
-            foreach (var decal in decalObj) {
+            var decals = transform.root.GetComponentsInChildren<BloodSkidEffect>(false);
+            foreach (var decal in decals) {
                 decal.DoDraw = true;
             }
 
